@@ -1,0 +1,27 @@
+using System.Data.SqlClient;
+using System.ComponentModel;
+using Inventory.Entity;
+using Inventory.Data;
+using UserAccess.Data;
+
+namespace Inventory.Business
+{
+    [DataObject]
+    public  class ReceiptStockItemBLL
+    {
+
+        public ReceiptStockItemBLL()
+        {
+            
+        }
+        internal bool SelectByGKalaIDTop(KalaModel tblkalaModel, string DatabaseName = "")
+        {
+            object num = ReceiptStockItemDAL.SelectByGKalaIDTop(tblkalaModel.GKalaID, DatabaseName: DatabaseName);
+            if (num != null && int.Parse(num.ToString()) == 1)
+                return true;
+            return false;
+        }
+
+       
+        }
+}
