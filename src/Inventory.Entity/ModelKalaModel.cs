@@ -1,0 +1,10 @@
+using System;
+
+namespace Inventory.Entity
+{
+    public class ModelKalaModel
+    {
+        public Guid GModelKalaId { get; set; }
+        public string ModelKalaName { get; set; }
+    }
+}
