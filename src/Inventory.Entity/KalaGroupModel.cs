@@ -1,0 +1,9 @@
+using System;
+
+namespace Inventory.Entity
+{
+    public class KalaGroupModel
+    {
+        public Guid GGroupID { get; set; }
+    }
+}

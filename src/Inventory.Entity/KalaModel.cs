@@ -1,0 +1,9 @@
+using System;
+
+namespace Inventory.Entity
+{
+    public class KalaModel
+    {
+        public Guid GKalaID { get; set; }
+    }
+}
