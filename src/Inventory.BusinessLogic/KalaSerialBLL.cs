@@ -80,7 +80,7 @@ namespace Inventory.Business
 
         private bool CanDelete(Guid GKalaSerialID, string DatabaseName = "")
         {
-            return true;
+            return SerialDAL.SelectByGKalaSerialIDTop(GKalaSerialID, null, null, DatabaseName) == null;
         }
 
         private bool CanDeleteByGKalaID(Guid GKalaID, string DatabaseName = "")
@@ -97,7 +97,8 @@ namespace Inventory.Business
                 SqlTransaction Tran = cnn.BeginTransaction();
                 try
                 {
-
+                    SerialDAL.DeleteByGKalaSerialID(GKalaSerialID, cnn, Tran, DatabaseName);
+                    KalaSerialDAL.Delete(GKalaSerialID, cnn, Tran, DatabaseName);
                     Tran.Commit();
                     Tran = null;
                     DorsanexConnectionManager.CloseConnection(cnn, Tran);
@@ -126,6 +127,8 @@ namespace Inventory.Business
                 SqlTransaction Tran = cnn.BeginTransaction();
                 try
                 {
+                    SerialDAL.DeleteByGKalaID(GKalaID, cnn, Tran, DatabaseName);
+                    KalaSerialDAL.DeleteByGKalaID(GKalaID, cnn, Tran, DatabaseName);
                     Tran.Commit();
                     Tran = null;
                     DorsanexConnectionManager.CloseConnection(cnn, Tran);

@@ -57,6 +57,8 @@ namespace Inventory.Business
 
         public void Update(ChangeSerialModel SIB, string DatabaseName = "")
         {
+            Delete(SIB, DatabaseName);
+            Insert(SIB, DatabaseName);
         }
 
         public void Delete(ChangeSerialModel ChangeSerial, string DatabaseName = "")
