@@ -21,5 +21,126 @@ CREATE TABLE [Kala] (
     KalaName nvarchar(200) NULL,
     GBrandId uniqueidentifier NULL,
     GCountryId uniqueidentifier NULL,
-    GModelKalaId uniqueidentifier NULL
+    GModelKalaId uniqueidentifier NULL,
+    GVarietyId uniqueidentifier NULL
+);
+
+-- Lookup lists: units, organisation units, varieties, qualities, services, tax rates, counting types,
+-- final statuses, order and receive kinds, bill types, group code lengths (issue 3).
+
+CREATE TABLE [KalaUnit] (
+    ID bigint NOT NULL PRIMARY KEY,
+    KalaUnitName nvarchar(100) NULL
+);
+
+CREATE TABLE [OrganizationUnits] (
+    ID int NOT NULL PRIMARY KEY,
+    OrganizationUnitsName nvarchar(100) NULL
+);
+
+CREATE TABLE [Variety] (
+    GVarietyId uniqueidentifier NOT NULL PRIMARY KEY,
+    VarietyName nvarchar(100) NULL
+);
+
+CREATE TABLE [KalaQuality] (
+    GQualityCode uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    QualityDesc nvarchar(200) NULL
+);
+
+CREATE TABLE [ServiceInfo] (
+    GServiceID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    GSubDetailID uniqueidentifier NULL,
+    ServiceCode nvarchar(50) NULL,
+    ServiceName nvarchar(200) NULL,
+    vahed1 nvarchar(50) NULL,
+    Price money NULL,
+    ServiceDesc nvarchar(500) NULL
+);
+
+CREATE TABLE [TaxVat] (
+    GInvTaxVatId uniqueidentifier NOT NULL PRIMARY KEY,
+    TaxPercent decimal(18,4) NULL,
+    VatPercent decimal(18,4) NULL,
+    SumPercent decimal(18,4) NULL
+);
+
+CREATE TABLE [CountingType] (
+    GCountingTypeID uniqueidentifier NOT NULL PRIMARY KEY,
+    CountingTypeCode int NULL,
+    CountingTypeTitle nvarchar(100) NULL,
+    GCompanyID uniqueidentifier NULL
+);
+
+CREATE TABLE [FinalStatus] (
+    Code tinyint NOT NULL PRIMARY KEY,
+    FinalStatusName nvarchar(100) NULL
+);
+
+-- 1 temporary, 2 record approval (FinalStatus.RecordApproval), 6 final (FinalStatusCode.Submited).
+INSERT INTO [FinalStatus] (Code, FinalStatusName) VALUES (1, N'ثبت موقت');
+INSERT INTO [FinalStatus] (Code, FinalStatusName) VALUES (2, N'تایید ثبت');
+INSERT INTO [FinalStatus] (Code, FinalStatusName) VALUES (6, N'تایید نهایی');
+
+CREATE TABLE [StockOrderKind] (
+    OrderKindCode uniqueidentifier NOT NULL PRIMARY KEY,
+    OrderKindName nvarchar(100) NULL,
+    GCompanyID uniqueidentifier NULL,
+    GAccID uniqueidentifier NULL
+);
+
+CREATE TABLE [StockReciveKind] (
+    ReciveKindCode int NOT NULL PRIMARY KEY,
+    ReciveKindName nvarchar(100) NULL
+);
+
+-- 7: a receipt whose goods go out at once (direct consumption).
+INSERT INTO [StockReciveKind] (ReciveKindCode, ReciveKindName) VALUES (1, N'خرید');
+INSERT INTO [StockReciveKind] (ReciveKindCode, ReciveKindName) VALUES (2, N'برگشت از فروش');
+INSERT INTO [StockReciveKind] (ReciveKindCode, ReciveKindName) VALUES (7, N'خرید مصرف مستقیم');
+
+CREATE TABLE [StockRecOrd2Detail] (
+    GStockRecOrd2DetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    GDetailID uniqueidentifier NULL,
+    GOrderKindCode uniqueidentifier NULL,
+    GReciveKindCode uniqueidentifier NULL,
+    GAccID uniqueidentifier NULL,
+    RecOrdKind tinyint NULL,
+    OrderKindCode int NULL,
+    ReciveKindCode int NULL
+);
+
+CREATE TABLE [BillStockType] (
+    BillStockTypeCode int NOT NULL PRIMARY KEY,
+    BillStockTypeName nvarchar(100) NULL
+);
+
+INSERT INTO [BillStockType] (BillStockTypeCode, BillStockTypeName) VALUES (1, N'ورود');
+INSERT INTO [BillStockType] (BillStockTypeCode, BillStockTypeName) VALUES (2, N'خروج');
+
+CREATE TABLE [GroupKalaLenght] (
+    Id uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    GroupKala1 tinyint NULL,
+    GroupKala2 tinyint NULL,
+    GroupKala3 tinyint NULL,
+    GroupKala4 tinyint NULL,
+    GroupKala5 tinyint NULL,
+    GroupKala6 tinyint NULL,
+    SerialLength tinyint NULL,
+    BarcodeLenght tinyint NULL,
+    BarcodeType tinyint NULL,
+    SerialStandard bit NULL,
+    KalaSerialCount tinyint NULL,
+    KalaName bit NULL,
+    KalaNameGroup bit NULL,
+    KalaName1 bit NULL,
+    KalaName2 bit NULL,
+    KalaName3 bit NULL,
+    KalaName4 bit NULL,
+    KalaName5 bit NULL,
+    LeftKalaSerial bit NULL
 );
