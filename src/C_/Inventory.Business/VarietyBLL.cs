@@ -87,7 +87,7 @@ namespace Inventory.Business
             string DatabaseName = "")
 		{
 			bool RetVal;
-			RetVal= KalaDAL.CanDelete("GVarietyId", Variety.GVarietyId, null, null, "");
+			RetVal= KalaDAL.CanDelete("GVarietyId", Variety.GVarietyId, null, null, DatabaseName);
 
 			if (RetVal == true)
 			    return false;
