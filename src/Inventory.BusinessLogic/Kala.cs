@@ -56,7 +56,7 @@ namespace Inventory.Business
             DataTable dt = SanadKalaData.GetAllTransferKala(Transfer.GTransferID, operKind, null, null, DatabaseName);
             foreach (DataRow dr in dt.Rows)
             {
-                decimal UnitPrice = GetAveragePrice(new Guid(dr["GKalaID"].ToString()), new Guid(dr["GInvID"].ToString()), dr["OperDate"].ToString(), Transfer.GTransferID, (byte)operKind, Transfer.FinancialYear, "");
+                decimal UnitPrice = GetAveragePrice(new Guid(dr["GKalaID"].ToString()), new Guid(dr["GInvID"].ToString()), dr["OperDate"].ToString(), Transfer.GTransferID, (byte)operKind, Transfer.FinancialYear, DatabaseName);
                 if (UnitPrice == 0)
                 {
                     ErrorEntity error = new ErrorEntity();
