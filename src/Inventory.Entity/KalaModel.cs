@@ -5,5 +5,6 @@ namespace Inventory.Entity
     public class KalaModel
     {
         public Guid GKalaID { get; set; }
+        public string KalaName { get; set; }
     }
 }
