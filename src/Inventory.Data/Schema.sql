@@ -26,7 +26,7 @@ CREATE TABLE [Kala] (
 );
 
 -- Lookup lists: units, organisation units, varieties, qualities, services, tax rates, counting types,
--- final statuses, order and receive kinds, bill types, group code lengths (issue 3).
+-- final statuses, order and receive kinds, bill types, group code lengths.
 
 CREATE TABLE [KalaUnit] (
     ID bigint NOT NULL PRIMARY KEY,
@@ -145,7 +145,7 @@ CREATE TABLE [GroupKalaLenght] (
     LeftKalaSerial bit NULL
 );
 
--- Issue 5: stock ledger, opening stock, serials, serial changes, standard prices and order points.
+-- Stock ledger, opening stock, serials, serial changes, standard prices and order points.
 
 CREATE TABLE [Inv] (
     GInvID uniqueidentifier NOT NULL PRIMARY KEY,
@@ -246,7 +246,7 @@ CREATE TABLE [KalaOrderPoint] (
     BuyDeadLine int NULL
 );
 
--- Owned by issue 4 (KalaGroup): here only the columns that Kala.GetTopGroupName reads.
+-- Groups of goods: the columns that Kala.GetTopGroupName reads.
 
 CREATE TABLE [KalaGroup] (
     GGroupID uniqueidentifier NOT NULL PRIMARY KEY,
@@ -254,7 +254,7 @@ CREATE TABLE [KalaGroup] (
     GroupName nvarchar(200) NULL
 );
 
--- Attributes of goods and groups, and secondary groups (issue 4)
+-- Attributes of goods and groups, and secondary groups.
 
 CREATE TABLE [AttributeType] (
     GAttributeTypeCode uniqueidentifier NOT NULL PRIMARY KEY,
