@@ -99,6 +99,19 @@ namespace Inventory.Tests
         }
 
         [Fact]
+        public void AttributeWhoseDetailFailsIsNotStoredAtAll()
+        {
+            Guid Detail = Guid.NewGuid();
+            AttributeModel Attribute = new AttributeModel { GAttributeID = Guid.NewGuid(), AttributeName = "Size", GCompanyID = Company };
+            Attribute.lstAttributeDetail.Add(new AttributeDetailModel { GAttributeDetailID = Detail, AttributeDetailValue = "S" });
+            Attribute.lstAttributeDetail.Add(new AttributeDetailModel { GAttributeDetailID = Detail, AttributeDetailValue = "M" });
+
+            Assert.Throws<SqlException>(() => new AttributeBLL().Insert(Attribute));
+            Assert.Equal(0, Count("Attribute", "GAttributeID", Attribute.GAttributeID));
+            Assert.Equal(0, Count("AttributeDetail", "GAttributeDetailID", Detail));
+        }
+
+        [Fact]
         public void AttributeInUseIsNotDeletedAndCanDeleteTellsTheUse()
         {
             AttributeBLL Bll = new AttributeBLL();
