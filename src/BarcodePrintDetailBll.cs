@@ -39,7 +39,7 @@ namespace Inventory.Business
                 return;
             try
             {
-                BarcodePrintDetailDAL.DeleteByGBarcodePrintMasterID(barcodeprintdetailModel.GBarcodePrintDetailID, DatabaseName: DatabaseName);
+                BarcodePrintDetailDAL.Delete(barcodeprintdetailModel.GBarcodePrintDetailID, DatabaseName: DatabaseName);
             }
             catch
             {

@@ -5,6 +5,7 @@ using System.Data;
 using Inventory.Entity;
 using DORSANEX.CommonLibrary;
 using Inventory.Data;
+using UserAccessDAL = UserAccess.Data;
 
 namespace Inventory.Business
 {

@@ -46,5 +46,10 @@ namespace Inventory.Data
         {
             return SqlHelper.Scalar("SELECT TOP 1 1 FROM [KalaGroup2AttributeDetail] WHERE GAttributeDetailID = @GAttributeDetailID", new { GAttributeDetailID }, SqlCon, SqlTran, DatabaseName);
         }
+
+        public static void DeleteByGGroupID(Guid GGroupID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            SqlHelper.Execute("DELETE FROM [KalaGroup2AttributeDetail] WHERE GGroupID = @GGroupID", new { GGroupID }, SqlCon, SqlTran, DatabaseName);
+        }
     }
 }

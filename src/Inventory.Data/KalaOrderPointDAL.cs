@@ -41,5 +41,10 @@ namespace Inventory.Data
         {
             return SqlHelper.Scalar("SELECT TOP 1 1 FROM [KalaOrderPoint] WHERE GInvID = @GInvID", new { GInvID }, SqlCon, SqlTran, DatabaseName);
         }
+
+        public static void DeleteByGKalaID(Guid GKalaID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            SqlHelper.Execute("DELETE FROM [KalaOrderPoint] WHERE GKalaID = @GKalaID", new { GKalaID }, SqlCon, SqlTran, DatabaseName);
+        }
     }
 }

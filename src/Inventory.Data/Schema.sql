@@ -22,7 +22,11 @@ CREATE TABLE [Kala] (
     GBrandId uniqueidentifier NULL,
     GCountryId uniqueidentifier NULL,
     GModelKalaId uniqueidentifier NULL,
-    GVarietyId uniqueidentifier NULL
+    GVarietyId uniqueidentifier NULL,
+    KalaID int NULL,
+    GGroupID uniqueidentifier NULL,
+    GCompanyID uniqueidentifier NULL,
+    kImage varbinary(max) NULL
 );
 
 -- Lookup lists: units, organisation units, varieties, qualities, services, tax rates, counting types,
@@ -250,6 +254,7 @@ CREATE TABLE [KalaOrderPoint] (
 
 CREATE TABLE [KalaGroup] (
     GGroupID uniqueidentifier NOT NULL PRIMARY KEY,
+    GParentGroupID uniqueidentifier NULL,
     GroupCode nvarchar(50) NULL,
     GroupName nvarchar(200) NULL
 );
@@ -307,7 +312,8 @@ CREATE TABLE [Attribute2TblKala] (
     GKalaID uniqueidentifier NULL,
     GKalaGroupID uniqueidentifier NULL,
     GAttributeID uniqueidentifier NULL,
-    GAttributeDetailID uniqueidentifier NULL
+    GAttributeDetailID uniqueidentifier NULL,
+    AttributeID int NULL
 );
 
 CREATE TABLE [Attribute2KalaGroup] (
@@ -356,4 +362,53 @@ CREATE TABLE [SecondKalaGroupToKala] (
     GCompanyID uniqueidentifier NULL,
     GKalaID uniqueidentifier NULL,
     GSecondKalaGroupID uniqueidentifier NULL
+);
+
+-- Goods: similar goods, secondary units, labels, barcodes, order and tracking numbers, parts, the attributes laid flat
+-- for the export, the users of each group, the buy and sale invoice lines that name a good, and barcode printing.
+
+CREATE TABLE [SimilarKala] (
+    GSimilarKalaID uniqueidentifier NOT NULL PRIMARY KEY,
+    GMasterKalaID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    GCompanyID uniqueidentifier NULL
+);
+
+CREATE TABLE [SecondaryUnits] (
+    GSecondaryUnitsID uniqueidentifier NOT NULL PRIMARY KEY,
+    GKalaID uniqueidentifier NULL,
+    GSecUnitID uniqueidentifier NULL,
+    SecUnitName nvarchar(100) NULL,
+    SecUnitAmt decimal(18,4) NULL,
+    MainUnitAmt decimal(18,4) NULL,
+    GCompanyID uniqueidentifier NULL
+);
+
+CREATE TABLE [KalaLabel] (GKalaLabelId uniqueidentifier NOT NULL PRIMARY KEY, GKalaId uniqueidentifier NULL, LabelName nvarchar(100) NULL);
+CREATE TABLE [KalaBarcode] (GKalaBarcodeId uniqueidentifier NOT NULL PRIMARY KEY, GKalaId uniqueidentifier NULL, Barcode nvarchar(50) NULL);
+CREATE TABLE [KalaDetail] (GKalaDetailId uniqueidentifier NOT NULL PRIMARY KEY, GKalaId uniqueidentifier NULL, KalaDetailName nvarchar(200) NULL);
+CREATE TABLE [KalaSefRad] (GKalaSefRadId uniqueidentifier NOT NULL PRIMARY KEY, GKalaId uniqueidentifier NULL, SefareshNo nvarchar(50) NULL, RadyabiNo nvarchar(50) NULL);
+CREATE TABLE [KalaAttribute] (GKalaID uniqueidentifier NULL, AttributeName nvarchar(100) NULL, AttributeValue nvarchar(200) NULL);
+CREATE TABLE [KalaGroupUser] (GGroupID uniqueidentifier NOT NULL, GUserID uniqueidentifier NOT NULL, PRIMARY KEY (GGroupID, GUserID));
+
+CREATE TABLE [tblBuyFactorItems] (GBuyFactorItemsID uniqueidentifier NOT NULL PRIMARY KEY, KalaID int NULL);
+CREATE TABLE [tblSelFactorItems] (GSelFactorItemsID uniqueidentifier NOT NULL PRIMARY KEY, KalaID int NULL);
+CREATE TABLE [tblRetBuyFactorItems] (GRetBuyFactorItemsID uniqueidentifier NOT NULL PRIMARY KEY, KalaID int NULL);
+CREATE TABLE [tblRetSelFactorItems] (GRetSelFactorItemsID uniqueidentifier NOT NULL PRIMARY KEY, KalaID int NULL);
+
+CREATE TABLE [BarcodePrintMaster] (
+    GBarcodePrintMasterID uniqueidentifier NOT NULL PRIMARY KEY,
+    GStatementPriceMainID uniqueidentifier NULL,
+    PrintDate nvarchar(10) NULL,
+    PrintCount int NULL,
+    Descrioption nvarchar(500) NULL,
+    GCompanyID uniqueidentifier NULL
+);
+
+CREATE TABLE [BarcodePrintDetail] (
+    GBarcodePrintDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GBarcodePrintMasterID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    BarcodePrintCount int NULL,
+    GCompanyID uniqueidentifier NULL
 );
