@@ -41,5 +41,14 @@ namespace Inventory.Data
         {
             return SqlHelper.Scalar("SELECT TOP 1 1 FROM [KalaOrderPoint] WHERE GInvID = @GInvID", new { GInvID }, SqlCon, SqlTran, DatabaseName);
         }
+
+        /// <summary>Sets the stock (Mojoodi) held in the order points of the goods and stores the ledger rows touch to their balance in the rows' year.</summary>
+        public static void UpdateFromSanadKala(List<SanadKalaEntity> LstSanadKala, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            foreach (SanadKalaEntity SanadKala in LstSanadKala)
+                SqlHelper.Execute("UPDATE [KalaOrderPoint] SET Mojoodi = (SELECT COALESCE(SUM(s.Varede - s.Sadere), 0) FROM [SanadKala] s"
+                    + " WHERE s.GKalaID = KalaOrderPoint.GKalaID AND s.GInvID = KalaOrderPoint.GInvID AND s.FinancialYear = @FinancialYear) WHERE GKalaID = @GKalaID AND GInvID = @GInvID",
+                    new { SanadKala.GKalaID, SanadKala.GInvID, SanadKala.FinancialYear }, SqlCon, SqlTran, DatabaseName);
+        }
     }
 }

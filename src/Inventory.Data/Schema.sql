@@ -149,7 +149,7 @@ CREATE TABLE [GroupKalaLenght] (
 
 CREATE TABLE [Inv] (
     GInvID uniqueidentifier NOT NULL PRIMARY KEY,
-    InvName nvarchar(100) NULL
+    InvName nvarchar(100) NULL, GCompanyID uniqueidentifier NULL, GAccID uniqueidentifier NULL, GTafzilID uniqueidentifier NULL, GTafzilID5 uniqueidentifier NULL, GTafzilID6 uniqueidentifier NULL, GKasrAccID uniqueidentifier NULL, GKasrTafzilID uniqueidentifier NULL, GKasrTafzilID5 uniqueidentifier NULL, GKasrTafzilID6 uniqueidentifier NULL
 );
 
 CREATE TABLE [SanadKala] (
@@ -243,7 +243,7 @@ CREATE TABLE [KalaOrderPoint] (
     AutoOrder bit NULL,
     OrderAmountTypeCode int NULL,
     OrderAmountFixed decimal(18,4) NULL,
-    BuyDeadLine int NULL
+    BuyDeadLine int NULL, Mojoodi decimal(18,4) NULL
 );
 
 -- Groups of goods: the columns that Kala.GetTopGroupName reads.
@@ -356,4 +356,90 @@ CREATE TABLE [SecondKalaGroupToKala] (
     GCompanyID uniqueidentifier NULL,
     GKalaID uniqueidentifier NULL,
     GSecondKalaGroupID uniqueidentifier NULL
+);
+
+-- Accounting vouchers and their lines, supplementary details of operations, settings of a financial year, formulas of goods.
+
+CREATE TABLE [Sanad] (
+    GSanadID uniqueidentifier NOT NULL PRIMARY KEY,
+    SanadID int NULL,
+    SanadNo nvarchar(50) NULL,
+    SanadDate nvarchar(10) NULL,
+    SanadTime nvarchar(10) NULL,
+    SanadDesc nvarchar(1000) NULL,
+    SanadNote1 nvarchar(200) NULL,
+    SanadNote2 nvarchar(200) NULL,
+    SanadNote3 nvarchar(200) NULL,
+    GCompanyID uniqueidentifier NULL,
+    FinancialYear int NULL,
+    GOperID uniqueidentifier NULL,
+    OperKind tinyint NULL,
+    OperNo nvarchar(50) NULL,
+    Status nvarchar(2) NULL,
+    [Count] int NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(10) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(10) NULL,
+    OkBy uniqueidentifier NULL,
+    OkDate nvarchar(10) NULL
+);
+
+CREATE TABLE [Sanadrad] (
+    GSanadradID uniqueidentifier NOT NULL PRIMARY KEY,
+    SanadradID int NULL,
+    GSanadID uniqueidentifier NULL,
+    GCompanyID uniqueidentifier NULL,
+    GAccID uniqueidentifier NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    GSubDetailIDVAT uniqueidentifier NULL,
+    Debit decimal(18,4) NULL,
+    Credit decimal(18,4) NULL,
+    DebitCurrency decimal(18,4) NULL,
+    CreditCurrency decimal(18,4) NULL,
+    AccKind tinyint NULL,
+    Description nvarchar(1000) NULL,
+    GCurrencyTypeID uniqueidentifier NULL,
+    CurrencyTypeName nvarchar(50) NULL,
+    CurrencyPrice decimal(18,4) NULL,
+    CurrencyRate decimal(18,4) NULL,
+    PriceType tinyint NULL,
+    GSerialID uniqueidentifier NULL,
+    SerialId int NULL,
+    MashmolKind tinyint NULL,
+    VatKind tinyint NULL,
+    ArticleTypeCode tinyint NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(10) NULL
+);
+
+CREATE TABLE [TakmilDetail] (
+    GTakmilDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GOperID uniqueidentifier NULL,
+    Description nvarchar(500) NULL
+);
+
+CREATE TABLE [GlobalValue] (
+    FinancialYear int NOT NULL PRIMARY KEY,
+    GVATAccId uniqueidentifier NULL,
+    GVATSubDetailID4 uniqueidentifier NULL,
+    GVATSubDetailID5 uniqueidentifier NULL,
+    GVATSubDetailID6 uniqueidentifier NULL,
+    GAvarezAccId uniqueidentifier NULL,
+    GAvarezSubDetailID4 uniqueidentifier NULL,
+    GAvarezSubDetailID5 uniqueidentifier NULL,
+    GAvarezSubDetailID6 uniqueidentifier NULL,
+    VATSubDetail4 int NULL,
+    VATSubDetail5 int NULL,
+    VATSubDetail6 int NULL
+);
+
+CREATE TABLE [KalaFormula] (
+    GKalaFormulaID uniqueidentifier NOT NULL PRIMARY KEY,
+    GKalaMasterID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    GCompanyID uniqueidentifier NULL,
+    Amount decimal(18,4) NULL
 );
