@@ -138,5 +138,11 @@ namespace Inventory.Data
         }
 
         #endregion
+
+        /// <summary>Deletes the ledger rows that the operation (GOperID, of the kind) wrote.</summary>
+        public static void DeleteSanadKalaByGOperID(Guid GOperID, byte OperKind, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            SqlHelper.Execute("DELETE FROM [SanadKala] WHERE GOperID = @GOperID AND OperKind = @OperKind", new { GOperID, OperKind }, SqlCon, SqlTran, DatabaseName);
+        }
     }
 }

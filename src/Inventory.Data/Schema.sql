@@ -357,3 +357,89 @@ CREATE TABLE [SecondKalaGroupToKala] (
     GKalaID uniqueidentifier NULL,
     GSecondKalaGroupID uniqueidentifier NULL
 );
+
+-- Stock counting: sheet types, countings with their stores, goods, counts and serials; stock balancing.
+
+CREATE TABLE [StoreWieldType] (
+    GStoreWieldTypeCode uniqueidentifier NOT NULL PRIMARY KEY,
+    StoreWieldTypeTitle nvarchar(100) NULL,
+    GCompanyID uniqueidentifier NULL
+);
+
+CREATE TABLE [StoreWield] (
+    GStoreWieldID uniqueidentifier NOT NULL PRIMARY KEY,
+    StoreWieldNo nvarchar(10) NULL,
+    FinancialYear int NULL,
+    DateRegister nvarchar(10) NULL,
+    StoreWieldNumber int NULL,
+    GCompanyID uniqueidentifier NULL,
+    GStoreWieldTypeCode uniqueidentifier NULL,
+    GSanadID uniqueidentifier NULL,
+    CountingTypeCode int NULL,
+    IsOffline bit NULL,
+    StoreWieldDesc nvarchar(500) NULL
+);
+
+CREATE TABLE [StoreWieldDetailInv] (
+    GStoreWieldDetailInvID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    GStoreWieldID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL
+);
+
+CREATE TABLE [StoreWieldDetailKala] (
+    GStoreWieldDetailKalaID uniqueidentifier NOT NULL PRIMARY KEY,
+    GStoreWieldID uniqueidentifier NULL,
+    GCompanyID uniqueidentifier NULL,
+    GStoreWieldDetailInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaSecUnitID uniqueidentifier NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [StoreWieldCounting] (
+    GStoreWieldCountingID uniqueidentifier NOT NULL PRIMARY KEY,
+    GStoreWieldID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    DecimalCounting1 decimal(18,4) NULL,
+    DecimalCounting2 decimal(18,4) NULL,
+    DecimalCounting3 decimal(18,4) NULL
+);
+
+CREATE TABLE [StoreWieldSerial] (
+    GStoreWieldSerialID uniqueidentifier NOT NULL PRIMARY KEY,
+    GStoreWieldID uniqueidentifier NULL,
+    SerialNo nvarchar(100) NULL
+);
+
+CREATE TABLE [StockInventoryBalancing] (
+    GStockInventoryBalancingID uniqueidentifier NOT NULL PRIMARY KEY,
+    StockInventoryBalancingNo nvarchar(50) NULL,
+    DateRegister nvarchar(10) NULL,
+    Amount decimal(18,4) NULL,
+    Price decimal(18,4) NULL,
+    Description nvarchar(500) NULL,
+    RadyabiNo nvarchar(50) NULL,
+    SefareshNo nvarchar(50) NULL,
+    GCompanyID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    GSanadID uniqueidentifier NULL,
+    GSanadKalaID uniqueidentifier NULL,
+    InventoryBalancingTypeCode int NULL,
+    GDebitMoinId uniqueidentifier NULL,
+    GDebitTafzilId uniqueidentifier NULL,
+    GDebitTafzil5Id uniqueidentifier NULL,
+    GDebitTafzil6Id uniqueidentifier NULL,
+    GCreditMoinId uniqueidentifier NULL,
+    GCreditTafzilId uniqueidentifier NULL,
+    GCreditTafzil5Id uniqueidentifier NULL,
+    GCreditTafzil6Id uniqueidentifier NULL,
+    GKalaSecUnitID uniqueidentifier NULL,
+    SecUnitQuantity decimal(18,4) NULL,
+    IsFromInd bit NULL,
+    CreatedName nvarchar(100) NULL
+);
