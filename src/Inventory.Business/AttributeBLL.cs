@@ -74,6 +74,7 @@ namespace Inventory.Business
                     listGuid = listGuid.Substring(1);
                     AttributeDetailDAL.Delete_Inverse(Attribute.GAttributeID, listGuid, _sqlConnection, _sqlTransaction, DatabaseName);
                 }
+                else AttributeDetailDAL.DeleteByGAttributeID(Attribute.GAttributeID, _sqlConnection, _sqlTransaction, DatabaseName);
 
 
                 foreach (AttributeDetailModel item in Attribute.lstAttributeDetail)

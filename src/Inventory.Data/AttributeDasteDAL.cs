@@ -18,7 +18,10 @@ namespace Inventory.Data
 
         public static AttributeDasteModel Select(Guid GAttributeDasteID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
         {
-            return SqlHelper.SelectOne<AttributeDasteModel>("SELECT * FROM [AttributeDaste] WHERE GAttributeDasteID = @GAttributeDasteID", new { GAttributeDasteID }, SqlCon, SqlTran, DatabaseName);
+            AttributeDasteModel AttributeDaste = SqlHelper.SelectOne<AttributeDasteModel>("SELECT * FROM [AttributeDaste] WHERE GAttributeDasteID = @GAttributeDasteID", new { GAttributeDasteID }, SqlCon, SqlTran, DatabaseName);
+            if (AttributeDaste != null)
+                AttributeDaste.LstAttributeDasteDetail = AttributeDasteDetailDAL.SelectByGAttributeDasteID(GAttributeDasteID, SqlCon, SqlTran, DatabaseName);
+            return AttributeDaste;
         }
 
         public static List<AttributeDasteModel> SelectAll(SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")

@@ -16,6 +16,11 @@ namespace Inventory.Data
             return AttributeDasteDetail.GAttributeDasteDetailID;
         }
 
+        public static List<AttributeDasteDetailModel> SelectByGAttributeDasteID(Guid GAttributeDasteID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            return SqlHelper.SelectList<AttributeDasteDetailModel>("SELECT * FROM [AttributeDasteDetail] WHERE GAttributeDasteID = @GAttributeDasteID ORDER BY AttributeDasteDetailName", new { GAttributeDasteID }, SqlCon, SqlTran, DatabaseName);
+        }
+
         public static void DeleteByGAttributeDasteID(Guid GAttributeDasteID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
         {
             SqlHelper.Execute("DELETE FROM [AttributeDasteDetail] WHERE GAttributeDasteID = @GAttributeDasteID", new { GAttributeDasteID }, SqlCon, SqlTran, DatabaseName);

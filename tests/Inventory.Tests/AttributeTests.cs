@@ -93,6 +93,10 @@ namespace Inventory.Tests
             Assert.DoesNotContain(Read.lstAttributeDetail, d => d.GAttributeDetailID == Dropped);
             Assert.All(Read.lstAttributeDetail, d => Assert.Equal(Company, d.GCompanyID));
 
+            Read.lstAttributeDetail = new List<AttributeDetailModel> { new AttributeDetailModel { AttributeDetailCode = "K", AttributeDetailValue = "K" } };
+            Bll.Update(Read);
+            Assert.Equal(new[] { "K" }, Bll.Select(new AttributeModel { GAttributeID = Attribute.GAttributeID }).lstAttributeDetail.Select(d => d.AttributeDetailValue));
+
             Bll.Delete(Read);
             Assert.Equal(0, Count("Attribute", "GAttributeID", Attribute.GAttributeID));
             Assert.Equal(0, Count("AttributeDetail", "GAttributeID", Attribute.GAttributeID));
@@ -182,7 +186,9 @@ namespace Inventory.Tests
             Daste.LstAttributeDasteDetail.Add(new AttributeDasteDetailModel { AttributeDasteDetailName = "b" });
             Guid Id = Bll.Insert(Daste);
             Assert.Equal(2, Count("AttributeDasteDetail", "GAttributeDasteID", Id));
-            Assert.Equal(Daste.AttributeDasteName, Bll.Select(new AttributeDasteModel { GAttributeDasteID = Id }).AttributeDasteName);
+            AttributeDasteModel Read = Bll.Select(new AttributeDasteModel { GAttributeDasteID = Id });
+            Assert.Equal(Daste.AttributeDasteName, Read.AttributeDasteName);
+            Assert.Equal(new[] { "a", "b" }, Read.LstAttributeDasteDetail.Select(d => d.AttributeDasteDetailName));
             Assert.Contains(Bll.SelectAll(), d => d.GAttributeDasteID == Id);
             Assert.Contains(Bll.SelectAllByDataSet().Tables[0].Rows.Cast<DataRow>(), r => (Guid)r["GAttributeDasteID"] == Id);
 
