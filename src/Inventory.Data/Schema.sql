@@ -442,6 +442,8 @@ CREATE TABLE [KalaFormula] (
     GKalaID uniqueidentifier NULL,
     GCompanyID uniqueidentifier NULL,
     Amount decimal(18,4) NULL
+);
+
 -- Stock counting: sheet types, countings with their stores, goods, counts and serials; stock balancing.
 
 CREATE TABLE [StoreWieldType] (
