@@ -64,6 +64,7 @@ namespace Inventory.Business
         }
         public void Delete(KalaGroupModel KalaGroup, string DatabaseName = "")
         {
+            if (!CanDelete(KalaGroup, DatabaseName)) return;
             Attribute2KalaGroupDAL.DeleteByGGroupID(KalaGroup.GGroupID, DatabaseName: DatabaseName);
             AttributeDetail2KalaGroupDAL.DeleteByGGroupID(KalaGroup.GGroupID, DatabaseName: DatabaseName);
             KalaGroup2AttributeDetailDAL.DeleteByGGroupID(KalaGroup.GGroupID, DatabaseName: DatabaseName);
