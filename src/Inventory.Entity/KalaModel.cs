@@ -24,6 +24,7 @@ namespace Inventory.Entity
         public List<KalaLabelModel> lstKalaLabel { get; set; } = new List<KalaLabelModel>();
         public List<KalaBarcodeModel> lstKalaBarcode { get; set; } = new List<KalaBarcodeModel>();
         public List<KalaSefRadModel> lstKalaSefRad { get; set; } = new List<KalaSefRadModel>();
+        public List<KalaFormulaModel> lstKalaFormula { get; set; } = new List<KalaFormulaModel>();
         public List<KalaDetailModel> lstKalaDetail { get; set; } = new List<KalaDetailModel>();
     }
 }
