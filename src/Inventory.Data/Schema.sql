@@ -411,6 +411,8 @@ CREATE TABLE [BarcodePrintDetail] (
     GKalaID uniqueidentifier NULL,
     BarcodePrintCount int NULL,
     GCompanyID uniqueidentifier NULL
+);
+
 -- Accounting vouchers and their lines, supplementary details of operations, settings of a financial year, formulas of goods.
 
 CREATE TABLE [Sanad] (
