@@ -357,3 +357,68 @@ CREATE TABLE [SecondKalaGroupToKala] (
     GKalaID uniqueidentifier NULL,
     GSecondKalaGroupID uniqueidentifier NULL
 );
+
+-- Transfers between stores, transfer requests, receipts carried over by transfer, order transfers, transfer vouchers.
+
+CREATE TABLE [Transfer] (
+    GTransferID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    TransferID int NULL,
+    TransferNo nvarchar(50) NULL,
+    TransferDate nvarchar(10) NULL,
+    RegDate nvarchar(10) NULL,
+    FinancialYear int NULL,
+    GFromInvID uniqueidentifier NULL,
+    GToInvID uniqueidentifier NULL,
+    SRFromInv bit NULL,
+    SRToInv bit NULL,
+    AtfNo nvarchar(50) NULL,
+    Description nvarchar(500) NULL,
+    FinalStatusCode tinyint NULL,
+    GCreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(10) NULL,
+    LastUpdatedDate nvarchar(10) NULL,
+    GOkBy uniqueidentifier NULL,
+    OkDate nvarchar(10) NULL,
+    GTransferRequestID uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL,
+    TahvilDate nvarchar(10) NULL,
+    TahvilTime nvarchar(5) NULL,
+    TahvilGirande nvarchar(100) NULL,
+    TahvilDesc nvarchar(500) NULL
+);
+
+CREATE TABLE [TransferItems] (
+    GTransferItemID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    GTransferID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantityv1 decimal(18,4) NULL,
+    QuantityDesc nvarchar(100) NULL,
+    GKalaSecUnitID uniqueidentifier NULL,
+    SecUnitQuantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL,
+    QualityCode uniqueidentifier NULL,
+    TransferItemsDesc nvarchar(500) NULL,
+    GRequestKalaDetailID uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL
+);
+
+CREATE TABLE [Transfers] (
+    GTransfersID uniqueidentifier NOT NULL PRIMARY KEY,
+    Description nvarchar(500) NULL
+);
+
+CREATE TABLE [TransfersDetail] (
+    GTransfersDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GTransfersID uniqueidentifier NULL,
+    GReceiptStockID uniqueidentifier NULL
+);
