@@ -55,11 +55,13 @@ namespace Inventory.Tests
             Assert.Contains(Bll.SelectAll(), v => v.GVarietyId == Id);
             Assert.Contains(Bll.SelectAllByDataSet().Tables[0].Rows.Cast<DataRow>(), r => (Guid)r["GVarietyId"] == Id);
 
-            Guid GKalaID = new KalaBLL().Insert(new KalaModel { KalaName = "k", GVarietyId = Id });
+            Guid GKalaID = Guid.NewGuid();
+            DatabaseFixture.Scalar("INSERT INTO Kala (GKalaID, KalaName, GVarietyId) VALUES (@Id, 'k', @Value)",
+                new SqlParameter("@Id", GKalaID), new SqlParameter("@Value", Id));
             Assert.False(Bll.Delete(new VarietyModel { GVarietyId = Id }));
             Assert.NotNull(Bll.Select(new VarietyModel { GVarietyId = Id }));
 
-            new KalaBLL().Delete(new KalaModel { GKalaID = GKalaID });
+            DatabaseFixture.Scalar("DELETE FROM Kala WHERE GKalaID = @Id", new SqlParameter("@Id", GKalaID));
             Assert.True(Bll.Delete(new VarietyModel { GVarietyId = Id }));
             Assert.Null(Bll.Select(new VarietyModel { GVarietyId = Id }));
         }
