@@ -62,7 +62,7 @@ namespace Inventory.Business
             string[] RecordData;
             System.IO.StreamReader MyStreamReader;
 
-            using (MyStreamReader = new System.IO.StreamReader(source + @"\" + SystemTransferItem.TableFileName))
+            using (MyStreamReader = new System.IO.StreamReader(System.IO.Path.Combine(source, SystemTransferItem.TableFileName)))
             {
                 Line = MyStreamReader.ReadLine();
                 char[] sep = new char[1];

@@ -592,3 +592,58 @@ CREATE TABLE [TransfersDetail] (
     GTransfersID uniqueidentifier NULL,
     GReceiptStockID uniqueidentifier NULL
 );
+
+-- Shipping goods to and receiving them back from maintenance centres; definitions of data transfers between systems.
+
+CREATE TABLE [ShippingToMC] (
+    GShippingToMCID uniqueidentifier NOT NULL PRIMARY KEY,
+    ShippingToMCDate nvarchar(10) NULL
+);
+
+CREATE TABLE [ShippingToMCDetail] (
+    GShippingToMCDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GShippingToMCID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GkalaID uniqueidentifier NULL,
+    GSecKalaUnitID uniqueidentifier NULL,
+    Quntity decimal(18,4) NULL,
+    SecQuantity decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [ReceiveFromMC] (
+    GReceiveFromMCID uniqueidentifier NOT NULL PRIMARY KEY,
+    ReceiveFromMCDate nvarchar(10) NULL
+);
+
+CREATE TABLE [ReceiveFromMCDetail] (
+    GReceiveFromMCDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GReceiveFromMCID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GkalaID uniqueidentifier NULL,
+    GSecKalaUnitID uniqueidentifier NULL,
+    Quntity decimal(18,4) NULL,
+    SecQuantity decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [SystemTransfer] (
+    GSystemTransferID uniqueidentifier NOT NULL PRIMARY KEY,
+    SystemTransferCode int NULL,
+    SystemTransferName nvarchar(100) NULL
+);
+
+CREATE TABLE [SystemTransferItem] (
+    GSystemTransferItemID uniqueidentifier NOT NULL PRIMARY KEY,
+    GSystemTransferID uniqueidentifier NULL,
+    TransferTablePriority int NULL,
+    TransferTableName nvarchar(100) NULL,
+    PKFieldName nvarchar(100) NULL,
+    ParentTransferTableName nvarchar(100) NULL,
+    TableFileName nvarchar(200) NULL,
+    TableType int NULL,
+    TableDateName nvarchar(100) NULL,
+    TableDateType int NULL
+);

@@ -114,5 +114,16 @@ namespace Inventory.Data
             }
             return Item;
         }
+
+        /// <summary>Runs a command whose parameters are @p0, @p1, … standing for the values in that order (a null value as NULL).</summary>
+        public static int ExecuteValues(string Sql, object[] Values, SqlConnection SqlCon, SqlTransaction SqlTran, string DatabaseName)
+        {
+            return Run(Sql, null, SqlCon, SqlTran, DatabaseName, Cmd =>
+            {
+                for (int i = 0; i < Values.Length; i++)
+                    Cmd.Parameters.AddWithValue("@p" + i, Values[i] ?? DBNull.Value);
+                return Cmd.ExecuteNonQuery();
+            });
+        }
     }
 }
