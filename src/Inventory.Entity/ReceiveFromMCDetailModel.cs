@@ -3,16 +3,9 @@ using System;
 namespace Inventory.Entity
 {
     /// <summary>One good of a document of receiving goods back from a maintenance centre.</summary>
-    public class ReceiveFromMCDetailModel
+    public class ReceiveFromMCDetailModel : MCDetailModel
     {
         public Guid GReceiveFromMCDetailID { get; set; }
         public Guid GReceiveFromMCID { get; set; }
-        public Guid GInvID { get; set; }
-        public Guid GkalaID { get; set; }
-        public Guid GSecKalaUnitID { get; set; }
-        public decimal Quntity { get; set; }
-        public decimal SecQuantity { get; set; }
-        public string SefareshNo { get; set; }
-        public string RadyabiNo { get; set; }
     }
 }
