@@ -138,5 +138,58 @@ namespace Inventory.Data
         }
 
         #endregion
+
+        #region Transfers and the move to a new year
+
+        /// <summary>Deletes the ledger rows of the kind written by the transfers made from the request.</summary>
+        public static void DeleteSanadKalaByTransferRequestID(Guid GTransferRequestID, byte OperKind, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            SqlHelper.Execute("DELETE FROM [SanadKala] WHERE OperKind = @OperKind AND GOperID IN (SELECT GTransferID FROM [Transfer] WHERE GTransferRequestID = @GTransferRequestID)",
+                new { GTransferRequestID, OperKind }, SqlCon, SqlTran, DatabaseName);
+        }
+
+        /// <summary>Unlocks every store for the year.</summary>
+        public static void DeleteLockInvStatus(int FinancialYear, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            SqlHelper.Execute("DELETE FROM [InvStatus] WHERE FinancialYear = @FinancialYear", new { FinancialYear }, SqlCon, SqlTran, DatabaseName);
+        }
+
+        /// <summary>Locks the stores for the year.</summary>
+        public static void UpdateInvStatus(List<InvModel> LstInv, int FinancialYear, string CompanyID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            foreach (InvModel Inv in LstInv)
+                SqlHelper.Execute("INSERT INTO [InvStatus] (GInvID, FinancialYear, CompanyID) VALUES (@GInvID, @FinancialYear, @CompanyID)", new { Inv.GInvID, FinancialYear, CompanyID }, SqlCon, SqlTran, DatabaseName);
+        }
+
+        /// <summary>
+        /// Makes each store's closing stock of the year (quantity, at the average price of what came in) its opening stock (kind 132) of the next year.
+        /// A good left without stock or without a price is not carried and is reported.
+        /// </summary>
+        public static List<DORSANEX.CommonLibrary.ErrorEntity> TransferInvToNewYear(List<InvModel> lstInv, int FinancialYear, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            List<DORSANEX.CommonLibrary.ErrorEntity> LstError = new List<DORSANEX.CommonLibrary.ErrorEntity>();
+            foreach (InvModel Inv in lstInv)
+            {
+                DataTable Closing = SqlHelper.SelectDataSet("SELECT s.GKalaID, k.KalaNo, k.KalaName, SUM(s.Varede - s.Sadere) AS Quantity,"
+                    + " ISNULL(SUM(CASE WHEN s.Varede > 0 THEN s.TotalPrice ELSE 0 END) / NULLIF(SUM(s.Varede), 0), 0) AS UnitPrice"
+                    + " FROM [SanadKala] s LEFT JOIN [Kala] k ON k.GKalaID = s.GKalaID WHERE s.GInvID = @GInvID AND s.FinancialYear = @FinancialYear GROUP BY s.GKalaID, k.KalaNo, k.KalaName",
+                    new { Inv.GInvID, FinancialYear }, SqlCon, SqlTran, DatabaseName).Tables[0];
+                List<InvKalaEntity> LstInvKala = new List<InvKalaEntity>();
+                foreach (DataRow Row in Closing.Rows)
+                {
+                    decimal Quantity = Convert.ToDecimal(Row["Quantity"]), UnitPrice = Convert.ToDecimal(Row["UnitPrice"]);
+                    if (Quantity > 0 && UnitPrice > 0)
+                        LstInvKala.Add(new InvKalaEntity { GKalaID = new Guid(Row["GKalaID"].ToString()), Quantity = Quantity, UnitPrice = UnitPrice });
+                    else
+                        LstError.Add(new DORSANEX.CommonLibrary.ErrorEntity { ECode = Row["KalaNo"].ToString(), EName = Row["KalaName"].ToString(), ECode1 = Inv.GInvID.ToString(),
+                            EDesc = Quantity > 0 ? "The good has no price." : "The good has no stock." });
+                }
+                InsertInvKala(LstInvKala, Inv.GInvID, FinancialYear + 1, SqlCon, SqlTran, DatabaseName);
+                InsertSanadKalaByInvKala(Inv.GInvID, FinancialYear + 1, SqlCon, SqlTran, DatabaseName);
+            }
+            return LstError;
+        }
+
+        #endregion
     }
 }

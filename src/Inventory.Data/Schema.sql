@@ -422,3 +422,54 @@ CREATE TABLE [TransfersDetail] (
     GTransfersID uniqueidentifier NULL,
     GReceiptStockID uniqueidentifier NULL
 );
+
+CREATE TABLE [TransferRequest] (
+    GTransferRequestID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    TransferRequestNo nvarchar(50) NULL,
+    FinancialYear int NULL,
+    GToInvID uniqueidentifier NULL,
+    Description nvarchar(500) NULL,
+    FinalStatusCode tinyint NULL,
+    GCreatedBy uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL
+);
+
+CREATE TABLE [TransferRequestItems] (
+    GTransferRequestItemID uniqueidentifier NOT NULL PRIMARY KEY,
+    GTransferRequestID uniqueidentifier NULL,
+    GCompanyID uniqueidentifier NULL,
+    GInvId uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    ApproveAmount decimal(18,4) NULL,
+    QuantityDesc nvarchar(100) NULL,
+    QualityCode uniqueidentifier NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL,
+    TransferItemsDesc nvarchar(500) NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL
+);
+
+CREATE TABLE [OrderTransfers] (
+    GOrderTransfersID uniqueidentifier NOT NULL PRIMARY KEY,
+    Description nvarchar(500) NULL
+);
+
+CREATE TABLE [OrderTransfersDetail] (
+    GOrderTransfersDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GOrderTransfersID uniqueidentifier NULL,
+    GOrderStockID uniqueidentifier NULL
+);
+
+-- Stores locked for a financial year (the move to a new year).
+CREATE TABLE [InvStatus] (
+    GInvID uniqueidentifier NOT NULL,
+    FinancialYear int NOT NULL,
+    CompanyID nvarchar(50) NULL
+);

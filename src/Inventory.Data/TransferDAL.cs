@@ -45,6 +45,33 @@ namespace Inventory.Data
             SqlHelper.Execute("DELETE FROM [Transfer] WHERE GTransferID = @GTransferID", new { GTransferID }, SqlCon, SqlTran, DatabaseName);
         }
 
+        /// <summary>Deletes the transfer with its items and its ledger rows (OperKind).</summary>
+        public static void Delete(TransferModel Transfer, byte OperKind, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            SanadKalaData.DeleteSanadKalaByGOperID(Transfer.GTransferID, OperKind, SqlCon, SqlTran, DatabaseName);
+            TransferItemsDAL.DeleteByGTransferID(Transfer.GTransferID, SqlCon, SqlTran, DatabaseName);
+            Delete(Transfer.GTransferID, SqlCon, SqlTran, DatabaseName);
+        }
+
+        /// <summary>Deletes the transfers made from the request, with their items.</summary>
+        public static void DeleteByGTransferRequestID(Guid GTransferRequestID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            SqlHelper.Execute("DELETE FROM [TransferItems] WHERE GTransferID IN (SELECT GTransferID FROM [Transfer] WHERE GTransferRequestID = @GTransferRequestID)", new { GTransferRequestID }, SqlCon, SqlTran, DatabaseName);
+            SqlHelper.Execute("DELETE FROM [Transfer] WHERE GTransferRequestID = @GTransferRequestID", new { GTransferRequestID }, SqlCon, SqlTran, DatabaseName);
+        }
+
+        /// <summary>True when transfers have been made from the request.</summary>
+        public static bool SelectByGTransferRequestID(Guid GTransferRequestID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            return SqlHelper.Scalar("SELECT TOP 1 1 FROM [Transfer] WHERE GTransferRequestID = @GTransferRequestID", new { GTransferRequestID }, SqlCon, SqlTran, DatabaseName) != null;
+        }
+
+        /// <summary>The number after the year's highest transfer number.</summary>
+        public static string GetNextNo(int FinancialYear, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            return Convert.ToString(SqlHelper.Scalar("SELECT ISNULL(MAX(CAST(TransferNo AS int)), 0) + 1 FROM [Transfer] WHERE FinancialYear = @FinancialYear", new { FinancialYear }, SqlCon, SqlTran, DatabaseName));
+        }
+
         public static TransferModel Select(Guid GTransferID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
         {
             return SqlHelper.SelectOne<TransferModel>("SELECT * FROM [Transfer] WHERE GTransferID = @GTransferID", new { GTransferID }, SqlCon, SqlTran, DatabaseName);
@@ -53,6 +80,20 @@ namespace Inventory.Data
         public static List<TransferModel> SelectAll(SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
         {
             return SqlHelper.SelectList<TransferModel>("SELECT * FROM [Transfer] ORDER BY FinancialYear, TransferDate, TransferNo", null, SqlCon, SqlTran, DatabaseName);
+        }
+
+        /// <summary>The year's transfers dated in the month.</summary>
+        public static List<TransferModel> SelectAllByMonth(int FinancialYear, int Month, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            return SqlHelper.SelectList<TransferModel>("SELECT * FROM [Transfer] WHERE FinancialYear = @FinancialYear AND TransferDate LIKE @Month ORDER BY TransferDate, TransferNo",
+                new { FinancialYear, Month = "____/" + Month.ToString("00") + "/%" }, SqlCon, SqlTran, DatabaseName);
+        }
+
+        /// <summary>The year's transfers made by the user GuCode.</summary>
+        public static List<TransferModel> SelectAllByFinancialYear(int FinancialYear, Guid GuCode, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            return SqlHelper.SelectList<TransferModel>("SELECT * FROM [Transfer] WHERE FinancialYear = @FinancialYear AND GCreatedBy = @GuCode ORDER BY TransferDate, TransferNo",
+                new { FinancialYear, GuCode }, SqlCon, SqlTran, DatabaseName);
         }
 
         public static object SelectByGFromInvIDTop(Guid GInvID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")

@@ -11,22 +11,25 @@ namespace Inventory.Data
         private const string Columns = "GTransferItemID, GCompanyID, GTransferID, GKalaID, Quantityv1, QuantityDesc, GKalaSecUnitID, SecUnitQuantity, UnitPrice, SefareshNo, RadyabiNo,"
             + " QualityCode, TransferItemsDesc, GRequestKalaDetailID, GSaleRequestID, CenterProjectId1, CenterProjectId2, MasrafUnitId";
 
-        /// <summary>Writes the item when the transfer's source store holds its quantity of the good in the transfer's year; else refuses it.</summary>
         public static Guid Insert(TransferItemsModel TransferItem, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
         {
             if (TransferItem.GTransferItemID == Guid.Empty)
                 TransferItem.GTransferItemID = Guid.NewGuid();
-            int Written = SqlHelper.Execute("INSERT INTO [TransferItems] (" + Columns + ") SELECT @" + Columns.Replace(", ", ", @") + " FROM [Transfer] t WHERE t.GTransferID = @GTransferID"
-                + " AND (SELECT ISNULL(SUM(s.Varede - s.Sadere), 0) FROM [SanadKala] s WHERE s.GInvID = t.GFromInvID AND s.GKalaID = @GKalaID AND s.FinancialYear = t.FinancialYear) >= @Quantityv1",
-                TransferItem, SqlCon, SqlTran, DatabaseName);
-            if (Written == 0)
-                throw new InvalidOperationException("The source store does not hold " + TransferItem.Quantityv1 + " of the good " + TransferItem.GKalaID + ".");
+            SqlHelper.Execute("INSERT INTO [TransferItems] (" + Columns + ") VALUES (@" + Columns.Replace(", ", ", @") + ")", TransferItem, SqlCon, SqlTran, DatabaseName);
             return TransferItem.GTransferItemID;
         }
 
         public static List<TransferItemsModel> SelectByGTransferID(Guid GTransferID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
         {
             return SqlHelper.SelectList<TransferItemsModel>("SELECT * FROM [TransferItems] WHERE GTransferID = @GTransferID", new { GTransferID }, SqlCon, SqlTran, DatabaseName);
+        }
+
+        /// <summary>The items with KalaMojodi, the stock of each good in the source store up to TransferDate, leaving out the transfer itself.</summary>
+        public static List<TransferItemsModel> SelectAllByStatement(Guid GTransferID, string TransferDate, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            return SqlHelper.SelectList<TransferItemsModel>("SELECT i.*, (SELECT ISNULL(SUM(s.Varede - s.Sadere), 0) FROM [SanadKala] s WHERE s.GInvID = t.GFromInvID AND s.GKalaID = i.GKalaID"
+                + " AND s.FinancialYear = t.FinancialYear AND s.OperDate <= @TransferDate AND s.GOperID <> i.GTransferID) AS KalaMojodi"
+                + " FROM [TransferItems] i JOIN [Transfer] t ON t.GTransferID = i.GTransferID WHERE i.GTransferID = @GTransferID", new { GTransferID, TransferDate }, SqlCon, SqlTran, DatabaseName);
         }
 
         public static void DeleteByGTransferID(Guid GTransferID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
