@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using BuyAndSale.Entity;
 
 namespace Inventory.Entity
 {
@@ -24,6 +25,7 @@ namespace Inventory.Entity
         public Guid CenterProjectId1 { get; set; }
         public Guid CenterProjectId2 { get; set; }
         public Guid MasrafUnitId { get; set; }
+        public TakmilDetailModel TakmilDetail { get; set; } = new TakmilDetailModel();
         public List<KalaSerialModel> LstSerials { get; set; } = new List<KalaSerialModel>();
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using BuyAndSale.Entity;
 
 namespace Inventory.Entity
 {
@@ -33,6 +34,7 @@ namespace Inventory.Entity
         public string TahvilTime { get; set; }
         public string TahvilGirande { get; set; }
         public string TahvilDesc { get; set; }
+        public TakmilDetailModel MasterTakmilDetail { get; set; } = new TakmilDetailModel();
         public List<TransferItemsModel> lstTransferItemsM { get; set; } = new List<TransferItemsModel>();
     }
 }
