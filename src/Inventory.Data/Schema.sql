@@ -358,120 +358,6 @@ CREATE TABLE [SecondKalaGroupToKala] (
     GSecondKalaGroupID uniqueidentifier NULL
 );
 
--- Transfers between stores, transfer requests, receipts carried over by transfer, order transfers, transfer vouchers.
-
-CREATE TABLE [Transfer] (
-    GTransferID uniqueidentifier NOT NULL PRIMARY KEY,
-    GCompanyID uniqueidentifier NULL,
-    TransferID int NULL,
-    TransferNo nvarchar(50) NULL,
-    TransferDate nvarchar(10) NULL,
-    RegDate nvarchar(10) NULL,
-    FinancialYear int NULL,
-    GFromInvID uniqueidentifier NULL,
-    GToInvID uniqueidentifier NULL,
-    SRFromInv bit NULL,
-    SRToInv bit NULL,
-    AtfNo nvarchar(50) NULL,
-    Description nvarchar(500) NULL,
-    FinalStatusCode tinyint NULL,
-    GCreatedBy uniqueidentifier NULL,
-    CreatedDate nvarchar(10) NULL,
-    LastUpdatedDate nvarchar(10) NULL,
-    GOkBy uniqueidentifier NULL,
-    OkDate nvarchar(10) NULL,
-    GTransferRequestID uniqueidentifier NULL,
-    GSaleRequestID uniqueidentifier NULL,
-    CenterProjectId1 uniqueidentifier NULL,
-    CenterProjectId2 uniqueidentifier NULL,
-    MasrafUnitId uniqueidentifier NULL,
-    TahvilDate nvarchar(10) NULL,
-    TahvilTime nvarchar(5) NULL,
-    TahvilGirande nvarchar(100) NULL,
-    TahvilDesc nvarchar(500) NULL
-);
-
-CREATE TABLE [TransferItems] (
-    GTransferItemID uniqueidentifier NOT NULL PRIMARY KEY,
-    GCompanyID uniqueidentifier NULL,
-    GTransferID uniqueidentifier NULL,
-    GKalaID uniqueidentifier NULL,
-    Quantityv1 decimal(18,4) NULL,
-    QuantityDesc nvarchar(100) NULL,
-    GKalaSecUnitID uniqueidentifier NULL,
-    SecUnitQuantity decimal(18,4) NULL,
-    UnitPrice decimal(18,4) NULL,
-    SefareshNo nvarchar(50) NULL,
-    RadyabiNo nvarchar(50) NULL,
-    QualityCode uniqueidentifier NULL,
-    TransferItemsDesc nvarchar(500) NULL,
-    GRequestKalaDetailID uniqueidentifier NULL,
-    GSaleRequestID uniqueidentifier NULL,
-    CenterProjectId1 uniqueidentifier NULL,
-    CenterProjectId2 uniqueidentifier NULL,
-    MasrafUnitId uniqueidentifier NULL
-);
-
-CREATE TABLE [Transfers] (
-    GTransfersID uniqueidentifier NOT NULL PRIMARY KEY,
-    Description nvarchar(500) NULL
-);
-
-CREATE TABLE [TransfersDetail] (
-    GTransfersDetailID uniqueidentifier NOT NULL PRIMARY KEY,
-    GTransfersID uniqueidentifier NULL,
-    GReceiptStockID uniqueidentifier NULL
-);
-
-CREATE TABLE [TransferRequest] (
-    GTransferRequestID uniqueidentifier NOT NULL PRIMARY KEY,
-    GCompanyID uniqueidentifier NULL,
-    TransferRequestNo nvarchar(50) NULL,
-    FinancialYear int NULL,
-    GToInvID uniqueidentifier NULL,
-    Description nvarchar(500) NULL,
-    FinalStatusCode tinyint NULL,
-    GCreatedBy uniqueidentifier NULL,
-    GSaleRequestID uniqueidentifier NULL,
-    CenterProjectId1 uniqueidentifier NULL,
-    CenterProjectId2 uniqueidentifier NULL,
-    MasrafUnitId uniqueidentifier NULL
-);
-
-CREATE TABLE [TransferRequestItems] (
-    GTransferRequestItemID uniqueidentifier NOT NULL PRIMARY KEY,
-    GTransferRequestID uniqueidentifier NULL,
-    GCompanyID uniqueidentifier NULL,
-    GInvId uniqueidentifier NULL,
-    GKalaID uniqueidentifier NULL,
-    ApproveAmount decimal(18,4) NULL,
-    QuantityDesc nvarchar(100) NULL,
-    QualityCode uniqueidentifier NULL,
-    SefareshNo nvarchar(50) NULL,
-    RadyabiNo nvarchar(50) NULL,
-    TransferItemsDesc nvarchar(500) NULL,
-    GSaleRequestID uniqueidentifier NULL,
-    CenterProjectId1 uniqueidentifier NULL,
-    CenterProjectId2 uniqueidentifier NULL,
-    MasrafUnitId uniqueidentifier NULL
-);
-
-CREATE TABLE [OrderTransfers] (
-    GOrderTransfersID uniqueidentifier NOT NULL PRIMARY KEY,
-    Description nvarchar(500) NULL
-);
-
-CREATE TABLE [OrderTransfersDetail] (
-    GOrderTransfersDetailID uniqueidentifier NOT NULL PRIMARY KEY,
-    GOrderTransfersID uniqueidentifier NULL,
-    GOrderStockID uniqueidentifier NULL
-);
-
--- Stores locked for a financial year (the move to a new year).
-CREATE TABLE [InvStatus] (
-    GInvID uniqueidentifier NOT NULL,
-    FinancialYear int NOT NULL,
-    CompanyID nvarchar(50) NULL
 -- Accounting vouchers and their lines, supplementary details of operations, settings of a financial year, formulas of goods.
 
 CREATE TABLE [Sanad] (
@@ -642,4 +528,120 @@ CREATE TABLE [StockInventoryBalancing] (
     SecUnitQuantity decimal(18,4) NULL,
     IsFromInd bit NULL,
     CreatedName nvarchar(100) NULL
+);
+
+-- Transfers between stores, transfer requests, receipts carried over by transfer, order transfers, transfer vouchers.
+
+CREATE TABLE [Transfer] (
+    GTransferID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    TransferID int NULL,
+    TransferNo nvarchar(50) NULL,
+    TransferDate nvarchar(10) NULL,
+    RegDate nvarchar(10) NULL,
+    FinancialYear int NULL,
+    GFromInvID uniqueidentifier NULL,
+    GToInvID uniqueidentifier NULL,
+    SRFromInv bit NULL,
+    SRToInv bit NULL,
+    AtfNo nvarchar(50) NULL,
+    Description nvarchar(500) NULL,
+    FinalStatusCode tinyint NULL,
+    GCreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(10) NULL,
+    LastUpdatedDate nvarchar(10) NULL,
+    GOkBy uniqueidentifier NULL,
+    OkDate nvarchar(10) NULL,
+    GTransferRequestID uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL,
+    TahvilDate nvarchar(10) NULL,
+    TahvilTime nvarchar(5) NULL,
+    TahvilGirande nvarchar(100) NULL,
+    TahvilDesc nvarchar(500) NULL
+);
+
+CREATE TABLE [TransferItems] (
+    GTransferItemID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    GTransferID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantityv1 decimal(18,4) NULL,
+    QuantityDesc nvarchar(100) NULL,
+    GKalaSecUnitID uniqueidentifier NULL,
+    SecUnitQuantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL,
+    QualityCode uniqueidentifier NULL,
+    TransferItemsDesc nvarchar(500) NULL,
+    GRequestKalaDetailID uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL
+);
+
+CREATE TABLE [Transfers] (
+    GTransfersID uniqueidentifier NOT NULL PRIMARY KEY,
+    Description nvarchar(500) NULL
+);
+
+CREATE TABLE [TransfersDetail] (
+    GTransfersDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GTransfersID uniqueidentifier NULL,
+    GReceiptStockID uniqueidentifier NULL
+);
+
+CREATE TABLE [TransferRequest] (
+    GTransferRequestID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    TransferRequestNo nvarchar(50) NULL,
+    FinancialYear int NULL,
+    GToInvID uniqueidentifier NULL,
+    Description nvarchar(500) NULL,
+    FinalStatusCode tinyint NULL,
+    GCreatedBy uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL
+);
+
+CREATE TABLE [TransferRequestItems] (
+    GTransferRequestItemID uniqueidentifier NOT NULL PRIMARY KEY,
+    GTransferRequestID uniqueidentifier NULL,
+    GCompanyID uniqueidentifier NULL,
+    GInvId uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    ApproveAmount decimal(18,4) NULL,
+    QuantityDesc nvarchar(100) NULL,
+    QualityCode uniqueidentifier NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL,
+    TransferItemsDesc nvarchar(500) NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL
+);
+
+CREATE TABLE [OrderTransfers] (
+    GOrderTransfersID uniqueidentifier NOT NULL PRIMARY KEY,
+    Description nvarchar(500) NULL
+);
+
+CREATE TABLE [OrderTransfersDetail] (
+    GOrderTransfersDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GOrderTransfersID uniqueidentifier NULL,
+    GOrderStockID uniqueidentifier NULL
+);
+
+-- Stores locked for a financial year (the move to a new year).
+CREATE TABLE [InvStatus] (
+    GInvID uniqueidentifier NOT NULL,
+    FinancialYear int NOT NULL,
+    CompanyID nvarchar(50) NULL
 );
