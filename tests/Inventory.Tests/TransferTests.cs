@@ -64,10 +64,10 @@ namespace Inventory.Tests
             Bll.UpdateForOK(new TransferModel { GTransferID = Id, GOkBy = User, OkDate = "1403/02/11", FinalStatusCode = 6 });
             Assert.Equal(6, Bll.Select(new TransferModel { GTransferID = Id }).FinalStatusCode);
 
-            TransferModel Given = NewTransfer(B, A, K, 1);
+            TransferModel Given = NewTransfer(A, B, K, 1);
             Given.GTransferID = Guid.NewGuid();
             Assert.Equal(Given.GTransferID, Bll.InsertWithId(Given));
-            Assert.Equal(4m, Stock(B, K));
+            Assert.Equal(6m, Stock(B, K));
 
             Bll.Delete(Bll.Select(new TransferModel { GTransferID = Id }), IntraTransfer);
             Assert.Equal(9m, Stock(A, K));
