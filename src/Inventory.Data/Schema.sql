@@ -530,7 +530,7 @@ CREATE TABLE [StockInventoryBalancing] (
     CreatedName nvarchar(100) NULL
 );
 
--- Transfers between stores, transfer requests, receipts carried over by transfer, order transfers, transfer vouchers.
+-- Transfers between stores, transfer requests, receipts and issue orders carried over by transfer, stores locked for a year (the move to a new year).
 
 CREATE TABLE [Transfer] (
     GTransferID uniqueidentifier NOT NULL PRIMARY KEY,
@@ -639,7 +639,6 @@ CREATE TABLE [OrderTransfersDetail] (
     GOrderStockID uniqueidentifier NULL
 );
 
--- Stores locked for a financial year (the move to a new year).
 CREATE TABLE [InvStatus] (
     GInvID uniqueidentifier NOT NULL,
     FinancialYear int NOT NULL,
