@@ -357,3 +357,95 @@ CREATE TABLE [SecondKalaGroupToKala] (
     GKalaID uniqueidentifier NULL,
     GSecondKalaGroupID uniqueidentifier NULL
 );
+
+-- Assembly and production: assemblies (Montaj) and goods assemblies (KalaAssembly), each with its products and consumed goods.
+
+CREATE TABLE [Montaj] (
+    GMontajID uniqueidentifier NOT NULL PRIMARY KEY,
+    MontajNo nvarchar(50) NULL,
+    MontajDate nvarchar(10) NULL,
+    MontajAtf nvarchar(100) NULL,
+    MontajDescription nvarchar(500) NULL,
+    GCompanyID uniqueidentifier NULL,
+    FinancialYear int NULL,
+    GOperID uniqueidentifier NULL,
+    OperKind tinyint NULL,
+    GSanadID uniqueidentifier NULL,
+    IsMontaj bit NULL,
+    StatusCode tinyint NULL,
+    StatusName nvarchar(100) NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(10) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(10) NULL
+);
+
+CREATE TABLE [MontajProduct] (
+    GMontajProductID uniqueidentifier NOT NULL PRIMARY KEY,
+    GMontajID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    CostPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [MontajConsum] (
+    GMontajConsumID uniqueidentifier NOT NULL PRIMARY KEY,
+    GMontajID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [KalaAssembly] (
+    GKalaAssemblyID uniqueidentifier NOT NULL PRIMARY KEY,
+    KalaAssemblyNo nvarchar(50) NULL,
+    KalaAssemblyDate nvarchar(10) NULL,
+    KalaAssemblyAtf nvarchar(100) NULL,
+    KalaAssemblyDescription nvarchar(500) NULL,
+    GCompanyID uniqueidentifier NULL,
+    FinancialYear int NULL,
+    GOperID uniqueidentifier NULL,
+    OperKind tinyint NULL,
+    GSanadID uniqueidentifier NULL,
+    IsMontaj bit NULL,
+    StatusCode tinyint NULL,
+    StatusName nvarchar(100) NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(10) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(10) NULL
+);
+
+CREATE TABLE [KalaAssemblyProduct] (
+    GKalaAssemblyProductID uniqueidentifier NOT NULL PRIMARY KEY,
+    GKalaAssemblyID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    CostPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [KalaAssemblyConsum] (
+    GKalaAssemblyConsumID uniqueidentifier NOT NULL PRIMARY KEY,
+    GKalaAssemblyID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);

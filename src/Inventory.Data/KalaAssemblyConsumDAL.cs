@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using Inventory.Entity;
+
+namespace Inventory.Data
+{
+    /// <summary>The goods that an assembly (KalaAssembly) consumes (table KalaAssemblyConsum).</summary>
+    public class KalaAssemblyConsumDAL : KalaConvertItemDAL<KalaAssemblyConsumModel, KalaAssemblyModel>
+    {
+        public static List<KalaAssemblyConsumModel> SelectByGKalaAssemblyID(Guid GKalaAssemblyID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "") => SelectByMaster(GKalaAssemblyID, SqlCon, SqlTran, DatabaseName);
+
+        public static void DeleteByGKalaAssemblyID(Guid GKalaAssemblyID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "") => DeleteByMaster(GKalaAssemblyID, SqlCon, SqlTran, DatabaseName);
+    }
+}
