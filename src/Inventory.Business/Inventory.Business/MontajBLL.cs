@@ -56,6 +56,7 @@ namespace Inventory.Business
                         Er.EDesc = Item.InvName;
                         LstError.Add(Er);
                     }
+                    DorsanexConnectionManager.CloseConnection(SqlCon, SqlTran);
                     return new Guid();
                 }
 
@@ -201,6 +202,7 @@ namespace Inventory.Business
                         Er.EDesc = Item.InvName;
                         LstError.Add(Er);
                     }
+                    DorsanexConnectionManager.CloseConnection(SqlCon, SqlTran);
                     return;
                 }
 
@@ -268,6 +270,7 @@ namespace Inventory.Business
                         Er.EDesc = Item.InvName;
                         LstError.Add(Er);
                     }
+                    DorsanexConnectionManager.CloseConnection(SqlCon, SqlTran);
                     return;
                 }
 
@@ -484,6 +487,7 @@ namespace Inventory.Business
                         Er.EDesc = Item.InvName;
                         LstError.Add(Er);
                     }
+                    DorsanexConnectionManager.CloseConnection(SqlCon, SqlTran);
                     return new Guid();
                 }
 

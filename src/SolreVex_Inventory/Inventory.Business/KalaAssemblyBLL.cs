@@ -71,6 +71,7 @@ namespace Inventory.Business
 
                     }
                     Guid gu = new Guid();
+                    DpaConnectionManager.CloseConnection(SqlCon, SqlTran);
                     return gu;
                 }
 
@@ -249,6 +250,7 @@ namespace Inventory.Business
                         LstError.Add(er);
 
                     }
+                    DpaConnectionManager.CloseConnection(SqlCon, SqlTran);
                     return;
                 }
                 if (AHelper.SystemType == Solrevex.ArgessAccounting)
@@ -315,6 +317,7 @@ namespace Inventory.Business
                         LstError.Add(er);
 
                     }
+                    DpaConnectionManager.CloseConnection(SqlCon, SqlTran);
                     return;
                 }
                 #endregion
@@ -529,6 +532,7 @@ namespace Inventory.Business
 
                     }
                     Guid gu = new Guid();
+                    DpaConnectionManager.CloseConnection(SqlCon, SqlTran);
                     return gu;
                 }
                 #endregion
