@@ -1,6 +1,6 @@
 namespace Inventory.Entity
 {
-    /// <summary>Status of a conversion of goods (assembly); KalaAssemblyBLL writes the same values as (byte)1 and (byte)6.</summary>
+    /// <summary>Status of a conversion (Montaj): waiting, or its accounting voucher written.</summary>
     public enum KalaConvertStatus
     {
         Waiting = 1,

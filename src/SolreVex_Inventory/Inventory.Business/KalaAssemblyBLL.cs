@@ -5,8 +5,12 @@ using System.Threading;
 using System.Collections.Generic;
 using Inventory.Data;
 using Inventory.Entity;
-using ArgessAccModel.Constants;
-using DPA.CommonLibrary;
+using ArgessAccModel = JalnovoAccModel;
+using DORSANEX.CommonLibrary;
+using ArgessAccData = JalnovoAccData;
+using DPA = DORSANEX;
+using DpaConnectionManager = Inventory.Data.DorsanexConnectionManager;
+using Solrevex = Inventory.Entity.Aplus;
 
 namespace Inventory.Business
 {
