@@ -358,14 +358,6 @@ CREATE TABLE [SecondKalaGroupToKala] (
     GSecondKalaGroupID uniqueidentifier NULL
 );
 
--- Assembly and production: assemblies (Montaj) and goods assemblies (KalaAssembly), each with its products and consumed goods.
-
-CREATE TABLE [Montaj] (
-    GMontajID uniqueidentifier NOT NULL PRIMARY KEY,
-    MontajNo nvarchar(50) NULL,
-    MontajDate nvarchar(10) NULL,
-    MontajAtf nvarchar(100) NULL,
-    MontajDescription nvarchar(500) NULL,
 -- Accounting vouchers and their lines, supplementary details of operations, settings of a financial year, formulas of goods.
 
 CREATE TABLE [Sanad] (
@@ -382,70 +374,6 @@ CREATE TABLE [Sanad] (
     FinancialYear int NULL,
     GOperID uniqueidentifier NULL,
     OperKind tinyint NULL,
-    GSanadID uniqueidentifier NULL,
-    IsMontaj bit NULL,
-    StatusCode tinyint NULL,
-    StatusName nvarchar(100) NULL,
-    CreatedBy uniqueidentifier NULL,
-    CreatedDate nvarchar(10) NULL,
-    LastUpdatedBy uniqueidentifier NULL,
-    LastUpdatedDate nvarchar(10) NULL
-);
-
-CREATE TABLE [MontajProduct] (
-    GMontajProductID uniqueidentifier NOT NULL PRIMARY KEY,
-    GMontajID uniqueidentifier NULL,
-    GInvID uniqueidentifier NULL,
-    GKalaID uniqueidentifier NULL,
-    Quantity decimal(18,4) NULL,
-    UnitPrice decimal(18,4) NULL,
-    TotalPrice decimal(18,4) NULL,
-    CostPrice decimal(18,4) NULL,
-    SefareshNo nvarchar(50) NULL,
-    RadyabiNo nvarchar(50) NULL
-);
-
-CREATE TABLE [MontajConsum] (
-    GMontajConsumID uniqueidentifier NOT NULL PRIMARY KEY,
-    GMontajID uniqueidentifier NULL,
-    GInvID uniqueidentifier NULL,
-    GKalaID uniqueidentifier NULL,
-    Quantity decimal(18,4) NULL,
-    UnitPrice decimal(18,4) NULL,
-    TotalPrice decimal(18,4) NULL,
-    SefareshNo nvarchar(50) NULL,
-    RadyabiNo nvarchar(50) NULL
-);
-
-CREATE TABLE [KalaAssembly] (
-    GKalaAssemblyID uniqueidentifier NOT NULL PRIMARY KEY,
-    KalaAssemblyNo nvarchar(50) NULL,
-    KalaAssemblyDate nvarchar(10) NULL,
-    KalaAssemblyAtf nvarchar(100) NULL,
-    KalaAssemblyDescription nvarchar(500) NULL,
-    GCompanyID uniqueidentifier NULL,
-    FinancialYear int NULL,
-    GOperID uniqueidentifier NULL,
-    OperKind tinyint NULL,
-    GSanadID uniqueidentifier NULL,
-    IsMontaj bit NULL,
-    StatusCode tinyint NULL,
-    StatusName nvarchar(100) NULL,
-    CreatedBy uniqueidentifier NULL,
-    CreatedDate nvarchar(10) NULL,
-    LastUpdatedBy uniqueidentifier NULL,
-    LastUpdatedDate nvarchar(10) NULL
-);
-
-CREATE TABLE [KalaAssemblyProduct] (
-    GKalaAssemblyProductID uniqueidentifier NOT NULL PRIMARY KEY,
-    GKalaAssemblyID uniqueidentifier NULL,
-    GInvID uniqueidentifier NULL,
-    GKalaID uniqueidentifier NULL,
-    Quantity decimal(18,4) NULL,
-    UnitPrice decimal(18,4) NULL,
-    TotalPrice decimal(18,4) NULL,
-    CostPrice decimal(18,4) NULL,
     OperNo nvarchar(50) NULL,
     Status nvarchar(2) NULL,
     [Count] int NULL,
@@ -557,16 +485,6 @@ CREATE TABLE [StoreWieldDetailKala] (
     RadyabiNo nvarchar(50) NULL
 );
 
-CREATE TABLE [KalaAssemblyConsum] (
-    GKalaAssemblyConsumID uniqueidentifier NOT NULL PRIMARY KEY,
-    GKalaAssemblyID uniqueidentifier NULL,
-    GInvID uniqueidentifier NULL,
-    GKalaID uniqueidentifier NULL,
-    Quantity decimal(18,4) NULL,
-    UnitPrice decimal(18,4) NULL,
-    TotalPrice decimal(18,4) NULL,
-    SefareshNo nvarchar(50) NULL,
-    RadyabiNo nvarchar(50) NULL
 CREATE TABLE [StoreWieldCounting] (
     GStoreWieldCountingID uniqueidentifier NOT NULL PRIMARY KEY,
     GStoreWieldID uniqueidentifier NULL,
@@ -610,4 +528,159 @@ CREATE TABLE [StockInventoryBalancing] (
     SecUnitQuantity decimal(18,4) NULL,
     IsFromInd bit NULL,
     CreatedName nvarchar(100) NULL
+-- Transfers between stores, transfer requests, receipts carried over by transfer, order transfers, transfer vouchers.
+
+CREATE TABLE [Transfer] (
+    GTransferID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    TransferID int NULL,
+    TransferNo nvarchar(50) NULL,
+    TransferDate nvarchar(10) NULL,
+    RegDate nvarchar(10) NULL,
+    FinancialYear int NULL,
+    GFromInvID uniqueidentifier NULL,
+    GToInvID uniqueidentifier NULL,
+    SRFromInv bit NULL,
+    SRToInv bit NULL,
+    AtfNo nvarchar(50) NULL,
+    Description nvarchar(500) NULL,
+    FinalStatusCode tinyint NULL,
+    GCreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(10) NULL,
+    LastUpdatedDate nvarchar(10) NULL,
+    GOkBy uniqueidentifier NULL,
+    OkDate nvarchar(10) NULL,
+    GTransferRequestID uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL,
+    TahvilDate nvarchar(10) NULL,
+    TahvilTime nvarchar(5) NULL,
+    TahvilGirande nvarchar(100) NULL,
+    TahvilDesc nvarchar(500) NULL
+);
+
+CREATE TABLE [TransferItems] (
+    GTransferItemID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    GTransferID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantityv1 decimal(18,4) NULL,
+    QuantityDesc nvarchar(100) NULL,
+    GKalaSecUnitID uniqueidentifier NULL,
+    SecUnitQuantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL,
+    QualityCode uniqueidentifier NULL,
+    TransferItemsDesc nvarchar(500) NULL,
+    GRequestKalaDetailID uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL
+);
+
+CREATE TABLE [Transfers] (
+    GTransfersID uniqueidentifier NOT NULL PRIMARY KEY,
+    Description nvarchar(500) NULL
+);
+
+CREATE TABLE [TransfersDetail] (
+    GTransfersDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GTransfersID uniqueidentifier NULL,
+    GReceiptStockID uniqueidentifier NULL
+);
+
+-- Assembly and production: assemblies (Montaj) and goods assemblies (KalaAssembly), each with its products and consumed goods.
+
+CREATE TABLE [Montaj] (
+    GMontajID uniqueidentifier NOT NULL PRIMARY KEY,
+    MontajNo nvarchar(50) NULL,
+    MontajDate nvarchar(10) NULL,
+    MontajAtf nvarchar(100) NULL,
+    MontajDescription nvarchar(500) NULL,
+    GCompanyID uniqueidentifier NULL,
+    FinancialYear int NULL,
+    GOperID uniqueidentifier NULL,
+    OperKind tinyint NULL,
+    GSanadID uniqueidentifier NULL,
+    IsMontaj bit NULL,
+    StatusCode tinyint NULL,
+    StatusName nvarchar(100) NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(10) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(10) NULL
+);
+
+CREATE TABLE [MontajProduct] (
+    GMontajProductID uniqueidentifier NOT NULL PRIMARY KEY,
+    GMontajID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    CostPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [MontajConsum] (
+    GMontajConsumID uniqueidentifier NOT NULL PRIMARY KEY,
+    GMontajID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [KalaAssembly] (
+    GKalaAssemblyID uniqueidentifier NOT NULL PRIMARY KEY,
+    KalaAssemblyNo nvarchar(50) NULL,
+    KalaAssemblyDate nvarchar(10) NULL,
+    KalaAssemblyAtf nvarchar(100) NULL,
+    KalaAssemblyDescription nvarchar(500) NULL,
+    GCompanyID uniqueidentifier NULL,
+    FinancialYear int NULL,
+    GOperID uniqueidentifier NULL,
+    OperKind tinyint NULL,
+    GSanadID uniqueidentifier NULL,
+    IsMontaj bit NULL,
+    StatusCode tinyint NULL,
+    StatusName nvarchar(100) NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(10) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(10) NULL
+);
+
+CREATE TABLE [KalaAssemblyProduct] (
+    GKalaAssemblyProductID uniqueidentifier NOT NULL PRIMARY KEY,
+    GKalaAssemblyID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    CostPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [KalaAssemblyConsum] (
+    GKalaAssemblyConsumID uniqueidentifier NOT NULL PRIMARY KEY,
+    GKalaAssemblyID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
 );
