@@ -15,29 +15,26 @@ namespace Inventory.Tests
     public class AssemblyTests
     {
         private const int Year = 1403;
-        private const byte KalaConvert = 140;
+        private List<ErrorEntity> Errors = new List<ErrorEntity>();
 
-        private static Guid NewKala(string KalaName)
+        /// <summary>A good (Product) made of another (Part, named "Part"), FormulaAmount of it to one, and a store with a stock account holding Stock of the part from the start of the year.</summary>
+        private static (Guid Product, Guid Part, Guid Inv) NewGoods(decimal Stock, decimal FormulaAmount = 0)
         {
-            Guid GKalaID = Guid.NewGuid();
-            DatabaseFixture.Scalar("INSERT INTO Kala (GKalaID, KalaNo, KalaName) VALUES (@Id, @No, @Name)",
-                new SqlParameter("@Id", GKalaID), new SqlParameter("@No", GKalaID.ToString("N").Substring(0, 10)), new SqlParameter("@Name", KalaName));
-            return GKalaID;
-        }
-
-        /// <summary>A store with a stock account, holding Quantity of the good from the start of the year.</summary>
-        private static Guid NewInv(Guid GKalaID, decimal Quantity)
-        {
-            Guid GInvID = InvDAL.Insert(new InvModel { InvName = "Store " + GKalaID, GAccID = Guid.NewGuid() });
-            new SanadKalaBLL().InsertInvKala(new List<InvKalaEntity> { new InvKalaEntity { GKalaID = GKalaID, Quantity = Quantity, UnitPrice = 100 } }, GInvID, Year);
-            return GInvID;
+            Guid Product = Guid.NewGuid(), Part = Guid.NewGuid();
+            foreach ((Guid Id, string Name) in new[] { (Product, "Product"), (Part, "Part") })
+                DatabaseFixture.Scalar("INSERT INTO Kala (GKalaID, KalaNo, KalaName) VALUES (@Id, @No, @Name)", new SqlParameter("@Id", Id), new SqlParameter("@No", Id.ToString("N").Substring(0, 10)), new SqlParameter("@Name", Name));
+            Guid Inv = InvDAL.Insert(new InvModel { InvName = "Store " + Part, GAccID = Guid.NewGuid() });
+            new SanadKalaBLL().InsertInvKala(new List<InvKalaEntity> { new InvKalaEntity { GKalaID = Part, Quantity = Stock, UnitPrice = 100 } }, Inv, Year);
+            if (FormulaAmount > 0)
+                KalaFormulaDAL.Insert(Product, Part, Guid.Empty, FormulaAmount);
+            return (Product, Part, Inv);
         }
 
         /// <summary>The ledger rows of the assembly, as (good, in, out), all of kind KalaConvert.</summary>
         private static void AssertLedger(Guid GOperID, params (Guid, decimal, decimal)[] Rows)
         {
             List<SanadKalaEntity> Ledger = new SanadKalaBLL().SelectAllByGOperID(GOperID);
-            Assert.All(Ledger, Row => Assert.Equal(KalaConvert, Row.OperKind));
+            Assert.All(Ledger, Row => Assert.Equal((byte)Operation.KalaConvert, Row.OperKind));
             Assert.Equal(Rows.OrderBy(r => r.Item1), Ledger.Select(Row => (Row.GKalaID, Row.Varede, Row.Sadere)).OrderBy(r => r.Item1));
         }
 
@@ -52,10 +49,9 @@ namespace Inventory.Tests
         [Fact]
         public void MontajIsAddedWithItsLedgerRowsAndVoucherThenReadListedEditedAndDeleted()
         {
-            Guid Product = NewKala("Table"), Part = NewKala("Leg"), Inv = NewInv(Part, 10);
+            var (Product, Part, Inv) = NewGoods(10);
             MontajBLL Bll = new MontajBLL();
-            List<ErrorEntity> Errors = new List<ErrorEntity>();
-            MontajModel Montaj = new MontajModel { FinancialYear = Year, MontajNo = "1", MontajDate = "1403/02/01", OperKind = KalaConvert };
+            MontajModel Montaj = new MontajModel { FinancialYear = Year, MontajNo = "1", MontajDate = "1403/02/01" };
             Montaj.lstMontajProduct.Add(new MontajProductModel { GKalaID = Product, GInvID = Inv, Quantity = 2, TotalPrice = 800 });
             Montaj.lstMontajConsum.Add(new MontajConsumModel { GKalaID = Part, GInvID = Inv, Quantity = 8, TotalPrice = 800 });
 
@@ -64,7 +60,7 @@ namespace Inventory.Tests
             AssertLedger(Id, (Product, 2, 0), (Part, 0, 8));
             MontajModel Read = Bll.Select(new MontajModel { GMontajID = Id });
             Assert.Equal((byte)KalaConvertStatus.EnterSanad, Read.StatusCode);
-            Assert.Equal("Leg", Assert.Single(Read.lstMontajConsum).KalaName);
+            Assert.Equal("Part", Assert.Single(Read.lstMontajConsum).KalaName);
             Assert.Equal(2m, Assert.Single(Read.lstMontajProduct).Quantity);
             AssertVoucher(Read.GSanadID, 800);
             Assert.Contains(Bll.SelectAll(Year), m => m.GMontajID == Id);
@@ -86,10 +82,9 @@ namespace Inventory.Tests
         [Fact]
         public void MontajMadeFromAListOfGoodsConsumesTheirFormulasAndGoesWithItsOperation()
         {
-            Guid Product = NewKala("Chair"), Part = NewKala("Seat"), Inv = NewInv(Part, 10), Oper = Guid.NewGuid();
-            KalaFormulaDAL.Insert(Product, Part, Guid.Empty, 2);
+            var (Product, Part, Inv) = NewGoods(10, 2);
+            Guid Oper = Guid.NewGuid();
             MontajBLL Bll = new MontajBLL();
-            List<ErrorEntity> Errors = new List<ErrorEntity>();
 
             Guid Id = Bll.InsertMontajByKalaList(Oper, 150, "R-7", new List<KalaEntitywithInv> { new KalaEntitywithInv { GKalaID = Product, GInvID = Inv, Amount = 3 } }, ref Errors, Guid.NewGuid(), Year);
             Assert.Empty(Errors);
@@ -105,15 +100,14 @@ namespace Inventory.Tests
         [Fact]
         public void MontajConsumingMoreThanTheStoreHoldsIsRefusedWithTheGoodsShort()
         {
-            Guid Product = NewKala("Lamp"), Part = NewKala("Bulb"), Inv = NewInv(Part, 2);
+            var (Product, Part, Inv) = NewGoods(2);
             MontajModel Montaj = new MontajModel { FinancialYear = Year, MontajNo = "2", MontajDate = "1403/02/01" };
             Montaj.lstMontajProduct.Add(new MontajProductModel { GKalaID = Product, GInvID = Inv, Quantity = 1 });
             Montaj.lstMontajConsum.Add(new MontajConsumModel { GKalaID = Part, GInvID = Inv, Quantity = 3 });
-            List<ErrorEntity> Errors = new List<ErrorEntity>();
 
             Assert.Equal(Guid.Empty, new MontajBLL().Insert(Montaj, ref Errors));
             ErrorEntity Error = Assert.Single(Errors);
-            Assert.Equal("Bulb", Error.EName);
+            Assert.Equal("Part", Error.EName);
             Assert.Equal("Store " + Part, Error.EDesc);
             Assert.DoesNotContain(new MontajBLL().SelectAll(Year), m => m.GMontajID == Montaj.GMontajID);
             Assert.Equal(0, Convert.ToInt32(DatabaseFixture.Scalar("SELECT COUNT(*) FROM SanadKala WHERE GKalaID = @Id", new SqlParameter("@Id", Product))));
@@ -122,9 +116,8 @@ namespace Inventory.Tests
         [Fact]
         public void KalaAssemblyWithoutVoucherGetsOneWhenEditedAndIsListedReadAndDeleted()
         {
-            Guid Product = NewKala("Desk"), Part = NewKala("Board"), Inv = NewInv(Part, 5);
+            var (Product, Part, Inv) = NewGoods(5);
             KalaAssemblyBLL Bll = new KalaAssemblyBLL();
-            List<ErrorEntity> Errors = new List<ErrorEntity>();
             KalaAssemblyModel Assembly = new KalaAssemblyModel { FinancialYear = Year, KalaAssemblyNo = "3", KalaAssemblyDate = "1403/03/01", IsMontaj = true, StatusCode = 1 };
             Assembly.lstKalaAssemblyProduct.Add(new KalaAssemblyProductModel { GKalaID = Product, GInvID = Inv, Quantity = 1, TotalPrice = 500 });
             Assembly.lstKalaAssemblyConsum.Add(new KalaAssemblyConsumModel { GKalaID = Part, GInvID = Inv, Quantity = 5, TotalPrice = 500 });
@@ -133,7 +126,7 @@ namespace Inventory.Tests
             AssertLedger(Id, (Product, 1, 0), (Part, 0, 5));
             KalaAssemblyModel Read = Bll.Select(new KalaAssemblyModel { GKalaAssemblyID = Id });
             Assert.Equal(Guid.Empty, Read.GSanadID);
-            Assert.Equal("Desk", Assert.Single(Read.lstKalaAssemblyProduct).KalaName);
+            Assert.Equal("Product", Assert.Single(Read.lstKalaAssemblyProduct).KalaName);
 
             Read.IsMontaj = false;
             Bll.Update(Read, ref Errors);
@@ -152,10 +145,9 @@ namespace Inventory.Tests
         [Fact]
         public void KalaAssemblyMadeAgainByItsOperationIsRewrittenNotAddedToAndGoesWithIt()
         {
-            Guid Product = NewKala("Shelf"), Part = NewKala("Bracket"), Inv = NewInv(Part, 20), Oper = Guid.NewGuid();
-            KalaFormulaDAL.Insert(Product, Part, Guid.Empty, 4);
+            var (Product, Part, Inv) = NewGoods(20, 4);
+            Guid Oper = Guid.NewGuid();
             KalaAssemblyBLL Bll = new KalaAssemblyBLL();
-            List<ErrorEntity> Errors = new List<ErrorEntity>();
             Guid Make(decimal Amount) => Bll.InsertKalaAssemblyByKalaList(Oper, 151, "P-1", new List<KalaEntitywithInv> { new KalaEntitywithInv { GKalaID = Product, GInvID = Inv, Amount = Amount } }, ref Errors, Guid.NewGuid(), Year);
 
             Guid Id = Make(2);
@@ -172,13 +164,11 @@ namespace Inventory.Tests
         [Fact]
         public void KalaAssemblyFromAListNeedingMoreThanTheStoreHoldsIsRefused()
         {
-            Guid Product = NewKala("Bike"), Part = NewKala("Wheel"), Inv = NewInv(Part, 3);
-            KalaFormulaDAL.Insert(Product, Part, Guid.Empty, 2);
-            List<ErrorEntity> Errors = new List<ErrorEntity>();
+            var (Product, Part, Inv) = NewGoods(3, 2);
 
             Guid Id = new KalaAssemblyBLL().InsertKalaAssemblyByKalaList(Guid.NewGuid(), 151, "P-2", new List<KalaEntitywithInv> { new KalaEntitywithInv { GKalaID = Product, GInvID = Inv, Amount = 2 } }, ref Errors, Guid.NewGuid(), Year);
             Assert.Equal(Guid.Empty, Id);
-            Assert.Equal("Wheel", Assert.Single(Errors).EName);
+            Assert.Equal("Part", Assert.Single(Errors).EName);
             Assert.Equal(0, Convert.ToInt32(DatabaseFixture.Scalar("SELECT COUNT(*) FROM KalaAssemblyProduct WHERE GKalaID = @Id", new SqlParameter("@Id", Product))));
         }
     }
