@@ -146,27 +146,6 @@ namespace Inventory.Data
             SqlHelper.Execute("DELETE FROM [SanadKala] WHERE GOperID = @GOperID AND OperKind = @OperKind", new { GOperID, OperKind }, SqlCon, SqlTran, DatabaseName);
         }
 
-<<<<<<< HEAD
-        #region Stock checks
-
-        /// <summary>
-        /// The goods of LstKala that would be short in their store: the stock there in the year up to Date, plus the changes given
-        /// (in, EntryKind 1: newValue less oldValue; out: oldValue less newValue), below zero. One a good and store, with its KalaNo, KalaName and InvName.
-        /// </summary>
-        public static List<KalaEntityChMojodi> CheckKalaMojoodiNew(List<KalaEntityChMojodi> LstKala, int FinancialYear, string Date, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
-        {
-            List<KalaEntityChMojodi> Result = new List<KalaEntityChMojodi>();
-            foreach (var Item in LstKala.GroupBy(k => new { k.GKalaID, k.GInvID }))
-            {
-                object Params = new { Item.Key.GKalaID, Item.Key.GInvID, FinancialYear, Date };
-                decimal Mojoodi = Convert.ToDecimal(SqlHelper.Scalar("SELECT COALESCE(SUM(Varede - Sadere), 0) FROM [SanadKala] WHERE GKalaID = @GKalaID AND GInvID = @GInvID AND FinancialYear = @FinancialYear AND OperDate <= @Date",
-                    Params, SqlCon, SqlTran, DatabaseName)) + Item.Sum(k => k.EntryKind == 1 ? k.newValue - k.oldValue : k.oldValue - k.newValue);
-                if (Mojoodi < 0)
-                    Result.Add(SqlHelper.SelectOne<KalaEntityChMojodi>("SELECT GKalaID, KalaNo, KalaName, (SELECT InvName FROM [Inv] WHERE GInvID = @GInvID) AS InvName FROM [Kala] WHERE GKalaID = @GKalaID",
-                        Params, SqlCon, SqlTran, DatabaseName) ?? Item.First());
-            }
-            return Result;
-=======
         #region Transfers and the move to a new year
 
         /// <summary>Deletes the ledger rows of the kind written by the transfers made from the request.</summary>
@@ -216,7 +195,29 @@ namespace Inventory.Data
                 InsertSanadKalaByInvKala(Inv.GInvID, FinancialYear + 1, SqlCon, SqlTran, DatabaseName);
             }
             return LstError;
->>>>>>> main
+        }
+
+        #endregion
+
+        #region Stock checks
+
+        /// <summary>
+        /// The goods of LstKala that would be short in their store: the stock there in the year up to Date, plus the changes given
+        /// (in, EntryKind 1: newValue less oldValue; out: oldValue less newValue), below zero. One a good and store, with its KalaNo, KalaName and InvName.
+        /// </summary>
+        public static List<KalaEntityChMojodi> CheckKalaMojoodiNew(List<KalaEntityChMojodi> LstKala, int FinancialYear, string Date, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            List<KalaEntityChMojodi> Result = new List<KalaEntityChMojodi>();
+            foreach (var Item in LstKala.GroupBy(k => new { k.GKalaID, k.GInvID }))
+            {
+                object Params = new { Item.Key.GKalaID, Item.Key.GInvID, FinancialYear, Date };
+                decimal Mojoodi = Convert.ToDecimal(SqlHelper.Scalar("SELECT COALESCE(SUM(Varede - Sadere), 0) FROM [SanadKala] WHERE GKalaID = @GKalaID AND GInvID = @GInvID AND FinancialYear = @FinancialYear AND OperDate <= @Date",
+                    Params, SqlCon, SqlTran, DatabaseName)) + Item.Sum(k => k.EntryKind == 1 ? k.newValue - k.oldValue : k.oldValue - k.newValue);
+                if (Mojoodi < 0)
+                    Result.Add(SqlHelper.SelectOne<KalaEntityChMojodi>("SELECT GKalaID, KalaNo, KalaName, (SELECT InvName FROM [Inv] WHERE GInvID = @GInvID) AS InvName FROM [Kala] WHERE GKalaID = @GKalaID",
+                        Params, SqlCon, SqlTran, DatabaseName) ?? Item.First());
+            }
+            return Result;
         }
 
         #endregion
