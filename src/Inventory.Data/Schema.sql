@@ -585,7 +585,7 @@ CREATE TABLE [StockInventoryBalancing] (
     CreatedName nvarchar(100) NULL
 );
 
--- Transfers between stores, transfer requests, receipts carried over by transfer, order transfers, transfer vouchers.
+-- Transfers between stores, transfer requests, receipts and issue orders carried over by transfer, stores locked for a year (the move to a new year).
 
 CREATE TABLE [Transfer] (
     GTransferID uniqueidentifier NOT NULL PRIMARY KEY,
@@ -648,4 +648,201 @@ CREATE TABLE [TransfersDetail] (
     GTransfersDetailID uniqueidentifier NOT NULL PRIMARY KEY,
     GTransfersID uniqueidentifier NULL,
     GReceiptStockID uniqueidentifier NULL
+);
+
+CREATE TABLE [TransferRequest] (
+    GTransferRequestID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    TransferRequestNo nvarchar(50) NULL,
+    FinancialYear int NULL,
+    GToInvID uniqueidentifier NULL,
+    Description nvarchar(500) NULL,
+    FinalStatusCode tinyint NULL,
+    GCreatedBy uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL
+);
+
+CREATE TABLE [TransferRequestItems] (
+    GTransferRequestItemID uniqueidentifier NOT NULL PRIMARY KEY,
+    GTransferRequestID uniqueidentifier NULL,
+    GCompanyID uniqueidentifier NULL,
+    GInvId uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    ApproveAmount decimal(18,4) NULL,
+    QuantityDesc nvarchar(100) NULL,
+    QualityCode uniqueidentifier NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL,
+    TransferItemsDesc nvarchar(500) NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL
+);
+
+CREATE TABLE [OrderTransfers] (
+    GOrderTransfersID uniqueidentifier NOT NULL PRIMARY KEY,
+    Description nvarchar(500) NULL
+);
+
+CREATE TABLE [OrderTransfersDetail] (
+    GOrderTransfersDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GOrderTransfersID uniqueidentifier NULL,
+    GOrderStockID uniqueidentifier NULL
+);
+
+CREATE TABLE [InvStatus] (
+    GInvID uniqueidentifier NOT NULL,
+    FinancialYear int NOT NULL,
+    CompanyID nvarchar(50) NULL
+);
+
+-- Assembly and production: assemblies (Montaj) and goods assemblies (KalaAssembly), each with its products and consumed goods.
+
+CREATE TABLE [Montaj] (
+    GMontajID uniqueidentifier NOT NULL PRIMARY KEY,
+    MontajNo nvarchar(50) NULL,
+    MontajDate nvarchar(10) NULL,
+    MontajAtf nvarchar(100) NULL,
+    MontajDescription nvarchar(500) NULL,
+    GCompanyID uniqueidentifier NULL,
+    FinancialYear int NULL,
+    GOperID uniqueidentifier NULL,
+    OperKind tinyint NULL,
+    GSanadID uniqueidentifier NULL,
+    IsMontaj bit NULL,
+    StatusCode tinyint NULL,
+    StatusName nvarchar(100) NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(10) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(10) NULL
+);
+
+CREATE TABLE [MontajProduct] (
+    GMontajProductID uniqueidentifier NOT NULL PRIMARY KEY,
+    GMontajID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    CostPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [MontajConsum] (
+    GMontajConsumID uniqueidentifier NOT NULL PRIMARY KEY,
+    GMontajID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [KalaAssembly] (
+    GKalaAssemblyID uniqueidentifier NOT NULL PRIMARY KEY,
+    KalaAssemblyNo nvarchar(50) NULL,
+    KalaAssemblyDate nvarchar(10) NULL,
+    KalaAssemblyAtf nvarchar(100) NULL,
+    KalaAssemblyDescription nvarchar(500) NULL,
+    GCompanyID uniqueidentifier NULL,
+    FinancialYear int NULL,
+    GOperID uniqueidentifier NULL,
+    OperKind tinyint NULL,
+    GSanadID uniqueidentifier NULL,
+    IsMontaj bit NULL,
+    StatusCode tinyint NULL,
+    StatusName nvarchar(100) NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(10) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(10) NULL
+);
+
+CREATE TABLE [KalaAssemblyProduct] (
+    GKalaAssemblyProductID uniqueidentifier NOT NULL PRIMARY KEY,
+    GKalaAssemblyID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    CostPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [KalaAssemblyConsum] (
+    GKalaAssemblyConsumID uniqueidentifier NOT NULL PRIMARY KEY,
+    GKalaAssemblyID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+-- Shipping goods to and receiving them back from maintenance centres; definitions of data transfers between systems.
+
+CREATE TABLE [ShippingToMC] (
+    GShippingToMCID uniqueidentifier NOT NULL PRIMARY KEY,
+    ShippingToMCDate nvarchar(10) NULL
+);
+
+CREATE TABLE [ShippingToMCDetail] (
+    GShippingToMCDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GShippingToMCID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GkalaID uniqueidentifier NULL,
+    GSecKalaUnitID uniqueidentifier NULL,
+    Quntity decimal(18,4) NULL,
+    SecQuantity decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [ReceiveFromMC] (
+    GReceiveFromMCID uniqueidentifier NOT NULL PRIMARY KEY,
+    ReceiveFromMCDate nvarchar(10) NULL
+);
+
+CREATE TABLE [ReceiveFromMCDetail] (
+    GReceiveFromMCDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GReceiveFromMCID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GkalaID uniqueidentifier NULL,
+    GSecKalaUnitID uniqueidentifier NULL,
+    Quntity decimal(18,4) NULL,
+    SecQuantity decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [SystemTransfer] (
+    GSystemTransferID uniqueidentifier NOT NULL PRIMARY KEY,
+    SystemTransferCode int NULL,
+    SystemTransferName nvarchar(100) NULL
+);
+
+CREATE TABLE [SystemTransferItem] (
+    GSystemTransferItemID uniqueidentifier NOT NULL PRIMARY KEY,
+    GSystemTransferID uniqueidentifier NULL,
+    TransferTablePriority int NULL,
+    TransferTableName nvarchar(100) NULL,
+    PKFieldName nvarchar(100) NULL,
+    ParentTransferTableName nvarchar(100) NULL,
+    TableFileName nvarchar(200) NULL,
+    TableType int NULL,
+    TableDateName nvarchar(100) NULL,
+    TableDateType int NULL
 );
