@@ -1,10 +1,10 @@
 namespace Inventory.Business
 {
-    using ArgessAccData;
-    using ArgessAccModel;
+    using JalnovoAccData;
+    using JalnovoAccModel;
     using BuyAndSale.Entity;
-    using DPA.CommonLibrary;
-    using DPA.ForeignOrderDAL;
+    using DORSANEX.CommonLibrary;
+    using DORSANEX.ForeignOrderDAL;
     using Inventory.Data;
     using Inventory.Entity;
     using System.ComponentModel;

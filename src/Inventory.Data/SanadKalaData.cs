@@ -138,5 +138,10 @@ namespace Inventory.Data
         }
 
         #endregion
+
+        public static void DeleteSanadKalaByGOperID(Guid GOperID, int OperKind, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            SqlHelper.Execute("DELETE FROM [SanadKala] WHERE GOperID = @GOperID AND OperKind = @OperKind", new { GOperID, OperKind }, SqlCon, SqlTran, DatabaseName);
+        }
     }
 }

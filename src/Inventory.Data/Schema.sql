@@ -357,3 +357,97 @@ CREATE TABLE [SecondKalaGroupToKala] (
     GKalaID uniqueidentifier NULL,
     GSecondKalaGroupID uniqueidentifier NULL
 );
+
+-- Issue orders, their lines and other costs, their links to voucher lines; the pre-invoices and sale requests they are made from.
+
+CREATE TABLE [OrderStock] (
+    GOrderStockID uniqueidentifier NOT NULL PRIMARY KEY,
+    OrderStockNo nvarchar(20) NULL,
+    AtfNo nvarchar(20) NULL,
+    OrderStockDate nvarchar(10) NULL,
+    FinancialYear int NULL,
+    GInvID uniqueidentifier NULL,
+    OrderKindCode int NULL,
+    FinalStatusCode int NULL,
+    GSanadID uniqueidentifier NULL,
+    GPreFactorID uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    GReturnBuyAccID uniqueidentifier NULL,
+    GTafzilID uniqueidentifier NULL,
+    GTafzilID5 uniqueidentifier NULL,
+    GTafzilID6 uniqueidentifier NULL,
+    IsOffline bit NULL,
+    GCreatedBy uniqueidentifier NULL,
+    GLastUpdatedBy uniqueidentifier NULL,
+    SentStatusCode int NULL
+);
+
+CREATE TABLE [OrderStockItems] (
+    GOrderStockItemsID uniqueidentifier NOT NULL PRIMARY KEY,
+    GOrderStockID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    GInvId uniqueidentifier NULL,
+    GroupID int NULL,
+    Quantityv1 decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    VATPrice decimal(18,4) NULL,
+    DiscountPrice decimal(18,4) NULL,
+    GAccID uniqueidentifier NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    GSaleRequestMasterId uniqueidentifier NULL,
+    GKalaSecUnitID uniqueidentifier NULL,
+    SecUnitQuantity decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL,
+    IsAward bit NULL,
+    KalaDescript nvarchar(500) NULL
+);
+
+CREATE TABLE [OtherCostOrderStock] (
+    GOtherCostOrderStockId uniqueidentifier NOT NULL PRIMARY KEY,
+    GOrderStockId uniqueidentifier NULL,
+    Price decimal(18,4) NULL,
+    Description nvarchar(500) NULL,
+    GMoinId_D uniqueidentifier NULL,
+    GTafzilId_D uniqueidentifier NULL,
+    GTafzil5Id_D uniqueidentifier NULL,
+    GTafzil6Id_D uniqueidentifier NULL,
+    GMoinId_C uniqueidentifier NULL,
+    GTafzilId_C uniqueidentifier NULL,
+    GTafzil5Id_C uniqueidentifier NULL,
+    GTafzil6Id_C uniqueidentifier NULL
+);
+
+CREATE TABLE [OrderStockToSanadrad] (
+    GOrderStockToSanadradID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    GOrderStockID uniqueidentifier NULL,
+    GSanadID uniqueidentifier NULL,
+    GSanadradID uniqueidentifier NULL
+);
+
+CREATE TABLE [PreFactorMaster] (
+    GPreFactorID uniqueidentifier NOT NULL PRIMARY KEY,
+    PreFactorNo nvarchar(20) NULL,
+    GOrderStockID uniqueidentifier NULL
+);
+
+CREATE TABLE [SaleRequestMaster] (
+    GSaleRequestID uniqueidentifier NOT NULL PRIMARY KEY,
+    SaleRequestNo nvarchar(20) NULL,
+    Status int NULL,
+    GStatusBy uniqueidentifier NULL,
+    StatusDesc nvarchar(500) NULL,
+    GOrderStockID uniqueidentifier NULL
+);
+
+CREATE TABLE [SaleRequestDetail] (
+    GSaleRequestDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GSaleRequestMasterId uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Status int NULL,
+    OrderQuantity decimal(18,4) NULL
+);

@@ -976,15 +976,15 @@ namespace Inventory.Business
 
             foreach (var o in res)
             {
-                o.MasterTakmilDetail = TakmilDetailDAL.SelectByGOperID(o.GOrderStockID, DatabaseName: "");
+                o.MasterTakmilDetail = TakmilDetailDAL.SelectByGOperID(o.GOrderStockID, DatabaseName: DatabaseName);
                 o.lstOrderStockItems = OrderStockItemsDAL.SelectByGOrderStockID(o.GOrderStockID, null, null, DatabaseName);
                 o.Sanad = SanadData.Select(o.GSanadID, null, null, DatabaseName);
                 if (o.Sanad != null)
                     o.Sanad.lstSanadrad = SanadradData.SelectByGSanadID(o.GSanadID, 0, null, null, DatabaseName);
                 foreach (var OrderStockItems in o.lstOrderStockItems)
                 {
-                    OrderStockItems.TakmilDetail = TakmilDetailDAL.SelectByGOperID(OrderStockItems.GOrderStockItemsID, DatabaseName: "");
-                    var Serials = KalaSerialDAL.SelectAllByOperation(OrderStockItems.GOrderStockID, OrderStockItems.GInvId, o.FinancialYear, 134, null, null, "");
+                    OrderStockItems.TakmilDetail = TakmilDetailDAL.SelectByGOperID(OrderStockItems.GOrderStockItemsID, DatabaseName: DatabaseName);
+                    var Serials = KalaSerialDAL.SelectAllByOperation(OrderStockItems.GOrderStockID, OrderStockItems.GInvId, o.FinancialYear, 134, null, null, DatabaseName);
                     OrderStockItems.LstSerials = Serials.Where(p => p.GKalaID == OrderStockItems.GKalaID).ToList();
                 }
             }
@@ -1410,7 +1410,7 @@ namespace Inventory.Business
 
         public void UpdateSentStatus(OrderStockModel Orderstock, int SentStatusCode, string DatabaseName = "")
         {
-            OrderStockDAL.UpdateSentStatus(Orderstock, SentStatusCode, null, null, "");
+            OrderStockDAL.UpdateSentStatus(Orderstock, SentStatusCode, null, null, DatabaseName);
         }
     }
 }
