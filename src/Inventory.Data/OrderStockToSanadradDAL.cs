@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
 using Inventory.Entity;
+using JalnovoAccData;
+using JalnovoAccModel;
 
 namespace Inventory.Data
 {
@@ -63,6 +65,16 @@ namespace Inventory.Data
         public static void UpdateOrderStockStatus(SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
         {
             SqlHelper.Execute("UPDATE [OrderStock] SET FinalStatusCode = 6 WHERE GOrderStockID IN (SELECT GOrderStockID FROM [OrderStockToSanadrad])", null, SqlCon, SqlTran, DatabaseName);
+        }
+
+        /// <summary>Merges the voucher's lines (SanadData.ConvertTajmieSanadByGuid), first pointing the links of each line merged away at the line kept, the first of its group.</summary>
+        public static void TajmiSanad(Guid gSanadID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            foreach (var Group in SanadradData.SelectAll(gSanadID, "", SqlCon, SqlTran, DatabaseName)
+                .GroupBy(Line => new { Line.GAccID, Line.GSubDetailID, Line.GSubDetailID5, Line.GSubDetailID6, Line.AccKind, IsDebit = Line.Debit != 0 }))
+                foreach (SanadradModel Line in Group.Skip(1))
+                    SqlHelper.Execute("UPDATE [OrderStockToSanadrad] SET GSanadradID = @Kept WHERE GSanadradID = @GSanadradID", new { Kept = Group.First().GSanadradID, Line.GSanadradID }, SqlCon, SqlTran, DatabaseName);
+            SanadData.ConvertTajmieSanadByGuid(gSanadID, SqlCon, SqlTran, DatabaseName);
         }
     }
 }

@@ -358,41 +358,6 @@ CREATE TABLE [SecondKalaGroupToKala] (
     GSecondKalaGroupID uniqueidentifier NULL
 );
 
--- Issue orders, their lines and other costs, their links to voucher lines; the pre-invoices and sale requests they are made from.
-
-CREATE TABLE [OrderStock] (
-    GOrderStockID uniqueidentifier NOT NULL PRIMARY KEY,
-    OrderStockNo nvarchar(20) NULL,
-    AtfNo nvarchar(20) NULL,
-    OrderStockDate nvarchar(10) NULL,
-    FinancialYear int NULL,
-    GInvID uniqueidentifier NULL,
-    OrderKindCode int NULL,
-    FinalStatusCode int NULL,
-    GSanadID uniqueidentifier NULL,
-    GPreFactorID uniqueidentifier NULL,
-    GSaleRequestID uniqueidentifier NULL,
-    GReturnBuyAccID uniqueidentifier NULL,
-    GTafzilID uniqueidentifier NULL,
-    GTafzilID5 uniqueidentifier NULL,
-    GTafzilID6 uniqueidentifier NULL,
-    IsOffline bit NULL,
-    GCreatedBy uniqueidentifier NULL,
-    GLastUpdatedBy uniqueidentifier NULL,
-    SentStatusCode int NULL
-);
-
-CREATE TABLE [OrderStockItems] (
-    GOrderStockItemsID uniqueidentifier NOT NULL PRIMARY KEY,
-    GOrderStockID uniqueidentifier NULL,
-    GKalaID uniqueidentifier NULL,
-    GInvId uniqueidentifier NULL,
-    GroupID int NULL,
-    Quantityv1 decimal(18,4) NULL,
-    UnitPrice decimal(18,4) NULL,
-    TotalPrice decimal(18,4) NULL,
-    VATPrice decimal(18,4) NULL,
-    DiscountPrice decimal(18,4) NULL,
 -- Accounting vouchers and their lines, supplementary details of operations, settings of a financial year, formulas of goods.
 
 CREATE TABLE [Sanad] (
@@ -429,59 +394,6 @@ CREATE TABLE [Sanadrad] (
     GSubDetailID uniqueidentifier NULL,
     GSubDetailID5 uniqueidentifier NULL,
     GSubDetailID6 uniqueidentifier NULL,
-    GSaleRequestMasterId uniqueidentifier NULL,
-    GKalaSecUnitID uniqueidentifier NULL,
-    SecUnitQuantity decimal(18,4) NULL,
-    SefareshNo nvarchar(50) NULL,
-    RadyabiNo nvarchar(50) NULL,
-    IsAward bit NULL,
-    KalaDescript nvarchar(500) NULL
-);
-
-CREATE TABLE [OtherCostOrderStock] (
-    GOtherCostOrderStockId uniqueidentifier NOT NULL PRIMARY KEY,
-    GOrderStockId uniqueidentifier NULL,
-    Price decimal(18,4) NULL,
-    Description nvarchar(500) NULL,
-    GMoinId_D uniqueidentifier NULL,
-    GTafzilId_D uniqueidentifier NULL,
-    GTafzil5Id_D uniqueidentifier NULL,
-    GTafzil6Id_D uniqueidentifier NULL,
-    GMoinId_C uniqueidentifier NULL,
-    GTafzilId_C uniqueidentifier NULL,
-    GTafzil5Id_C uniqueidentifier NULL,
-    GTafzil6Id_C uniqueidentifier NULL
-);
-
-CREATE TABLE [OrderStockToSanadrad] (
-    GOrderStockToSanadradID uniqueidentifier NOT NULL PRIMARY KEY,
-    GCompanyID uniqueidentifier NULL,
-    GOrderStockID uniqueidentifier NULL,
-    GSanadID uniqueidentifier NULL,
-    GSanadradID uniqueidentifier NULL
-);
-
-CREATE TABLE [PreFactorMaster] (
-    GPreFactorID uniqueidentifier NOT NULL PRIMARY KEY,
-    PreFactorNo nvarchar(20) NULL,
-    GOrderStockID uniqueidentifier NULL
-);
-
-CREATE TABLE [SaleRequestMaster] (
-    GSaleRequestID uniqueidentifier NOT NULL PRIMARY KEY,
-    SaleRequestNo nvarchar(20) NULL,
-    Status int NULL,
-    GStatusBy uniqueidentifier NULL,
-    StatusDesc nvarchar(500) NULL,
-    GOrderStockID uniqueidentifier NULL
-);
-
-CREATE TABLE [SaleRequestDetail] (
-    GSaleRequestDetailID uniqueidentifier NOT NULL PRIMARY KEY,
-    GSaleRequestMasterId uniqueidentifier NULL,
-    GKalaID uniqueidentifier NULL,
-    Status int NULL,
-    OrderQuantity decimal(18,4) NULL
     GSubDetailIDVAT uniqueidentifier NULL,
     Debit decimal(18,4) NULL,
     Credit decimal(18,4) NULL,
@@ -616,4 +528,161 @@ CREATE TABLE [StockInventoryBalancing] (
     SecUnitQuantity decimal(18,4) NULL,
     IsFromInd bit NULL,
     CreatedName nvarchar(100) NULL
+-- Transfers between stores, transfer requests, receipts carried over by transfer, order transfers, transfer vouchers.
+
+CREATE TABLE [Transfer] (
+    GTransferID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    TransferID int NULL,
+    TransferNo nvarchar(50) NULL,
+    TransferDate nvarchar(10) NULL,
+    RegDate nvarchar(10) NULL,
+    FinancialYear int NULL,
+    GFromInvID uniqueidentifier NULL,
+    GToInvID uniqueidentifier NULL,
+    SRFromInv bit NULL,
+    SRToInv bit NULL,
+    AtfNo nvarchar(50) NULL,
+    Description nvarchar(500) NULL,
+    FinalStatusCode tinyint NULL,
+    GCreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(10) NULL,
+    LastUpdatedDate nvarchar(10) NULL,
+    GOkBy uniqueidentifier NULL,
+    OkDate nvarchar(10) NULL,
+    GTransferRequestID uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL,
+    TahvilDate nvarchar(10) NULL,
+    TahvilTime nvarchar(5) NULL,
+    TahvilGirande nvarchar(100) NULL,
+    TahvilDesc nvarchar(500) NULL
+);
+
+CREATE TABLE [TransferItems] (
+    GTransferItemID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    GTransferID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantityv1 decimal(18,4) NULL,
+    QuantityDesc nvarchar(100) NULL,
+    GKalaSecUnitID uniqueidentifier NULL,
+    SecUnitQuantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL,
+    QualityCode uniqueidentifier NULL,
+    TransferItemsDesc nvarchar(500) NULL,
+    GRequestKalaDetailID uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL
+);
+
+CREATE TABLE [Transfers] (
+    GTransfersID uniqueidentifier NOT NULL PRIMARY KEY,
+    Description nvarchar(500) NULL
+);
+
+CREATE TABLE [TransfersDetail] (
+    GTransfersDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GTransfersID uniqueidentifier NULL,
+    GReceiptStockID uniqueidentifier NULL
+);
+
+-- Issue orders, their lines and other costs, their links to voucher lines; the pre-invoices and sale requests they are made from.
+
+CREATE TABLE [OrderStock] (
+    GOrderStockID uniqueidentifier NOT NULL PRIMARY KEY,
+    OrderStockNo nvarchar(20) NULL,
+    AtfNo nvarchar(20) NULL,
+    OrderStockDate nvarchar(10) NULL,
+    FinancialYear int NULL,
+    GInvID uniqueidentifier NULL,
+    OrderKindCode int NULL,
+    FinalStatusCode int NULL,
+    GSanadID uniqueidentifier NULL,
+    GPreFactorID uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    GReturnBuyAccID uniqueidentifier NULL,
+    GTafzilID uniqueidentifier NULL,
+    GTafzilID5 uniqueidentifier NULL,
+    GTafzilID6 uniqueidentifier NULL,
+    IsOffline bit NULL,
+    GCreatedBy uniqueidentifier NULL,
+    GLastUpdatedBy uniqueidentifier NULL,
+    SentStatusCode int NULL
+);
+
+CREATE TABLE [OrderStockItems] (
+    GOrderStockItemsID uniqueidentifier NOT NULL PRIMARY KEY,
+    GOrderStockID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    GInvId uniqueidentifier NULL,
+    GroupID int NULL,
+    Quantityv1 decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    VATPrice decimal(18,4) NULL,
+    DiscountPrice decimal(18,4) NULL,
+    GAccID uniqueidentifier NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    GSaleRequestMasterId uniqueidentifier NULL,
+    GKalaSecUnitID uniqueidentifier NULL,
+    SecUnitQuantity decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL,
+    IsAward bit NULL,
+    KalaDescript nvarchar(500) NULL
+);
+
+CREATE TABLE [OtherCostOrderStock] (
+    GOtherCostOrderStockId uniqueidentifier NOT NULL PRIMARY KEY,
+    GOrderStockId uniqueidentifier NULL,
+    Price decimal(18,4) NULL,
+    Description nvarchar(500) NULL,
+    GMoinId_D uniqueidentifier NULL,
+    GTafzilId_D uniqueidentifier NULL,
+    GTafzil5Id_D uniqueidentifier NULL,
+    GTafzil6Id_D uniqueidentifier NULL,
+    GMoinId_C uniqueidentifier NULL,
+    GTafzilId_C uniqueidentifier NULL,
+    GTafzil5Id_C uniqueidentifier NULL,
+    GTafzil6Id_C uniqueidentifier NULL
+);
+
+CREATE TABLE [OrderStockToSanadrad] (
+    GOrderStockToSanadradID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    GOrderStockID uniqueidentifier NULL,
+    GSanadID uniqueidentifier NULL,
+    GSanadradID uniqueidentifier NULL
+);
+
+CREATE TABLE [PreFactorMaster] (
+    GPreFactorID uniqueidentifier NOT NULL PRIMARY KEY,
+    PreFactorNo nvarchar(20) NULL,
+    GOrderStockID uniqueidentifier NULL
+);
+
+CREATE TABLE [SaleRequestMaster] (
+    GSaleRequestID uniqueidentifier NOT NULL PRIMARY KEY,
+    SaleRequestNo nvarchar(20) NULL,
+    Status int NULL,
+    GStatusBy uniqueidentifier NULL,
+    StatusDesc nvarchar(500) NULL,
+    GOrderStockID uniqueidentifier NULL
+);
+
+CREATE TABLE [SaleRequestDetail] (
+    GSaleRequestDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GSaleRequestMasterId uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Status int NULL,
+    OrderQuantity decimal(18,4) NULL
 );

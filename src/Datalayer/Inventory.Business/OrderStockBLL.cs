@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Data.SqlClient;
+using Solrevex = Inventory.Entity.Aplus;
 
 namespace Inventory.Business
 {
