@@ -528,6 +528,8 @@ CREATE TABLE [StockInventoryBalancing] (
     SecUnitQuantity decimal(18,4) NULL,
     IsFromInd bit NULL,
     CreatedName nvarchar(100) NULL
+);
+
 -- Transfers between stores, transfer requests, receipts carried over by transfer, order transfers, transfer vouchers.
 
 CREATE TABLE [Transfer] (
