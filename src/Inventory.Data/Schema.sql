@@ -530,7 +530,7 @@ CREATE TABLE [StockInventoryBalancing] (
     CreatedName nvarchar(100) NULL
 );
 
--- Transfers between stores, transfer requests, receipts carried over by transfer, order transfers, transfer vouchers.
+-- Transfers between stores, transfer requests, receipts and issue orders carried over by transfer, stores locked for a year (the move to a new year).
 
 CREATE TABLE [Transfer] (
     GTransferID uniqueidentifier NOT NULL PRIMARY KEY,
@@ -593,6 +593,148 @@ CREATE TABLE [TransfersDetail] (
     GTransfersDetailID uniqueidentifier NOT NULL PRIMARY KEY,
     GTransfersID uniqueidentifier NULL,
     GReceiptStockID uniqueidentifier NULL
+);
+
+CREATE TABLE [TransferRequest] (
+    GTransferRequestID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    TransferRequestNo nvarchar(50) NULL,
+    FinancialYear int NULL,
+    GToInvID uniqueidentifier NULL,
+    Description nvarchar(500) NULL,
+    FinalStatusCode tinyint NULL,
+    GCreatedBy uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL
+);
+
+CREATE TABLE [TransferRequestItems] (
+    GTransferRequestItemID uniqueidentifier NOT NULL PRIMARY KEY,
+    GTransferRequestID uniqueidentifier NULL,
+    GCompanyID uniqueidentifier NULL,
+    GInvId uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    ApproveAmount decimal(18,4) NULL,
+    QuantityDesc nvarchar(100) NULL,
+    QualityCode uniqueidentifier NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL,
+    TransferItemsDesc nvarchar(500) NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL
+);
+
+CREATE TABLE [OrderTransfers] (
+    GOrderTransfersID uniqueidentifier NOT NULL PRIMARY KEY,
+    Description nvarchar(500) NULL
+);
+
+CREATE TABLE [OrderTransfersDetail] (
+    GOrderTransfersDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GOrderTransfersID uniqueidentifier NULL,
+    GOrderStockID uniqueidentifier NULL
+);
+
+CREATE TABLE [InvStatus] (
+    GInvID uniqueidentifier NOT NULL,
+    FinancialYear int NOT NULL,
+    CompanyID nvarchar(50) NULL
+);
+
+-- Assembly and production: assemblies (Montaj) and goods assemblies (KalaAssembly), each with its products and consumed goods.
+
+CREATE TABLE [Montaj] (
+    GMontajID uniqueidentifier NOT NULL PRIMARY KEY,
+    MontajNo nvarchar(50) NULL,
+    MontajDate nvarchar(10) NULL,
+    MontajAtf nvarchar(100) NULL,
+    MontajDescription nvarchar(500) NULL,
+    GCompanyID uniqueidentifier NULL,
+    FinancialYear int NULL,
+    GOperID uniqueidentifier NULL,
+    OperKind tinyint NULL,
+    GSanadID uniqueidentifier NULL,
+    IsMontaj bit NULL,
+    StatusCode tinyint NULL,
+    StatusName nvarchar(100) NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(10) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(10) NULL
+);
+
+CREATE TABLE [MontajProduct] (
+    GMontajProductID uniqueidentifier NOT NULL PRIMARY KEY,
+    GMontajID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    CostPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [MontajConsum] (
+    GMontajConsumID uniqueidentifier NOT NULL PRIMARY KEY,
+    GMontajID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [KalaAssembly] (
+    GKalaAssemblyID uniqueidentifier NOT NULL PRIMARY KEY,
+    KalaAssemblyNo nvarchar(50) NULL,
+    KalaAssemblyDate nvarchar(10) NULL,
+    KalaAssemblyAtf nvarchar(100) NULL,
+    KalaAssemblyDescription nvarchar(500) NULL,
+    GCompanyID uniqueidentifier NULL,
+    FinancialYear int NULL,
+    GOperID uniqueidentifier NULL,
+    OperKind tinyint NULL,
+    GSanadID uniqueidentifier NULL,
+    IsMontaj bit NULL,
+    StatusCode tinyint NULL,
+    StatusName nvarchar(100) NULL,
+    CreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(10) NULL,
+    LastUpdatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(10) NULL
+);
+
+CREATE TABLE [KalaAssemblyProduct] (
+    GKalaAssemblyProductID uniqueidentifier NOT NULL PRIMARY KEY,
+    GKalaAssemblyID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    CostPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
+);
+
+CREATE TABLE [KalaAssemblyConsum] (
+    GKalaAssemblyConsumID uniqueidentifier NOT NULL PRIMARY KEY,
+    GKalaAssemblyID uniqueidentifier NULL,
+    GInvID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL
 );
 
 -- Issue orders, their lines and other costs, their links to voucher lines; the pre-invoices and sale requests they are made from.
