@@ -64,7 +64,7 @@ CREATE TABLE [TaxVat] (
     GInvTaxVatId uniqueidentifier NOT NULL PRIMARY KEY,
     TaxPercent decimal(18,4) NULL,
     VatPercent decimal(18,4) NULL,
-    SumPercent decimal(18,4) NULL
+    SumPercent decimal(18,4) NULL, FromDate nvarchar(10) NULL
 );
 
 CREATE TABLE [CountingType] (
@@ -356,4 +356,96 @@ CREATE TABLE [SecondKalaGroupToKala] (
     GCompanyID uniqueidentifier NULL,
     GKalaID uniqueidentifier NULL,
     GSecondKalaGroupID uniqueidentifier NULL
+);
+
+-- Stock receipts with their items, other costs and payments, goods of foreign orders received, stock bills and their other costs.
+
+CREATE TABLE [ReceiptStock] (
+    GReceiptStockID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    FinancialYear int NULL,
+    ReceiptStockNo nvarchar(50) NULL,
+    AtfNo nvarchar(50) NULL,
+    ReceiptStockDate nvarchar(10) NULL,
+    GInvID uniqueidentifier NULL,
+    ReciveKindCode int NULL,
+    GBillStockID uniqueidentifier NULL,
+    GTransferId uniqueidentifier NULL,
+    GSanadID uniqueidentifier NULL,
+    GCreatedBy uniqueidentifier NULL,
+    FinalStatusCode int NULL,
+    IsOffline bit NULL,
+    ReceiptStatusCode tinyint NULL,
+    SentStatusCode int NULL
+);
+
+CREATE TABLE [ReceiptStockItem] (
+    GReceiptStockItemID uniqueidentifier NOT NULL PRIMARY KEY,
+    GReceiptStockID uniqueidentifier NULL,
+    GInvId uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    GKalaSecUnitID uniqueidentifier NULL,
+    GFOPayKalaID uniqueidentifier NULL,
+    GroupID int NULL,
+    InvKalaTypeID int NULL,
+    Quantityv1 decimal(18,4) NULL,
+    SecUnitQuantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    DiscountPrice decimal(18,4) NULL,
+    OtherCost decimal(18,4) NULL,
+    RowCostPrice decimal(18,4) NULL,
+    IsAward bit NULL,
+    RadyabiNo nvarchar(50) NULL,
+    SefareshNo nvarchar(50) NULL,
+    Descript nvarchar(500) NULL
+);
+
+CREATE TABLE [OtherCostStock] (
+    GOtherCostStockId uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    GRecieptStockId uniqueidentifier NULL,
+    OtherCostTypeCode int NULL,
+    SupplierPayment bit NULL,
+    Price decimal(18,4) NULL
+);
+
+CREATE TABLE [ReceiptNahvePardakht] (
+    GReceiptNahvePardakhtID uniqueidentifier NOT NULL PRIMARY KEY,
+    GReceiptStockID uniqueidentifier NULL,
+    Price decimal(18,4) NULL
+);
+
+CREATE TABLE [FOPayKala] (
+    GFOPayKalaID uniqueidentifier NOT NULL PRIMARY KEY,
+    GReceiptStockID uniqueidentifier NULL,
+    GReceiptStockItemID uniqueidentifier NULL,
+    ReceiptQuantity decimal(18,4) NULL
+);
+
+CREATE TABLE [BillStock] (
+    GBillStockID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    FinancialYear int NULL,
+    FinalStatusCode int NULL,
+    BillStockNo nvarchar(50) NULL
+);
+
+CREATE TABLE [BillStockItem] (
+    GBillStockItemID uniqueidentifier NOT NULL PRIMARY KEY,
+    GBillStockID uniqueidentifier NULL,
+    Descript nvarchar(500) NULL
+);
+
+CREATE TABLE [BillStockOtherCost] (
+    GBillStockOtherCostId uniqueidentifier NOT NULL PRIMARY KEY,
+    Description nvarchar(500) NULL,
+    Price decimal(18,4) NULL,
+    BillStockOtherCostTypeCode int NULL,
+    GCompanyID uniqueidentifier NULL,
+    GBillStockOtherCostTypeCode uniqueidentifier NULL,
+    GBillStockId uniqueidentifier NULL,
+    GMoinId uniqueidentifier NULL,
+    GTafzilId uniqueidentifier NULL,
+    GTafzil5Id uniqueidentifier NULL,
+    GTafzil6Id uniqueidentifier NULL
 );

@@ -34,5 +34,11 @@ namespace Inventory.Data
         {
             SqlHelper.Execute("DELETE FROM [TaxVat] WHERE GInvTaxVatId = @GInvTaxVatId", new { GInvTaxVatId }, SqlCon, SqlTran, DatabaseName);
         }
+
+        /// <summary>The rate in force on Date (yyyy/MM/dd): the one with the latest FromDate up to it, else null.</summary>
+        public static TaxVatModel SelectByDate(string Date, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            return SqlHelper.SelectOne<TaxVatModel>("SELECT TOP 1 * FROM [TaxVat] WHERE FromDate <= @Date ORDER BY FromDate DESC", new { Date }, SqlCon, SqlTran, DatabaseName);
+        }
     }
 }
