@@ -448,6 +448,8 @@ CREATE TABLE [BillStockOtherCost] (
     GTafzilId uniqueidentifier NULL,
     GTafzil5Id uniqueidentifier NULL,
     GTafzil6Id uniqueidentifier NULL
+);
+
 -- Accounting vouchers and their lines, supplementary details of operations, settings of a financial year, formulas of goods.
 
 CREATE TABLE [Sanad] (
@@ -618,6 +620,8 @@ CREATE TABLE [StockInventoryBalancing] (
     SecUnitQuantity decimal(18,4) NULL,
     IsFromInd bit NULL,
     CreatedName nvarchar(100) NULL
+);
+
 -- Transfers between stores, transfer requests, receipts carried over by transfer, order transfers, transfer vouchers.
 
 CREATE TABLE [Transfer] (
