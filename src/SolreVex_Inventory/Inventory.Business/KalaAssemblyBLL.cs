@@ -5,8 +5,12 @@ using System.Threading;
 using System.Collections.Generic;
 using Inventory.Data;
 using Inventory.Entity;
-using ArgessAccModel.Constants;
-using DPA.CommonLibrary;
+using ArgessAccModel = JalnovoAccModel;
+using DORSANEX.CommonLibrary;
+using ArgessAccData = JalnovoAccData;
+using DPA = DORSANEX;
+using DpaConnectionManager = Inventory.Data.DorsanexConnectionManager;
+using Solrevex = Inventory.Entity.Aplus;
 
 namespace Inventory.Business
 {
@@ -71,6 +75,7 @@ namespace Inventory.Business
 
                     }
                     Guid gu = new Guid();
+                    DpaConnectionManager.CloseConnection(SqlCon, SqlTran);
                     return gu;
                 }
 
@@ -249,6 +254,7 @@ namespace Inventory.Business
                         LstError.Add(er);
 
                     }
+                    DpaConnectionManager.CloseConnection(SqlCon, SqlTran);
                     return;
                 }
                 if (AHelper.SystemType == Solrevex.ArgessAccounting)
@@ -315,6 +321,7 @@ namespace Inventory.Business
                         LstError.Add(er);
 
                     }
+                    DpaConnectionManager.CloseConnection(SqlCon, SqlTran);
                     return;
                 }
                 #endregion
@@ -529,6 +536,7 @@ namespace Inventory.Business
 
                     }
                     Guid gu = new Guid();
+                    DpaConnectionManager.CloseConnection(SqlCon, SqlTran);
                     return gu;
                 }
                 #endregion
