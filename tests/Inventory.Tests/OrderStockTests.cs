@@ -79,7 +79,8 @@ namespace Inventory.Tests
             Model.GSaleRequestID = Request;
             Model.lstOrderStockItems[0].GSaleRequestMasterId = Request;
             Model.lstOrderStockItems[0].LstSerials.Add(new KalaSerialModel { GKalaSerialID = Serial, GKalaID = Good, Sadere = 1 });
-            new SanadKalaBLL().InsertSanadKala(new List<SanadKalaEntity> { new SanadKalaEntity { GKalaID = Good, GInvID = Model.GInvID, GOperID = Guid.NewGuid(), OperKind = 135, OperDate = "1403/01/20", FinancialYear = Year, Varede = 10 } });
+            new ReceiptStockBLL().Insert(new ReceiptStockModel { FinancialYear = Year, ReceiptStockNo = "1", ReceiptStockDate = "1403/01/20", GInvID = Model.GInvID, ReciveKindCode = 1,
+                lstReceiptStockItem = { new ReceiptStockItemModel { GKalaID = Good, GroupID = 1, Quantityv1 = 10, UnitPrice = 100 } } });
             OrderStockBLL Bll = new OrderStockBLL();
 
             Guid Id = Bll.Insert(Model, false, null, null, true);
@@ -230,6 +231,21 @@ namespace Inventory.Tests
             Assert.Null(Bll.Select(OtherLink));
             Bll.DeleteAll(Links);
             Assert.DoesNotContain(Bll.SelectAll(), l => l.GOrderStockID == Model.GOrderStockID);
+        }
+
+        [Fact]
+        public void MonthVoucherCanBeSavedOnlyWhenEveryGoodsLineOfTheMonthOrdersIsPriced()
+        {
+            int FinancialYear = 2000 + new Random().Next(5000);
+            OrderStockModel Priced = NewOrder(NewKala(), 1, 1, FinancialYear + "/05/01", FinancialYear), Unpriced = NewOrder(NewKala(), 1, 1, FinancialYear + "/06/01", FinancialYear);
+            Priced.lstOrderStockItems.Add(new OrderStockItemsModel { GroupID = 0, Quantityv1 = 1 });
+            Unpriced.lstOrderStockItems[0].UnitPrice = 0;
+            new OrderStockBLL().Insert(Priced, false, null, null, false);
+            new OrderStockBLL().Insert(Unpriced, false, null, null, false);
+
+            OrderStockItemsBLL Bll = new OrderStockItemsBLL();
+            Assert.True(Bll.CanSaveSanad(FinancialYear, 5));
+            Assert.False(Bll.CanSaveSanad(FinancialYear, 6));
         }
     }
 }
