@@ -433,7 +433,7 @@ CREATE TABLE [GlobalValue] (
     GAvarezSubDetailID6 uniqueidentifier NULL,
     VATSubDetail4 int NULL,
     VATSubDetail5 int NULL,
-    VATSubDetail6 int NULL
+    VATSubDetail6 int NULL, GEarnedAccID uniqueidentifier NULL, GEarnedSubDetailId uniqueidentifier NULL, GEarnedSubDetailId5 uniqueidentifier NULL, GEarnedSubDetailId6 uniqueidentifier NULL, EarnedSubDetail4 int NULL, EarnedSubDetail5 int NULL, EarnedSubDetail6 int NULL, GCostAccID uniqueidentifier NULL, GCostSubDetailId uniqueidentifier NULL, GCostSubDetailId5 uniqueidentifier NULL, GCostSubDetailId6 uniqueidentifier NULL, CostSubDetail4 int NULL, CostSubDetail5 int NULL, CostSubDetail6 int NULL
 );
 
 CREATE TABLE [KalaFormula] (
@@ -591,4 +591,62 @@ CREATE TABLE [TransfersDetail] (
     GTransfersDetailID uniqueidentifier NOT NULL PRIMARY KEY,
     GTransfersID uniqueidentifier NULL,
     GReceiptStockID uniqueidentifier NULL
+);
+
+-- Internal sales between branches, the branches, the organisation's internal-control accounts.
+
+CREATE TABLE [InternalSale] (
+    GInternalSaleId uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    InternalSaleID int NULL,
+    InternalSaleNo nvarchar(50) NULL,
+    InternalSaleDate nvarchar(10) NULL,
+    FinancialYear int NULL,
+    GFromInvId uniqueidentifier NULL,
+    GToInvId uniqueidentifier NULL,
+    SRFromInv bit NULL,
+    SRToInv bit NULL,
+    GFromBranchId uniqueidentifier NULL,
+    GToBranchId uniqueidentifier NULL,
+    FromBranchName nvarchar(100) NULL,
+    ToBranchName nvarchar(100) NULL,
+    GSellerId uniqueidentifier NULL,
+    GBuyerId uniqueidentifier NULL,
+    Description nvarchar(500) NULL,
+    GSanadId uniqueidentifier NULL,
+    SanadNo nvarchar(50) NULL,
+    FinalStatusCode tinyint NULL,
+    GCreatedBy uniqueidentifier NULL,
+    CreatedDate nvarchar(10) NULL,
+    GLastUpDatedBy uniqueidentifier NULL,
+    LastUpdatedDate nvarchar(10) NULL,
+    GOkBy uniqueidentifier NULL,
+    OkDate nvarchar(10) NULL
+);
+
+CREATE TABLE [InternalSaleItems] (
+    GInternalSaleItemId uniqueidentifier NOT NULL PRIMARY KEY,
+    GInternalSaleId uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Quantityv1 decimal(18,4) NULL,
+    GKalaSecUnitID uniqueidentifier NULL,
+    SecUnitQuantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    BuyQfPrice decimal(18,4) NULL,
+    SaleQfPrice decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL,
+    InternalSaleItemsDesc nvarchar(500) NULL
+);
+
+CREATE TABLE [Branches] (
+    GBranchId uniqueidentifier NOT NULL PRIMARY KEY,
+    BranchName nvarchar(100) NULL,
+    GSubDetailID uniqueidentifier NULL
+);
+
+CREATE TABLE [OrganDesc] (
+    OrganName nvarchar(200) NULL,
+    InternalControlBuyId uniqueidentifier NULL,
+    InternalControlSaleId uniqueidentifier NULL
 );

@@ -6,8 +6,9 @@ using System.Collections.Generic;
 using Inventory.Data;
 using Inventory.Entity;
 using UserAccess.Data;
-using ArgessAccData;
-using ArgessAccModel;
+using JalnovoAccData;
+using JalnovoAccModel;
+using DpaConnectionManager = Inventory.Data.DorsanexConnectionManager;
 using BuyAndSale.Data;
 
 namespace Inventory.Business
@@ -508,12 +509,12 @@ namespace Inventory.Business
                             else
                                 modSanadradF.GSubDetailID = new Guid(dr["GCostSubDetailId"].ToString());
 
-                            if (int.Parse(dr["CostSubDetail4"].ToString()) == 2)
+                            if (int.Parse(dr["CostSubDetail5"].ToString()) == 2)
                                 modSanadradF.GSubDetailID5 = modFrombranch.GSubDetailID;
                             else
                                 modSanadradF.GSubDetailID5 = new Guid(dr["GCostSubDetailId5"].ToString());
 
-                            if (int.Parse(dr["CostSubDetail4"].ToString()) == 2)
+                            if (int.Parse(dr["CostSubDetail6"].ToString()) == 2)
                                 modSanadradF.GSubDetailID6 = modFrombranch.GSubDetailID;
                             else
                                 modSanadradF.GSubDetailID6 = new Guid(dr["GCostSubDetailId6"].ToString());
