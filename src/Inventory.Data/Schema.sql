@@ -528,7 +528,9 @@ CREATE TABLE [StockInventoryBalancing] (
     SecUnitQuantity decimal(18,4) NULL,
     IsFromInd bit NULL,
     CreatedName nvarchar(100) NULL
--- Transfers between stores, transfer requests, receipts carried over by transfer, order transfers, transfer vouchers.
+);
+
+-- Transfers between stores, transfer requests, receipts and issue orders carried over by transfer, stores locked for a year (the move to a new year).
 
 CREATE TABLE [Transfer] (
     GTransferID uniqueidentifier NOT NULL PRIMARY KEY,
@@ -591,6 +593,56 @@ CREATE TABLE [TransfersDetail] (
     GTransfersDetailID uniqueidentifier NOT NULL PRIMARY KEY,
     GTransfersID uniqueidentifier NULL,
     GReceiptStockID uniqueidentifier NULL
+);
+
+CREATE TABLE [TransferRequest] (
+    GTransferRequestID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    TransferRequestNo nvarchar(50) NULL,
+    FinancialYear int NULL,
+    GToInvID uniqueidentifier NULL,
+    Description nvarchar(500) NULL,
+    FinalStatusCode tinyint NULL,
+    GCreatedBy uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL
+);
+
+CREATE TABLE [TransferRequestItems] (
+    GTransferRequestItemID uniqueidentifier NOT NULL PRIMARY KEY,
+    GTransferRequestID uniqueidentifier NULL,
+    GCompanyID uniqueidentifier NULL,
+    GInvId uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    ApproveAmount decimal(18,4) NULL,
+    QuantityDesc nvarchar(100) NULL,
+    QualityCode uniqueidentifier NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL,
+    TransferItemsDesc nvarchar(500) NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    CenterProjectId1 uniqueidentifier NULL,
+    CenterProjectId2 uniqueidentifier NULL,
+    MasrafUnitId uniqueidentifier NULL
+);
+
+CREATE TABLE [OrderTransfers] (
+    GOrderTransfersID uniqueidentifier NOT NULL PRIMARY KEY,
+    Description nvarchar(500) NULL
+);
+
+CREATE TABLE [OrderTransfersDetail] (
+    GOrderTransfersDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GOrderTransfersID uniqueidentifier NULL,
+    GOrderStockID uniqueidentifier NULL
+);
+
+CREATE TABLE [InvStatus] (
+    GInvID uniqueidentifier NOT NULL,
+    FinancialYear int NOT NULL,
+    CompanyID nvarchar(50) NULL
 );
 
 -- Internal sales between branches, the branches, the organisation's internal-control accounts.
