@@ -64,7 +64,7 @@ CREATE TABLE [TaxVat] (
     GInvTaxVatId uniqueidentifier NOT NULL PRIMARY KEY,
     TaxPercent decimal(18,4) NULL,
     VatPercent decimal(18,4) NULL,
-    SumPercent decimal(18,4) NULL
+    SumPercent decimal(18,4) NULL, FromDate nvarchar(10) NULL
 );
 
 CREATE TABLE [CountingType] (
@@ -645,6 +645,98 @@ CREATE TABLE [InvStatus] (
     CompanyID nvarchar(50) NULL
 );
 
+-- Stock receipts with their items, other costs and payments, goods of foreign orders received, stock bills and their other costs.
+
+CREATE TABLE [ReceiptStock] (
+    GReceiptStockID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    FinancialYear int NULL,
+    ReceiptStockNo nvarchar(50) NULL,
+    AtfNo nvarchar(50) NULL,
+    ReceiptStockDate nvarchar(10) NULL,
+    GInvID uniqueidentifier NULL,
+    ReciveKindCode int NULL,
+    GBillStockID uniqueidentifier NULL,
+    GTransferId uniqueidentifier NULL,
+    GSanadID uniqueidentifier NULL,
+    GCreatedBy uniqueidentifier NULL,
+    FinalStatusCode int NULL,
+    IsOffline bit NULL,
+    ReceiptStatusCode tinyint NULL,
+    SentStatusCode int NULL
+);
+
+CREATE TABLE [ReceiptStockItem] (
+    GReceiptStockItemID uniqueidentifier NOT NULL PRIMARY KEY,
+    GReceiptStockID uniqueidentifier NULL,
+    GInvId uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    GKalaSecUnitID uniqueidentifier NULL,
+    GFOPayKalaID uniqueidentifier NULL,
+    GroupID int NULL,
+    InvKalaTypeID int NULL,
+    Quantityv1 decimal(18,4) NULL,
+    SecUnitQuantity decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    DiscountPrice decimal(18,4) NULL,
+    OtherCost decimal(18,4) NULL,
+    RowCostPrice decimal(18,4) NULL,
+    IsAward bit NULL,
+    RadyabiNo nvarchar(50) NULL,
+    SefareshNo nvarchar(50) NULL,
+    Descript nvarchar(500) NULL
+);
+
+CREATE TABLE [OtherCostStock] (
+    GOtherCostStockId uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    GRecieptStockId uniqueidentifier NULL,
+    OtherCostTypeCode int NULL,
+    SupplierPayment bit NULL,
+    Price decimal(18,4) NULL
+);
+
+CREATE TABLE [ReceiptNahvePardakht] (
+    GReceiptNahvePardakhtID uniqueidentifier NOT NULL PRIMARY KEY,
+    GReceiptStockID uniqueidentifier NULL,
+    Price decimal(18,4) NULL
+);
+
+CREATE TABLE [FOPayKala] (
+    GFOPayKalaID uniqueidentifier NOT NULL PRIMARY KEY,
+    GReceiptStockID uniqueidentifier NULL,
+    GReceiptStockItemID uniqueidentifier NULL,
+    ReceiptQuantity decimal(18,4) NULL
+);
+
+CREATE TABLE [BillStock] (
+    GBillStockID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    FinancialYear int NULL,
+    FinalStatusCode int NULL,
+    BillStockNo nvarchar(50) NULL
+);
+
+CREATE TABLE [BillStockItem] (
+    GBillStockItemID uniqueidentifier NOT NULL PRIMARY KEY,
+    GBillStockID uniqueidentifier NULL,
+    Descript nvarchar(500) NULL
+);
+
+CREATE TABLE [BillStockOtherCost] (
+    GBillStockOtherCostId uniqueidentifier NOT NULL PRIMARY KEY,
+    Description nvarchar(500) NULL,
+    Price decimal(18,4) NULL,
+    BillStockOtherCostTypeCode int NULL,
+    GCompanyID uniqueidentifier NULL,
+    GBillStockOtherCostTypeCode uniqueidentifier NULL,
+    GBillStockId uniqueidentifier NULL,
+    GMoinId uniqueidentifier NULL,
+    GTafzilId uniqueidentifier NULL,
+    GTafzil5Id uniqueidentifier NULL,
+    GTafzil6Id uniqueidentifier NULL
+);
+
 -- Assembly and production: assemblies (Montaj) and goods assemblies (KalaAssembly), each with its products and consumed goods.
 
 CREATE TABLE [Montaj] (
@@ -790,6 +882,100 @@ CREATE TABLE [SystemTransferItem] (
     TableType int NULL,
     TableDateName nvarchar(100) NULL,
     TableDateType int NULL
+);
+
+-- Issue orders, their lines and other costs, their links to voucher lines; the pre-invoices and sale requests they are made from.
+
+CREATE TABLE [OrderStock] (
+    GOrderStockID uniqueidentifier NOT NULL PRIMARY KEY,
+    OrderStockNo nvarchar(20) NULL,
+    AtfNo nvarchar(20) NULL,
+    OrderStockDate nvarchar(10) NULL,
+    FinancialYear int NULL,
+    GInvID uniqueidentifier NULL,
+    OrderKindCode int NULL,
+    FinalStatusCode int NULL,
+    GSanadID uniqueidentifier NULL,
+    GPreFactorID uniqueidentifier NULL,
+    GSaleRequestID uniqueidentifier NULL,
+    GReturnBuyAccID uniqueidentifier NULL,
+    GTafzilID uniqueidentifier NULL,
+    GTafzilID5 uniqueidentifier NULL,
+    GTafzilID6 uniqueidentifier NULL,
+    IsOffline bit NULL,
+    GCreatedBy uniqueidentifier NULL,
+    GLastUpdatedBy uniqueidentifier NULL,
+    SentStatusCode int NULL
+);
+
+CREATE TABLE [OrderStockItems] (
+    GOrderStockItemsID uniqueidentifier NOT NULL PRIMARY KEY,
+    GOrderStockID uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    GInvId uniqueidentifier NULL,
+    GroupID int NULL,
+    Quantityv1 decimal(18,4) NULL,
+    UnitPrice decimal(18,4) NULL,
+    TotalPrice decimal(18,4) NULL,
+    VATPrice decimal(18,4) NULL,
+    DiscountPrice decimal(18,4) NULL,
+    GAccID uniqueidentifier NULL,
+    GSubDetailID uniqueidentifier NULL,
+    GSubDetailID5 uniqueidentifier NULL,
+    GSubDetailID6 uniqueidentifier NULL,
+    GSaleRequestMasterId uniqueidentifier NULL,
+    GKalaSecUnitID uniqueidentifier NULL,
+    SecUnitQuantity decimal(18,4) NULL,
+    SefareshNo nvarchar(50) NULL,
+    RadyabiNo nvarchar(50) NULL,
+    IsAward bit NULL,
+    KalaDescript nvarchar(500) NULL
+);
+
+CREATE TABLE [OtherCostOrderStock] (
+    GOtherCostOrderStockId uniqueidentifier NOT NULL PRIMARY KEY,
+    GOrderStockId uniqueidentifier NULL,
+    Price decimal(18,4) NULL,
+    Description nvarchar(500) NULL,
+    GMoinId_D uniqueidentifier NULL,
+    GTafzilId_D uniqueidentifier NULL,
+    GTafzil5Id_D uniqueidentifier NULL,
+    GTafzil6Id_D uniqueidentifier NULL,
+    GMoinId_C uniqueidentifier NULL,
+    GTafzilId_C uniqueidentifier NULL,
+    GTafzil5Id_C uniqueidentifier NULL,
+    GTafzil6Id_C uniqueidentifier NULL
+);
+
+CREATE TABLE [OrderStockToSanadrad] (
+    GOrderStockToSanadradID uniqueidentifier NOT NULL PRIMARY KEY,
+    GCompanyID uniqueidentifier NULL,
+    GOrderStockID uniqueidentifier NULL,
+    GSanadID uniqueidentifier NULL,
+    GSanadradID uniqueidentifier NULL
+);
+
+CREATE TABLE [PreFactorMaster] (
+    GPreFactorID uniqueidentifier NOT NULL PRIMARY KEY,
+    PreFactorNo nvarchar(20) NULL,
+    GOrderStockID uniqueidentifier NULL
+);
+
+CREATE TABLE [SaleRequestMaster] (
+    GSaleRequestID uniqueidentifier NOT NULL PRIMARY KEY,
+    SaleRequestNo nvarchar(20) NULL,
+    Status int NULL,
+    GStatusBy uniqueidentifier NULL,
+    StatusDesc nvarchar(500) NULL,
+    GOrderStockID uniqueidentifier NULL
+);
+
+CREATE TABLE [SaleRequestDetail] (
+    GSaleRequestDetailID uniqueidentifier NOT NULL PRIMARY KEY,
+    GSaleRequestMasterId uniqueidentifier NULL,
+    GKalaID uniqueidentifier NULL,
+    Status int NULL,
+    OrderQuantity decimal(18,4) NULL
 );
 
 -- Internal sales between branches, the branches, the organisation's internal-control accounts.
