@@ -144,5 +144,19 @@ namespace Inventory.Data
         {
             SqlHelper.Execute("DELETE FROM [SanadKala] WHERE GOperID = @GOperID AND OperKind = @OperKind", new { GOperID, OperKind }, SqlCon, SqlTran, DatabaseName);
         }
+
+        /// <summary>Clears the prices that the automatic pricing gave the year's rows between the dates (the rows whose Filo is below 10).</summary>
+        public static void DeletePricing(int year, string FromDate, string ToDate, bool OrderSadere, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            SqlHelper.Execute("UPDATE [SanadKala] SET UnitPrice = 0, TotalPrice = 0 WHERE FinancialYear = @year AND OperDate BETWEEN @FromDate AND @ToDate AND "
+                + CalcCostDAL.FiloSql + " < 10" + CalcCostDAL.OrderSadereSql, new { year, FromDate, ToDate, OrderSadere }, SqlCon, SqlTran, DatabaseName);
+        }
+
+        /// <summary>Brings the unit price of every priced row (Filo below 10) in line with its total, after the totals were rounded.</summary>
+        public static void UpdateUnitPrice(SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            SqlHelper.Execute("UPDATE [SanadKala] SET UnitPrice = (TotalPrice - COALESCE(OtherCost, 0)) * 1.0 / (Varede + Sadere) WHERE Varede + Sadere > 0 AND UnitPrice > 0 AND " + CalcCostDAL.FiloSql + " < 10",
+                null, SqlCon, SqlTran, DatabaseName);
+        }
     }
 }

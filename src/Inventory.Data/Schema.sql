@@ -592,3 +592,59 @@ CREATE TABLE [TransfersDetail] (
     GTransfersID uniqueidentifier NULL,
     GReceiptStockID uniqueidentifier NULL
 );
+
+-- Automatic inventory pricing: the dates to price, the period vouchers, and the production costs and accounts it posts.
+
+CREATE TABLE [AutoInvPriceLog] (
+    GID uniqueidentifier NOT NULL,
+    AutoPriceDate nvarchar(10) NOT NULL,
+    FinancialYear int NULL,
+    GCreatedBy uniqueidentifier NULL,
+    PriceStatus tinyint NULL,
+    PriceEndDate datetime NULL,
+    PRIMARY KEY (GID, AutoPriceDate)
+);
+
+CREATE TABLE [YearMonthSanad] (
+    GSanadID uniqueidentifier NOT NULL PRIMARY KEY,
+    FinancialYear int NULL,
+    Month tinyint NULL,
+    SanadDate nvarchar(10) NULL,
+    YearMonthSanadTypeCode tinyint NULL
+);
+
+CREATE TABLE [Production] (
+    GOperID uniqueidentifier NOT NULL PRIMARY KEY,
+    GAccId uniqueidentifier NULL,
+    GSubDetailId uniqueidentifier NULL,
+    GSubDetailId5 uniqueidentifier NULL,
+    GSubDetailId6 uniqueidentifier NULL,
+    AbsPayment decimal(18,4) NULL,
+    AbsHead decimal(18,4) NULL,
+    AbsPaymankar decimal(18,4) NULL,
+    IsPiecework bit NULL
+);
+
+CREATE TABLE [IndustrySanadSetting] (
+    GIndustrySanadSettingID uniqueidentifier NOT NULL PRIMARY KEY,
+    GAbsPaymentAccId uniqueidentifier NULL,
+    GAbsPaymentSubDetailId4 uniqueidentifier NULL,
+    GAbsPaymentSubDetailId5 uniqueidentifier NULL,
+    GAbsPaymentSubDetailId6 uniqueidentifier NULL,
+    GAbsHeadAccId uniqueidentifier NULL,
+    GAbsHeadSubDetailId4 uniqueidentifier NULL,
+    GAbsHeadSubDetailId5 uniqueidentifier NULL,
+    GAbsHeadSubDetailId6 uniqueidentifier NULL,
+    GIngCostAccId uniqueidentifier NULL,
+    GIngCostSubDetailId4 uniqueidentifier NULL,
+    GIngCostSubDetailId5 uniqueidentifier NULL,
+    GIngCostSubDetailId6 uniqueidentifier NULL,
+    GAbsMaterialAccId uniqueidentifier NULL,
+    GAbsMaterialSubDetailId4 uniqueidentifier NULL,
+    GAbsMaterialSubDetailId5 uniqueidentifier NULL,
+    GAbsMaterialSubDetailId6 uniqueidentifier NULL,
+    GAbsPaymankarAccId uniqueidentifier NULL,
+    GAbsPaymankarSubDetailId4 uniqueidentifier NULL,
+    GAbsPaymankarSubDetailId5 uniqueidentifier NULL,
+    GAbsPaymankarSubDetailId6 uniqueidentifier NULL
+);
