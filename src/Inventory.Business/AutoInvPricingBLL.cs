@@ -8,6 +8,7 @@ using DORSANEX.CommonLibrary;
 using JalnovoAccData;
 using JalnovoAccModel;
 using Inventory.Entity;
+using Solrevex = Inventory.Entity.Aplus;
 #pragma warning disable 363
 namespace Inventory.Business
 {

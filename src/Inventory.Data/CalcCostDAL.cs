@@ -140,7 +140,7 @@ namespace Inventory.Data
 
         private static void SetPrice(Guid GSanadKalaID, decimal UnitPrice, decimal Quantity, SqlConnection SqlCon, SqlTransaction SqlTran, string DatabaseName)
         {
-            SqlHelper.Execute("UPDATE [SanadKala] SET UnitPrice = @UnitPrice, TotalPrice = @TotalPrice WHERE GSanadKalaID = @GSanadKalaID",
+            SqlHelper.Execute("UPDATE [SanadKala] SET UnitPrice = @UnitPrice, TotalPrice = @TotalPrice + COALESCE(OtherCost, 0) WHERE GSanadKalaID = @GSanadKalaID",
                 new { GSanadKalaID, UnitPrice = Math.Round(UnitPrice, 4), TotalPrice = Math.Round(UnitPrice * Quantity) }, SqlCon, SqlTran, DatabaseName);
         }
 
@@ -197,7 +197,7 @@ namespace Inventory.Data
             decimal Cost = GetSumMaterialsForProduct(GOperID, SqlCon, SqlTran, DatabaseName) + AbsPayment + AbsHead + AbsPaymankar;
             object Quantity = SqlHelper.Scalar("SELECT SUM(Varede) FROM [SanadKala] WHERE GOperID = @GOperID AND Varede > 0", new { GOperID }, SqlCon, SqlTran, DatabaseName);
             if (Quantity != null && Convert.ToDecimal(Quantity) > 0)
-                SqlHelper.Execute("UPDATE [SanadKala] SET UnitPrice = @UnitPrice, TotalPrice = ROUND(@UnitPrice * Varede, 0) WHERE GOperID = @GOperID AND Varede > 0",
+                SqlHelper.Execute("UPDATE [SanadKala] SET UnitPrice = @UnitPrice, TotalPrice = ROUND(@UnitPrice * Varede, 0) + COALESCE(OtherCost, 0) WHERE GOperID = @GOperID AND Varede > 0",
                     new { GOperID, UnitPrice = Math.Round(Cost / Convert.ToDecimal(Quantity), 4) }, SqlCon, SqlTran, DatabaseName);
             return Result;
         }

@@ -4,6 +4,7 @@ using System.Linq;
 using DORSANEX.CommonLibrary;
 using System.Data.SqlClient;
 using Inventory.Data;
+using CalculateCostDAL = Inventory.Data.CalcCostDAL;
 using JalnovoAccModel;
 using JalnovoAccData;
 using System.Threading;
