@@ -45,6 +45,7 @@ namespace Inventory.Business
             string dt1 = fromDate;
             try
             {
+                DeleteSanad( DeleteOldPricing, FinancialYear, fromDate, toDate, OrderSadere, GuCode, SqlCon, SqlTra, DatabaseName);
                 int z = 0;
                 do
                 {
@@ -174,7 +175,6 @@ namespace Inventory.Business
                 //تغییر تاریخ 
                 fromDate = dt1;
 
-                DeleteSanad( DeleteOldPricing, FinancialYear, fromDate, toDate, OrderSadere, GuCode, SqlCon, SqlTra, DatabaseName);
                 
                 // تخلیه داده های موقت
                 CalculateCostDAL.UpdateSanadKalaFromTemp(SqlCon, SqlTra,DatabaseName);
