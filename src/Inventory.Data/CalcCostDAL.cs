@@ -24,7 +24,10 @@ namespace Inventory.Data
         /// <summary>Orders of goods in transit (kind 10) are priced only when OrderSadere is set.</summary>
         internal const string OrderSadereSql = " AND (@OrderSadere = 1 OR NOT EXISTS (SELECT 1 FROM [OrderStock] o WHERE o.GOrderStockID = [SanadKala].GOperID AND o.OrderKindCode = 10))";
 
-                #region Dates to price
+                /// <summary>The priced total in (vp) and out (sp) of the rows summed.</summary>
+        private const string InOutSql = "COALESCE(SUM(CASE WHEN Varede > 0 THEN TotalPrice ELSE 0 END), 0) AS vp, COALESCE(SUM(CASE WHEN Sadere > 0 THEN TotalPrice ELSE 0 END), 0) AS sp";
+
+        #region Dates to price
 
         /// <summary>Registers, under the batch AutoInvPrice, every ledger date of the year between the dates; returns how many.</summary>
         public static int InsertOperDateList(Guid AutoInvPrice, string fromDate, string toDate, int year, Guid GuCode, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
@@ -183,8 +186,7 @@ namespace Inventory.Data
         private static ErrorEntity PriceProducts(Guid GOperID, int FinancialYear, string OperDate, bool SimplePricing, bool SefRad, bool WithPayments, SqlConnection SqlCon, SqlTransaction SqlTran, string DatabaseName)
         {
             ErrorEntity Result = new ErrorEntity();
-            foreach (SanadKalaPricingEntity Row in SqlHelper.SelectList<SanadKalaPricingEntity>("SELECT GSanadKalaID, GKalaID, GInvID, Sadere AS Quantity, SefareshNo, RadyabiNo FROM [SanadKala] WHERE GOperID = @GOperID AND Sadere > 0",
-                new { GOperID }, SqlCon, SqlTran, DatabaseName))
+            foreach (SanadKalaPricingEntity Row in SelectOperRows(GOperID, Guid.Empty, "Sadere > 0", SqlCon, SqlTran, DatabaseName))
             {
                 ErrorEntity Error = UpdateUnitPrice(Row.GSanadKalaID, Row.GKalaID, Row.GInvID, FinancialYear, OperDate, GOperID, 0, 1, 0, SimplePricing, SefRad, Row.SefareshNo, Row.RadyabiNo, Row.Quantity, "", 0, SqlCon, SqlTran, DatabaseName);
                 if (!string.IsNullOrEmpty(Error.ECode))
@@ -200,6 +202,64 @@ namespace Inventory.Data
                 SqlHelper.Execute("UPDATE [SanadKala] SET UnitPrice = @UnitPrice, TotalPrice = ROUND(@UnitPrice * Varede, 0) + COALESCE(OtherCost, 0) WHERE GOperID = @GOperID AND Varede > 0",
                     new { GOperID, UnitPrice = Math.Round(Cost / Convert.ToDecimal(Quantity), 4) }, SqlCon, SqlTran, DatabaseName);
             return Result;
+        }
+
+        /// <summary>The operation's ledger rows that Filter picks (GKalaID given as @GKalaID), with their quantity.</summary>
+        private static List<SanadKalaPricingEntity> SelectOperRows(Guid GOperID, Guid GKalaID, string Filter, SqlConnection SqlCon, SqlTransaction SqlTran, string DatabaseName)
+        {
+            return SqlHelper.SelectList<SanadKalaPricingEntity>("SELECT GSanadKalaID, GKalaID, GInvID, Varede + Sadere AS Quantity, SefareshNo, RadyabiNo FROM [SanadKala] WHERE GOperID = @GOperID AND " + Filter,
+                new { GOperID, GKalaID }, SqlCon, SqlTran, DatabaseName);
+        }
+
+        #endregion
+
+        #region The same, in the forms AutoInvPricingBLL_New (CalcCostDAL_New) calls them: the year taken from the date
+
+        /// <summary>Prices the good's rows of the operation at its cost in store GInvID, as UpdateUnitPrice prices a row.</summary>
+        public static ErrorEntity UpdateUnitPrice(Guid GKalaID, Guid GInvID, string OperDate, Guid GOperID, int OperKind, int Filo, int OperKindCode, bool SimplePricing, bool SefRad,
+            string SefareshNo, string RadyabiNo, decimal Quantity, string Descript, decimal KRemain, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            ErrorEntity Result = new ErrorEntity();
+            foreach (SanadKalaPricingEntity Row in SelectOperRows(GOperID, GKalaID, "GKalaID = @GKalaID", SqlCon, SqlTran, DatabaseName))
+            {
+                ErrorEntity Error = UpdateUnitPrice(Row.GSanadKalaID, GKalaID, GInvID, int.Parse(OperDate.Substring(0, 4)), OperDate, GOperID, OperKind, Filo, OperKindCode,
+                    SimplePricing, SefRad, SefareshNo, RadyabiNo, Row.Quantity, Descript, KRemain, SqlCon, SqlTran, DatabaseName);
+                if (!string.IsNullOrEmpty(Error.ECode))
+                    Result = Error;
+            }
+            return Result;
+        }
+
+        /// <summary>Prices the good's incoming rows of the transfer, as UpdateUnitPrice_Reciept_Enteghal prices a row.</summary>
+        public static ErrorEntity UpdateUnitPrice_Reciept_Enteghal(Guid GOperID, Guid GKalaID, Guid GInvID, bool SimplePricing, decimal Quantity, decimal KRemain, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            ErrorEntity Result = new ErrorEntity();
+            foreach (SanadKalaPricingEntity Row in SelectOperRows(GOperID, GKalaID, "GKalaID = @GKalaID AND Varede > 0", SqlCon, SqlTran, DatabaseName))
+                Result = UpdateUnitPrice_Reciept_Enteghal(Row.GSanadKalaID, GOperID, GKalaID, GInvID, 0, SimplePricing, Row.Quantity, KRemain, SqlCon, SqlTran, DatabaseName);
+            return Result;
+        }
+
+        public static ErrorEntity UpdateUnitPrice_KalaAssembly(Guid GOperID, bool SimplePricing, bool SefRad, string OperDate, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            return PriceProducts(GOperID, int.Parse(OperDate.Substring(0, 4)), OperDate, SimplePricing, SefRad, false, SqlCon, SqlTran, DatabaseName);
+        }
+
+        public static void UpdateUnitPrice_BoroonSepari(Guid GOperID, string OperDate, bool SimplePricing, bool SefRad, Guid GuCode, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            PriceProducts(GOperID, int.Parse(OperDate.Substring(0, 4)), OperDate, SimplePricing, SefRad, true, SqlCon, SqlTran, DatabaseName);
+        }
+
+        /// <summary>Clears the prices of the year's rows between the dates that the pricing computes, before it prices them again.</summary>
+        public static void PrepareCalcCost_New(string year, string fromDate, string toDate, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            SanadKalaData.DeletePricing(int.Parse(year), fromDate, toDate, true, SqlCon, SqlTran, DatabaseName);
+        }
+
+        /// <summary>The year's assemblies between the dates: the priced total of their products (vp) and of what they consumed (sp).</summary>
+        public static DataSet GetAssemblyPrice(int year, string FromDate, string ToDate, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            return SqlHelper.SelectDataSet("SELECT " + InOutSql + " FROM [SanadKala] WHERE FinancialYear = @year AND OperKind = @OperKind AND OperDate BETWEEN @FromDate AND @ToDate",
+                new { year, FromDate, ToDate, OperKind = (byte)Operation.Assembly }, SqlCon, SqlTran, DatabaseName);
         }
 
         #endregion
@@ -272,8 +332,7 @@ namespace Inventory.Data
 
         private static DataSet SelectPriceByInv(Guid GOperID, string InvFilter, Guid GInvID, SqlConnection SqlCon, SqlTransaction SqlTran, string DatabaseName)
         {
-            return SqlHelper.SelectDataSet("SELECT GInvID, COALESCE(SUM(CASE WHEN Varede > 0 THEN TotalPrice ELSE 0 END), 0) AS vp, COALESCE(SUM(CASE WHEN Sadere > 0 THEN TotalPrice ELSE 0 END), 0) AS sp"
-                + " FROM [SanadKala] WHERE GOperID = @GOperID" + InvFilter + " GROUP BY GInvID", new { GOperID, GInvID }, SqlCon, SqlTran, DatabaseName);
+            return SqlHelper.SelectDataSet("SELECT GInvID, " + InOutSql + " FROM [SanadKala] WHERE GOperID = @GOperID" + InvFilter + " GROUP BY GInvID", new { GOperID, GInvID }, SqlCon, SqlTran, DatabaseName);
         }
 
         #endregion
