@@ -24,7 +24,7 @@ namespace Inventory.Data
         /// <summary>Orders of goods in transit (kind 10) are priced only when OrderSadere is set.</summary>
         internal const string OrderSadereSql = " AND (@OrderSadere = 1 OR NOT EXISTS (SELECT 1 FROM [OrderStock] o WHERE o.GOrderStockID = [SanadKala].GOperID AND o.OrderKindCode = 10))";
 
-                /// <summary>The priced total in (vp) and out (sp) of the rows summed.</summary>
+        /// <summary>The priced total in (vp) and out (sp) of the rows summed.</summary>
         private const string InOutSql = "COALESCE(SUM(CASE WHEN Varede > 0 THEN TotalPrice ELSE 0 END), 0) AS vp, COALESCE(SUM(CASE WHEN Sadere > 0 THEN TotalPrice ELSE 0 END), 0) AS sp";
 
         #region Dates to price
