@@ -6,6 +6,7 @@ using System.Data.SqlClient;
 using DORSANEX.CommonLibrary;
 using Inventory.Entity;
 using Inventory.Data;
+using CalcCostDAL_New = Inventory.Data.CalcCostDAL;
 using JalnovoAccModel;
 using JalnovoAccData;
 
@@ -3048,7 +3049,7 @@ namespace Inventory.Business
 
         private List<SanadradModel> GetKalaFromPymankarArticle(string FromDate, string ToDate, string MonthName, SqlConnection SqlCon, SqlTransaction SqlTran, string DatabaseName)
         {
-            return Inventory.Data.CalcCostDAL_New.GetKalaFromPymankar(FromDate, ToDate, MonthName, SqlCon, SqlTran, DatabaseName);
+            return CalcCostDAL_New.GetKalaFromPymankar(FromDate, ToDate, MonthName, SqlCon, SqlTran, DatabaseName);
         }
 
         private SanadradModel GetKalaAssemblyArticle(int year, string FromDate, string ToDate, string MonthName, SqlConnection SqlCon, SqlTransaction SqlTran, string DatabaseName)
