@@ -73,5 +73,15 @@ namespace Inventory.Data
         {
             return SqlHelper.Scalar("SELECT TOP 1 1 FROM [InternalSale] WHERE GToInvId = @GInvID", new { GInvID }, SqlCon, SqlTran, DatabaseName);
         }
+
+        /// <summary>Posts the store lines of the vouchers of the internal sales between the dates at the priced cost of their ledger rows (kind 144).</summary>
+        public static void ChaneSanadByKardex(string FromDate, string ToDate, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            const string Cost = "(SELECT SUM(s.TotalPrice) FROM [SanadKala] s JOIN [Inv] i ON i.GInvID = s.GInvID JOIN [InternalSale] x ON x.GInternalSaleId = s.GOperID"
+                + " WHERE x.GSanadId = [Sanadrad].GSanadID AND s.OperKind = 144 AND i.GAccID = [Sanadrad].GAccID AND s.{0} > 0)";
+            const string Sales = " WHERE GSanadID IN (SELECT GSanadId FROM [InternalSale] WHERE InternalSaleDate BETWEEN @FromDate AND @ToDate) AND {0} > 0 AND {1} > 0";
+            SqlHelper.Execute("UPDATE [Sanadrad] SET Debit = " + string.Format(Cost, "Varede") + string.Format(Sales, "Debit", string.Format(Cost, "Varede")), new { FromDate, ToDate }, SqlCon, SqlTran, DatabaseName);
+            SqlHelper.Execute("UPDATE [Sanadrad] SET Credit = " + string.Format(Cost, "Sadere") + string.Format(Sales, "Credit", string.Format(Cost, "Sadere")), new { FromDate, ToDate }, SqlCon, SqlTran, DatabaseName);
+        }
     }
 }

@@ -118,5 +118,14 @@ namespace Inventory.Data
         }
 
         #endregion
+
+        /// <summary>Posts a return to the seller at its priced cost (QfiPrice) instead of the price its voucher was written with (MasterQfiPrice).</summary>
+        public static void ChangeRetBuySanad(Guid GOrderStockID, decimal MasterQfiPrice, decimal QfiPrice, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            const string OrderSanad = " WHERE GSanadID = (SELECT GSanadID FROM [OrderStock] WHERE GOrderStockID = @GOrderStockID)";
+            object Parameters = new { GOrderStockID, MasterQfiPrice, QfiPrice };
+            SqlHelper.Execute("UPDATE [Sanadrad] SET Debit = @QfiPrice" + OrderSanad + " AND Debit = @MasterQfiPrice", Parameters, SqlCon, SqlTran, DatabaseName);
+            SqlHelper.Execute("UPDATE [Sanadrad] SET Credit = @QfiPrice" + OrderSanad + " AND Credit = @MasterQfiPrice", Parameters, SqlCon, SqlTran, DatabaseName);
+        }
     }
 }
