@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using System.IO;
 using Inventory.Business;
-using Inventory.Data;
 using Inventory.Entity;
 
 namespace Example
@@ -37,7 +36,8 @@ namespace Example
             Print("Second deleted:", Brands);
 
             // Receipts of 10 at 100 and 10 at 200, a sale of 5, then the month priced: the moving average gives 150.
-            Guid Good = Guid.NewGuid(), Store = InvDAL.Insert(new InvModel { InvName = "Main store", GAccID = Guid.NewGuid() });
+            Guid Good = Guid.NewGuid(), Store = new InvBLL().Insert(new InvModel { InvName = "Main store", GAccID = Guid.NewGuid() });
+            Console.WriteLine("Store added: " + new InvBLL().Select(new InvModel { GInvID = Store }).InvName);
             using (SqlConnection SqlCon = new SqlConnection(ConnectionString))
             using (SqlCommand Cmd = new SqlCommand("INSERT INTO Kala (GKalaID, KalaNo, KalaName) VALUES (@Good, '1001', 'Bolt')", SqlCon))
             {
