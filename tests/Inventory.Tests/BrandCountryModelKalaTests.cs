@@ -13,8 +13,9 @@ namespace Inventory.Tests
         /// <summary>Writes a good that refers to Value in Column, as the goods screen would.</summary>
         private static void InsertKalaUsing(string Column, Guid Value)
         {
-            DatabaseFixture.Scalar("INSERT INTO Kala (GKalaID, KalaName, " + Column + ") VALUES (@Id, 'k', @Value)",
-                new SqlParameter("@Id", Guid.NewGuid()), new SqlParameter("@Value", Value));
+            KalaModel Kala = new KalaModel { KalaName = "k" };
+            typeof(KalaModel).GetProperty(Column).SetValue(Kala, Value);
+            new KalaBLL().Insert(Kala);
         }
 
         private static void DeleteKalaUsing(string Column, Guid Value)

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
 using System.Linq;
 using Inventory.Business;
 using Inventory.Entity;
@@ -55,13 +54,11 @@ namespace Inventory.Tests
             Assert.Contains(Bll.SelectAll(), v => v.GVarietyId == Id);
             Assert.Contains(Bll.SelectAllByDataSet().Tables[0].Rows.Cast<DataRow>(), r => (Guid)r["GVarietyId"] == Id);
 
-            Guid GKalaID = Guid.NewGuid();
-            DatabaseFixture.Scalar("INSERT INTO Kala (GKalaID, KalaName, GVarietyId) VALUES (@Id, 'k', @Value)",
-                new SqlParameter("@Id", GKalaID), new SqlParameter("@Value", Id));
+            Guid GKalaID = new KalaBLL().Insert(new KalaModel { KalaName = "k", GVarietyId = Id });
             Assert.False(Bll.Delete(new VarietyModel { GVarietyId = Id }));
             Assert.NotNull(Bll.Select(new VarietyModel { GVarietyId = Id }));
 
-            DatabaseFixture.Scalar("DELETE FROM Kala WHERE GKalaID = @Id", new SqlParameter("@Id", GKalaID));
+            new KalaBLL().Delete(new KalaModel { GKalaID = GKalaID });
             Assert.True(Bll.Delete(new VarietyModel { GVarietyId = Id }));
             Assert.Null(Bll.Select(new VarietyModel { GVarietyId = Id }));
         }
