@@ -12,6 +12,8 @@
 //   - N'...'  ->  '...'
 //   - nvarchar(max) / varchar(max) / varbinary(max)  ->  nvarchar / varchar / varbinary;
 //   - uniqueidentifier in CREATE/ALTER TABLE  ->  uniqueidentifier COLLATE NOCASE;
+//   - the types decimal, numeric and money  ->  decimal REAL, numeric REAL, money REAL: REAL affinity keeps whole values
+//     as reals, so that SQLite divides them as SQL Server divides decimals (10 / 3 is 3.333..., not 3);
 //   - SET ... statements (SET NOCOUNT ON and the like)  ->  dropped.
 // String literals, [bracketed] and "quoted" names and comments are never rewritten.
 
@@ -251,6 +253,11 @@ namespace SqlServerStandIn
                 else if (token.IsWord("uniqueidentifier") && tableDefinition)
                 {
                     sql.Append(token.Value).Append(" COLLATE NOCASE");
+                    continue;
+                }
+                else if (token.IsWord("decimal") || token.IsWord("numeric") || token.IsWord("money"))
+                {
+                    sql.Append(token.Value).Append(" REAL");
                     continue;
                 }
                 sql.Append(token.Value);

@@ -160,11 +160,11 @@ namespace SqlServerStandIn
             return columns;
         }
 
-        /// <summary>The SQL Server type of a declared column type such as "decimal(18, 4)"; null when it is not one.</summary>
+        /// <summary>The SQL Server type of a declared column type such as "decimal REAL(18, 4)" (its first word); null when it is not one.</summary>
         private static ResultColumn Declared(string declared)
         {
             if (string.IsNullOrWhiteSpace(declared)) return null;
-            string name = declared.Split('(')[0].Trim().Trim('[', ']').ToLowerInvariant();
+            string name = declared.Split('(')[0].Trim().Split(' ')[0].Trim('[', ']').ToLowerInvariant();
             ResultColumn column = new ResultColumn();
             switch (name)
             {

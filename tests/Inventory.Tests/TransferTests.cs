@@ -182,7 +182,9 @@ namespace Inventory.Tests
         {
             Guid A = Guid.NewGuid(), B = Guid.NewGuid(), C = Guid.NewGuid(), K = NewKalaIn(A, 10), Unpriced = NewKalaIn(C, 4, 0);
             TransferToNewYearBLL Bll = new TransferToNewYearBLL();
-            List<InvModel> Stores = new List<InvModel> { new InvModel { GInvID = A }, new InvModel { GInvID = B }, new InvModel { GInvID = C } };
+            Guid W = Guid.NewGuid(), Washer = NewKalaIn(W, 2, 10);
+            new SanadKalaBLL().InsertInvKala(new List<InvKalaEntity> { new InvKalaEntity { GKalaID = Washer, Quantity = 2, UnitPrice = 10 }, new InvKalaEntity { GKalaID = Washer, Quantity = 1, UnitPrice = 11 } }, W, Year);
+            List<InvModel> Stores = new List<InvModel> { new InvModel { GInvID = A }, new InvModel { GInvID = B }, new InvModel { GInvID = C }, new InvModel { GInvID = W } };
             Func<int> Locked = () => Convert.ToInt32(DatabaseFixture.Scalar("SELECT COUNT(*) FROM InvStatus WHERE GInvID = @A AND FinancialYear = 1403", new SqlParameter("@A", A)));
             Assert.True(Bll.UpdateInvStatus(Stores, Year, "1", true));
             Assert.Equal(1, Locked());
@@ -198,6 +200,10 @@ namespace Inventory.Tests
             Assert.Equal(3m, Stock(B, K, Year + 1, "132"));
             Assert.Equal(0m, Stock(C, Unpriced, Year + 1, "132"));
             Assert.Equal(C.ToString(), Errors.Single().ECode1);
+            // 2 at 10 and 1 at 11 open the next year at the average price, 10.3333 (not 10, as whole-number division gave); the row's value is 3 times the stored price.
+            Func<string, decimal> Opening = Column => Convert.ToDecimal(DatabaseFixture.Scalar("SELECT " + Column + " FROM SanadKala WHERE GInvID = @W AND FinancialYear = @Year AND OperKind = 132",
+                new SqlParameter("@W", W), new SqlParameter("@Year", Year + 1)));
+            Assert.Equal((3m, 10.3333m, 30.9999m), (Opening("Varede"), Opening("UnitPrice"), Opening("TotalPrice")));
         }
     }
 }
