@@ -25,6 +25,11 @@ namespace Inventory.Data
             return SqlHelper.SelectList<OrderStockItemsModel>("SELECT * FROM [OrderStockItems] WHERE GOrderStockID = @GOrderStockID", new { GOrderStockID }, SqlCon, SqlTran, DatabaseName);
         }
 
+        public static void Delete(Guid GOrderStockItemsID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
+        {
+            SqlHelper.Execute("DELETE FROM [OrderStockItems] WHERE GOrderStockItemsID = @GOrderStockItemsID", new { GOrderStockItemsID }, SqlCon, SqlTran, DatabaseName);
+        }
+
         public static void DeleteByGOrderStockID(Guid GOrderStockID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
         {
             SqlHelper.Execute("DELETE FROM [OrderStockItems] WHERE GOrderStockID = @GOrderStockID", new { GOrderStockID }, SqlCon, SqlTran, DatabaseName);

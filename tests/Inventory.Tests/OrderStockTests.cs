@@ -120,13 +120,13 @@ namespace Inventory.Tests
         {
             Guid Good1 = NewKala(), Good2 = NewKala(), Debit = Guid.NewGuid(), Credit = Guid.NewGuid();
             OrderStockModel Model = NewOrder(Good1, 1, Kind: 1);
-            Model.lstOrderStockItems.Add(Item(Good2, Model.GInvID, 3));
+            Model.lstOrderStockItems.Add(Item(Good2, Model.GInvID, 2));
             OrderStockBLL Bll = new OrderStockBLL();
             Bll.Insert(Model, false, null, null, false);
 
             Bll.Insert_OtherCostOrderStock(Model, new List<OtherCostOrderStockModel> { new OtherCostOrderStockModel { GOrderStockId = Model.GOrderStockID, Price = 100, Description = "", GMoinId_D = Debit, GMoinId_C = Credit } });
-            Assert.Equal(25m, Convert.ToDecimal(Scalar("SELECT OtherCost FROM SanadKala WHERE GKalaID = @Id", Good1)));
-            Assert.Equal(75m, Convert.ToDecimal(Scalar("SELECT OtherCost FROM SanadKala WHERE GKalaID = @Id", Good2)));
+            Assert.Equal(33.3333m, Convert.ToDecimal(Scalar("SELECT OtherCost FROM SanadKala WHERE GKalaID = @Id", Good1)));
+            Assert.Equal(66.6667m, Convert.ToDecimal(Scalar("SELECT OtherCost FROM SanadKala WHERE GKalaID = @Id", Good2)));
             Guid Sanad = (Guid)Scalar("SELECT GSanadID FROM Sanad WHERE GOperID = @Id AND OperKind = 146", Model.GOrderStockID);
             Assert.Equal(new[] { Debit + " 100 0", Credit + " 0 100" }, Lines(Sanad));
 
@@ -163,7 +163,7 @@ namespace Inventory.Tests
         public void OrdersAreSentToAndReceivedFromAnotherInstallation()
         {
             Guid Good = NewKala(), Serial = NewRow("INSERT INTO KalaSerial (GKalaSerialID, GKalaID, SerialNo) VALUES (@Id, @Good, 'S9')", new SqlParameter("@Good", Good));
-            OrderStockModel Model = NewOrder(Good, 2);
+            OrderStockModel Model = NewOrder(Good, 2, Kind: 10);
             Model.lstOrderStockItems[0].LstSerials.Add(new KalaSerialModel { GKalaSerialID = Serial, GKalaID = Good, Sadere = 1 });
             OrderStockBLL Bll = new OrderStockBLL();
             Bll.Insert(Model, false, null, null, false);
@@ -174,26 +174,33 @@ namespace Inventory.Tests
             Bll.UpdateSentStatus(Sent, 1);
             Assert.DoesNotContain(Bll.SelectAllForTransfer(), o => o.GOrderStockID == Model.GOrderStockID);
 
-            // Received by an installation that lacks it: numbered anew, the sender's number kept as AtfNo, with the sender's voucher.
+            // Received by an installation that lacks it, sent without a voucher: numbered anew, the sender's number kept as AtfNo, its stock moves made.
             Bll.Delete(Sent, Guid.Empty, false);
             Guid Inv = NewRow("INSERT INTO Inv (GInvID, GAccID) VALUES (@Id, @Other)");
             Sent.GInvID = Inv;
             Sent.lstOrderStockItems[0].GInvId = Inv;
-            Sent.Sanad = new SanadModel { GSanadID = Guid.NewGuid(), SanadDate = Sent.OrderStockDate, FinancialYear = Year, lstSanadrad = { new SanadradModel { GAccID = Sent.GReturnBuyAccID, Debit = 9 } } };
             Assert.True(Bll.InsertUpdate(Sent, Guid.Empty, Guid.Empty, Guid.Empty));
             OrderStockModel Received = Bll.Select(Sent);
             Assert.Equal(Model.OrderStockNo, Received.AtfNo);
             Assert.Equal(10, Received.OrderStockNo.Length);
             Assert.True(Received.IsOffline);
-            Assert.Equal(new[] { Sent.GReturnBuyAccID + " 9 0" }, Lines(Received.GSanadID));
+            Assert.Equal((Guid.Empty, 2m), (Received.GSanadID, new SanadKalaBLL().SelectAllByGOperID(Sent.GOrderStockID).Sum(r => r.Sadere)));
+            // Received again, now with the sender's voucher.
+            Sent.Sanad = new SanadModel { GSanadID = Guid.NewGuid(), SanadDate = Sent.OrderStockDate, FinancialYear = Year, lstSanadrad = { new SanadradModel { GAccID = Sent.GReturnBuyAccID, Debit = 9 } } };
             Assert.True(Bll.InsertUpdate(Sent, Guid.Empty, Guid.Empty, Guid.Empty));
             Assert.Equal(Received.OrderStockNo, Bll.Select(Sent).OrderStockNo);
+            Assert.Equal(new[] { Sent.GReturnBuyAccID + " 9 0" }, Lines(Bll.Select(Sent).GSanadID));
 
-            Assert.True(Bll.InsertUpdate_Detail(new OrderStockItemsModel { GOrderStockID = Sent.GOrderStockID, GKalaID = Good, GInvId = Inv, GroupID = 1, Quantityv1 = 1, UnitPrice = 50, TotalPrice = 50 }));
+            // A line written again (quantity 2, then 1) is replaced.
+            OrderStockItemsModel Line = new OrderStockItemsModel { GOrderStockID = Sent.GOrderStockID, GKalaID = Good, GInvId = Inv, GroupID = 1, Quantityv1 = 2, UnitPrice = 50, TotalPrice = 100 };
+            Assert.True(Bll.InsertUpdate_Detail(Line));
+            (Line.Quantityv1, Line.TotalPrice) = (1, 50);
+            Assert.True(Bll.InsertUpdate_Detail(Line));
             Guid Tafzil4 = Guid.NewGuid();
-            Assert.True(Bll.InsertUpdate_SaveSanad(Sent, Tafzil4, Guid.Empty, Guid.Empty));
+            Received = Bll.Select(Sent);
+            Assert.True(Bll.InsertUpdate_SaveSanad(Received, Tafzil4, Guid.Empty, Guid.Empty));
             Assert.Equal(3m, new SanadKalaBLL().SelectAllByGOperID(Sent.GOrderStockID).Sum(r => r.Sadere));
-            Assert.Equal(Sent.GReturnBuyAccID + " 250 0", Lines(Sent.GSanadID)[0]);
+            Assert.Equal(Sent.GReturnBuyAccID + " 250 0", Lines(Received.GSanadID)[0]);
             Assert.Equal(Tafzil4, Scalar("SELECT GSubDetailID FROM Sanadrad WHERE GAccID = @Id", Sent.GReturnBuyAccID));
             Assert.Equal(6, Convert.ToInt32(Scalar("SELECT FinalStatusCode FROM OrderStock WHERE GOrderStockID = @Id", Sent.GOrderStockID)));
         }

@@ -982,6 +982,8 @@ namespace Inventory.Business
                 o.Sanad = SanadData.Select(o.GSanadID, null, null, DatabaseName);
                 if (o.Sanad != null)
                     o.Sanad.lstSanadrad = SanadradData.SelectByGSanadID(o.GSanadID, 0, null, null, DatabaseName);
+                else
+                    o.Sanad = new SanadModel();
                 foreach (var OrderStockItems in o.lstOrderStockItems)
                 {
                     OrderStockItems.TakmilDetail = TakmilDetailDAL.SelectByGOperID(OrderStockItems.GOrderStockItemsID, DatabaseName: DatabaseName);
@@ -1206,6 +1208,7 @@ namespace Inventory.Business
             try
             {
                 TakmilDetailDAL.Delete(mdl.GOrderStockItemsID, SqlCon, SqlTran, DatabaseName);
+                OrderStockItemsDAL.Delete(mdl.GOrderStockItemsID, SqlCon, SqlTran, DatabaseName);
                 mdl.GOrderStockItemsID = OrderStockItemsDAL.Insert(mdl, SqlCon, SqlTran, DatabaseName);
                 mdl.TakmilDetail.GOperID = mdl.GOrderStockItemsID;
                 TakmilDetailDAL.Insert(mdl.TakmilDetail, SqlCon, SqlTran, DatabaseName);
