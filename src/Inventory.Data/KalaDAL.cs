@@ -125,13 +125,15 @@ namespace Inventory.Data
 
         /// <summary>
         /// The voucher of a receipt taken in from another installation, rebuilt here: the account credited on the voucher sent with it (its largest credit line)
-        /// credited here, under the sender's sub-details GSubDetailId4 and GSubDetailId5.
+        /// credited here, under the sender's sub-details GSubDetailId4 and GSubDetailId5, with the costs paid to the supplier; the costs paid to others
+        /// credited to the sent voucher's other credit account, as the sender's voucher credits them.
         /// </summary>
         public static void SaveReceiveSanad_ForTransfer(ReceiptStockModel ReceiptStock, byte OperKind, Guid CreatedBy, GlobalValueModel global, TaxVatModel TaxVat, Guid GSubDetailId4, Guid GSubDetailId5,
             SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
         {
             Guid GCreditAccID = ReceiptStock.Sanad.lstSanadrad.OrderByDescending(r => r.Credit).Select(r => r.GAccID).FirstOrDefault();
-            ReceiptStockDAL.SaveSanad(ReceiptStock, OperKind, CreatedBy, global, TaxVat, GCreditAccID, GSubDetailId4, GSubDetailId5, GCreditAccID, SqlCon, SqlTran, DatabaseName);
+            Guid GOtherCostAccID = ReceiptStock.Sanad.lstSanadrad.Where(r => r.Credit > 0 && r.GAccID != GCreditAccID).Select(r => r.GAccID).DefaultIfEmpty(GCreditAccID).First();
+            ReceiptStockDAL.SaveSanad(ReceiptStock, OperKind, CreatedBy, global, TaxVat, GCreditAccID, GSubDetailId4, GSubDetailId5, GOtherCostAccID, SqlCon, SqlTran, DatabaseName);
         }
     }
 }

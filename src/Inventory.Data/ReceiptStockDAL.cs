@@ -125,7 +125,7 @@ namespace Inventory.Data
         /// Writes the receipt's voucher (replacing the one under ReceiptStock.GSanadID, made when empty) and links it to the receipt, passed to accounting:
         /// the store's goods account debited with the received value (the ledger's TotalPrice of every item) and the other costs,
         /// the VAT and levy accounts of the year's settings (global) with the tax rate's shares of the goods value;
-        /// GCreditAccID (sub-details GSubDetailID4, GSubDetailID5) credited with the goods value, the tax and the costs paid to the supplier,
+        /// GCreditAccID (sub-details GSubDetailID4, GSubDetailID5) credited with the goods value, the tax and the costs paid to the supplier (SupplierPayment),
         /// GOtherCostAccID with the other costs.
         /// </summary>
         internal static void SaveSanad(ReceiptStockModel ReceiptStock, byte OperKind, Guid CreatedBy, GlobalValueModel global, TaxVatModel TaxVat, Guid GCreditAccID, Guid GSubDetailID4, Guid GSubDetailID5, Guid GOtherCostAccID,
@@ -133,7 +133,8 @@ namespace Inventory.Data
         {
             InvModel Inv = InvDAL.Select(ReceiptStock.GInvID, SqlCon, SqlTran, DatabaseName);
             decimal Goods = ReceiptStock.lstReceiptStockItem.Sum(p => Math.Round(p.UnitPrice * p.Quantityv1) + p.OtherCost + p.RowCostPrice - p.DiscountPrice);
-            decimal Costs = ReceiptStock.lstOtherCostStock.Sum(c => c.Price), SupplierCosts = ReceiptStock.lstOtherCostStock2.Sum(c => c.Price);
+            List<OtherCostStockModel> AllCosts = ReceiptStock.lstOtherCostStock.Concat(ReceiptStock.lstOtherCostStock2).ToList();
+            decimal Costs = AllCosts.Where(c => !c.SupplierPayment).Sum(c => c.Price), SupplierCosts = AllCosts.Where(c => c.SupplierPayment).Sum(c => c.Price);
             decimal Tax = TaxVat == null ? 0 : Math.Round(Goods * TaxVat.TaxPercent / 100), Avarez = TaxVat == null ? 0 : Math.Round(Goods * TaxVat.VatPercent / 100);
             string SanadDesc = "رسید انبار شماره " + ReceiptStock.ReceiptStockNo + " مورخ " + ReceiptStock.ReceiptStockDate;
 

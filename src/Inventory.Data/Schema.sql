@@ -68,7 +68,7 @@ CREATE TABLE [TaxVat] (
     GInvTaxVatId uniqueidentifier NOT NULL PRIMARY KEY,
     TaxPercent decimal(18,4) NULL,
     VatPercent decimal(18,4) NULL,
-    SumPercent decimal(18,4) NULL, FromDate nvarchar(10) NULL
+    SumPercent decimal(18,4) NULL
 );
 
 CREATE TABLE [CountingType] (

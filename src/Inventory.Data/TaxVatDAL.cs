@@ -35,10 +35,10 @@ namespace Inventory.Data
             SqlHelper.Execute("DELETE FROM [TaxVat] WHERE GInvTaxVatId = @GInvTaxVatId", new { GInvTaxVatId }, SqlCon, SqlTran, DatabaseName);
         }
 
-        /// <summary>The rate in force on Date (yyyy/MM/dd): the one with the latest FromDate up to it, else null.</summary>
+        /// <summary>The rate in force on Date (yyyy/MM/dd), else null. A rate carries no date (TaxVatModel has none), so it is the rate entered through TaxVatBLL.</summary>
         public static TaxVatModel SelectByDate(string Date, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
         {
-            return SqlHelper.SelectOne<TaxVatModel>("SELECT TOP 1 * FROM [TaxVat] WHERE FromDate <= @Date ORDER BY FromDate DESC", new { Date }, SqlCon, SqlTran, DatabaseName);
+            return SqlHelper.SelectOne<TaxVatModel>("SELECT TOP 1 * FROM [TaxVat]", null, SqlCon, SqlTran, DatabaseName);
         }
     }
 }

@@ -49,14 +49,13 @@ namespace Inventory.Tests
                 MasterTakmilDetail = new TakmilDetailModel { Description = "master" }, lstReceiptStockItem = Items.ToList() };
         }
 
-        /// <summary>The settings of Year, and a tax rate of 6% plus a 3% levy from the year's first day.</summary>
+        /// <summary>The settings of Year, and a tax rate of 6% plus a 3% levy.</summary>
         private static GlobalValueModel Settings(int Year, out TaxVatModel TaxVat)
         {
             DatabaseFixture.Scalar("INSERT INTO GlobalValue (FinancialYear, GVATAccId, GAvarezAccId, VATSubDetail4) SELECT @Y, @V, @A, 2 WHERE NOT EXISTS (SELECT 1 FROM GlobalValue WHERE FinancialYear = @Y)",
                 new SqlParameter("@Y", Year), new SqlParameter("@V", Guid.NewGuid()), new SqlParameter("@A", Guid.NewGuid()));
             TaxVat = new TaxVatModel { TaxPercent = 6, VatPercent = 3, SumPercent = 9 };
-            TaxVatDAL.Insert(TaxVat);
-            DatabaseFixture.Scalar("UPDATE TaxVat SET FromDate = @D WHERE GInvTaxVatId = @Id", new SqlParameter("@D", Year + "/01/01"), new SqlParameter("@Id", TaxVat.GInvTaxVatId));
+            new TaxVatBLL().Insert(TaxVat);
             return ReceiptStockDAL.GetGlobalValue(Year);
         }
 
@@ -181,27 +180,33 @@ namespace Inventory.Tests
             GlobalValueModel Global = Settings(1471, out TaxVatModel TaxVat);
             ReceiptStockModel R = NewReceipt(1471, "1471/02/01", Item(NewKala("T1"), 2, 50));
             R.ReceiptStockNo = "5";
+            R.lstOtherCostStock.Add(new OtherCostStockModel { Price = 30 });
+            R.lstOtherCostStock2.Add(new OtherCostStockModel { Price = 20 });
             Bll.InsertForAccounting(R, Global, false, true, TaxVat, User, Supplier, Entezam);
+            List<(Guid, decimal, decimal)> Lines(Guid GSanadID) => SanadradData.SelectAll(GSanadID, "").Select(l => (l.GAccID, l.Debit, l.Credit)).OrderBy(l => l).ToList();
 
             ReceiptStockModel Sent = Bll.SelectAllForTransfer().Single(r => r.GReceiptStockID == R.GReceiptStockID);
             Assert.Equal(("master", 1), (Sent.MasterTakmilDetail.Description, Sent.lstReceiptStockItem.Count));
-            Assert.Equal(Supplier, Sent.Sanad.lstSanadrad.Single(l => l.Credit > 0).GAccID);
+            Assert.Equal(Supplier, Sent.Sanad.lstSanadrad.OrderBy(l => l.Credit).Last().GAccID);
 
             Guid Branch4 = Guid.NewGuid(), Branch5 = Guid.NewGuid();
             Sent.GReceiptStockID = Guid.NewGuid();   // as another installation would take it in
             Sent.GSanadID = Sent.Sanad.GSanadID = Guid.NewGuid();
             Sent.MasterTakmilDetail.GTakmilDetailID = Guid.Empty;
             Sent.lstReceiptStockItem.ForEach(i => (i.GReceiptStockItemID, i.TakmilDetail.GTakmilDetailID) = (Guid.Empty, Guid.Empty));
+            Sent.lstOtherCostStock.ForEach(c => c.GOtherCostStockId = Guid.Empty);
             Bll.InsertUpdate(Sent, Branch4, Branch5, User);
             ReceiptStockModel Taken = ReceiptStockDAL.Select(Sent.GReceiptStockID);
             Assert.Equal(("5", "6", true), (Taken.AtfNo, Taken.ReceiptStockNo, Taken.IsOffline));
-            SanadradModel Credit = BalancedVoucher(Taken.GSanadID, R.GInvID, 100).Single(l => l.GAccID == Supplier);
-            Assert.Equal((100m + 6 + 3, Branch4, Branch5), (Credit.Credit, Credit.GSubDetailID, Credit.GSubDetailID5));
+            SanadradModel Credit = BalancedVoucher(Taken.GSanadID, R.GInvID, 150).Single(l => l.GAccID == Supplier);
+            Assert.Equal((100m + 6 + 3 + 20, Branch4, Branch5), (Credit.Credit, Credit.GSubDetailID, Credit.GSubDetailID5));
+            Assert.Equal(Lines(R.GSanadID), Lines(Taken.GSanadID));
 
             Sent.lstReceiptStockItem.ForEach(i => i.Quantityv1 = 3);
             Bll.InsertUpdate(Sent, Branch4, Branch5, User);
             Assert.Equal("6", ReceiptStockDAL.Select(Sent.GReceiptStockID).ReceiptStockNo);
-            BalancedVoucher(Taken.GSanadID, R.GInvID, 150);
+            List<SanadradModel> Replaced = BalancedVoucher(Taken.GSanadID, R.GInvID, 200);
+            Assert.Equal((150m + 9 + 4 + 20, 30m), (Replaced.Single(l => l.GAccID == Supplier).Credit, Replaced.Single(l => l.GAccID == Entezam).Credit));
 
             Bll.UpdateSentStatus(R, 1);
             Assert.DoesNotContain(Bll.SelectAllForTransfer(), r => r.GReceiptStockID == R.GReceiptStockID);
