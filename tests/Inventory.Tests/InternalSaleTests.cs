@@ -97,11 +97,13 @@ namespace Inventory.Tests
             Assert.Equal((byte)6, Bll.Select(Read).FinalStatusCode);
 
             Read.LstInternalSaleItems[0].Quantityv1 = 5;
-            Read.LstInternalSaleItems[0].BuyQfPrice = Read.LstInternalSaleItems[0].SaleQfPrice = 500;
+            (Read.LstInternalSaleItems[0].BuyQfPrice, Read.LstInternalSaleItems[0].SaleQfPrice) = (500, 450);
             Bll.Update(Read);
-            Assert.Equal(5m, new SanadKalaBLL().SelectAllByGOperID(Id).Single(r => r.GInvID == Sale.GFromInvId).Sadere);
+            Ledger = new SanadKalaBLL().SelectAllByGOperID(Id);
+            SanadKalaEntity Seller = Ledger.Single(r => r.GInvID == Sale.GFromInvId), Buyer = Ledger.Single(r => r.GInvID == Sale.GToInvId);
+            Assert.Equal((5m, 500m, 450m), (Seller.Sadere, Seller.TotalPrice, Buyer.TotalPrice));
             Assert.Equal(Read.GSanadId, Bll.Select(Read).GSanadId);
-            Assert.Equal(4, Voucher("COUNT(*)", Read.GSanadId));
+            Assert.Equal(50m, Voucher("SUM(Debit)", Read.GSanadId, CostAcc));
             Assert.Equal(Voucher("SUM(Debit)", Read.GSanadId), Voucher("SUM(Credit)", Read.GSanadId));
 
             Bll.Delete(Read, InternalSale);

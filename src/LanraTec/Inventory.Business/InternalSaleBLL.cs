@@ -273,7 +273,7 @@ namespace Inventory.Business
                     sanadKalaEntity.OtherCost = 0.0m;
                     sanadKalaEntity.Sadere = 0.0m;
                     sanadKalaEntity.UnitPrice = item.UnitPrice;
-                    sanadKalaEntity.TotalPrice = item.BuyQfPrice;
+                    sanadKalaEntity.TotalPrice = item.SaleQfPrice;
                     sanadKalaEntity.Varede = item.Quantityv1;
                     sanadKalaEntity.SecUnitSadere = 0.0m;
                     sanadKalaEntity.SecUnitVarede = item.SecUnitQuantity;
