@@ -8,7 +8,7 @@ namespace Example
 {
     /// <summary>
     /// Starts the SQL Server stand-in, applies Schema.sql, then adds, lists, renames and deletes brands;
-    /// then receives a good into a store twice, issues some and prices the issue.
+    /// then adds a store and a good, receives the good twice, issues some and prices the issue.
     /// </summary>
     public static class Program
     {
@@ -36,15 +36,10 @@ namespace Example
             Print("Second deleted:", Brands);
 
             // Receipts of 10 at 100 and 10 at 200, a sale of 5, then the month priced: the moving average gives 150.
-            Guid Good = Guid.NewGuid(), Store = new InvBLL().Insert(new InvModel { InvName = "Main store", GAccID = Guid.NewGuid() });
+            Guid Store = new InvBLL().Insert(new InvModel { InvName = "Main store", GAccID = Guid.NewGuid() });
             Console.WriteLine("Store added: " + new InvBLL().Select(new InvModel { GInvID = Store }).InvName);
-            using (SqlConnection SqlCon = new SqlConnection(ConnectionString))
-            using (SqlCommand Cmd = new SqlCommand("INSERT INTO Kala (GKalaID, KalaNo, KalaName) VALUES (@Good, '1001', 'Bolt')", SqlCon))
-            {
-                SqlCon.Open();
-                Cmd.Parameters.AddWithValue("@Good", Good);
-                Cmd.ExecuteNonQuery();
-            }
+            Guid Good = new KalaBLL().Insert(new KalaModel { KalaNo = "1001", KalaName = "Bolt" });
+            Console.WriteLine("Good added: " + new KalaBLL().Select(new KalaModel { GKalaID = Good }).KalaName);
             foreach (decimal Price in new[] { 100m, 200m })
                 new ReceiptStockBLL().Insert(new ReceiptStockModel { ReceiptStockNo = "R" + Price, ReceiptStockDate = "1403/02/05", FinancialYear = 1403, GInvID = Store, ReciveKindCode = 1,
                     lstReceiptStockItem = { new ReceiptStockItemModel { GKalaID = Good, GInvId = Store, GroupID = 1, Quantityv1 = 10, UnitPrice = Price } } });
