@@ -203,7 +203,7 @@ namespace Inventory.Tests
             // 2 at 10 and 1 at 11 open the next year at the average price, 10.3333 (not 10, as whole-number division gave); the row's value is 3 times the stored price.
             Func<string, decimal> Opening = Column => Convert.ToDecimal(DatabaseFixture.Scalar("SELECT " + Column + " FROM SanadKala WHERE GInvID = @W AND FinancialYear = @Year AND OperKind = 132",
                 new SqlParameter("@W", W), new SqlParameter("@Year", Year + 1)));
-            Assert.Equal((3m, 10.3333m, 30.9999m), (Opening("Varede"), Opening("UnitPrice"), Opening("TotalPrice")));
+            Assert.Equal((3m, 10.3333m, 30.9999m), (Stock(W, Washer, Year + 1, "132"), Opening("UnitPrice"), Opening("TotalPrice")));
         }
     }
 }
