@@ -17,13 +17,13 @@ namespace Inventory.Data
             return SqlHelper.Scalar("SELECT TOP 1 1 FROM [Kala] WHERE [" + ColumnName + "] = @Value", new { Value }, SqlCon, SqlTran, DatabaseName) != null;
         }
 
-        /// <summary>Inserts a good (its image is written by UpdateKalaImage); its number KalaID follows the highest one given so far.</summary>
+        /// <summary>Inserts a good (its image is written by UpdateKalaImage); its number KalaID follows the highest one given so far, read with the table held, so that two users never take the same one.</summary>
         public static Guid Insert(KalaModel Kala, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
         {
             if (Kala.GKalaID == Guid.Empty)
                 Kala.GKalaID = Guid.NewGuid();
             SqlHelper.Execute("INSERT INTO [Kala] (GKalaID, KalaID, KalaNo, KalaName, GGroupID, GBrandId, GCountryId, GModelKalaId, GVarietyId, GCompanyID)"
-                + " SELECT @GKalaID, ISNULL(MAX(KalaID), 0) + 1, @KalaNo, @KalaName, @GGroupID, @GBrandId, @GCountryId, @GModelKalaId, @GVarietyId, @GCompanyID FROM [Kala]", Kala, SqlCon, SqlTran, DatabaseName);
+                + " SELECT @GKalaID, ISNULL(MAX(KalaID), 0) + 1, @KalaNo, @KalaName, @GGroupID, @GBrandId, @GCountryId, @GModelKalaId, @GVarietyId, @GCompanyID FROM [Kala] WITH (UPDLOCK, HOLDLOCK)", Kala, SqlCon, SqlTran, DatabaseName);
             return Kala.GKalaID;
         }
 

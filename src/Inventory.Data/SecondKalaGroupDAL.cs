@@ -9,12 +9,12 @@ namespace Inventory.Data
     public static class SecondKalaGroupDAL
     {
         /// <summary>
-        /// Inserts a secondary group; its number SecondKalaGroupID follows the highest one given so far.
+        /// Inserts a secondary group; its number SecondKalaGroupID follows the highest one given so far, the table held (UPDLOCK, HOLDLOCK) while it is read, so that two users never take the same number.
         /// </summary>
         public static Guid Insert(string SecondKalaGroupCode, string SecondKalaGroupName, Guid GCompanyID, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
         {
             Guid GSecondKalaGroupID = Guid.NewGuid();
-            SqlHelper.Execute("INSERT INTO [SecondKalaGroup] (GSecondKalaGroupID, SecondKalaGroupID, SecondKalaGroupCode, SecondKalaGroupName, GCompanyID) SELECT @GSecondKalaGroupID, ISNULL(MAX(SecondKalaGroupID), 0) + 1, @SecondKalaGroupCode, @SecondKalaGroupName, @GCompanyID FROM [SecondKalaGroup]",
+            SqlHelper.Execute("INSERT INTO [SecondKalaGroup] (GSecondKalaGroupID, SecondKalaGroupID, SecondKalaGroupCode, SecondKalaGroupName, GCompanyID) SELECT @GSecondKalaGroupID, ISNULL(MAX(SecondKalaGroupID), 0) + 1, @SecondKalaGroupCode, @SecondKalaGroupName, @GCompanyID FROM [SecondKalaGroup] WITH (UPDLOCK, HOLDLOCK)",
                 new { GSecondKalaGroupID, SecondKalaGroupCode, SecondKalaGroupName, GCompanyID }, SqlCon, SqlTran, DatabaseName);
             return GSecondKalaGroupID;
         }

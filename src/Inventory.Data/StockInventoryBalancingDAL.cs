@@ -95,7 +95,7 @@ namespace Inventory.Data
             {
                 GSanadKalaID = GSanadKalaID, GCompanyID = GCompanyID, FinancialYear = Convert.ToInt32(DateRegister.Substring(0, 4)), GInvID = GInvID, GKalaID = GKalaID, GOperID = GOperID, OperNo = OperNo,
                 OperKind = CountingOperKind, OperDate = DateRegister, Varede = In ? Amount : 0, Sadere = In ? 0 : -Amount, UnitPrice = Price, TotalPrice = Math.Abs(Amount) * Price,
-                GKalaSecUnitID = GKalaSecUnitID, SecUnitVarede = In ? SecUnitQuantity : 0, SecUnitSadere = In ? 0 : SecUnitQuantity, SefareshNo = SefareshNo, RadyabiNo = RadyabiNo, Descript = Description
+                GKalaSecUnitID = GKalaSecUnitID, SecUnitVarede = In ? SecUnitQuantity : 0, SecUnitSadere = In ? 0 : Math.Abs(SecUnitQuantity), SefareshNo = SefareshNo, RadyabiNo = RadyabiNo, Descript = Description
             } }, SqlCon, SqlTran, DatabaseName);
         }
 

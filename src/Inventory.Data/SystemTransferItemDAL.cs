@@ -88,15 +88,21 @@ namespace Inventory.Data
 
         private static string InDateRange(SystemTransferItemModel Item)
         {
-            return "[" + Item.TransferTableName + "] WHERE [" + Item.TableDateName + "] >= @CreateFromDate AND [" + Item.TableDateName + "] <= @CreateToDate";
+            return Name(Item.TransferTableName) + " WHERE " + Name(Item.TableDateName) + " >= @CreateFromDate AND " + Name(Item.TableDateName) + " <= @CreateToDate";
+        }
+
+        /// <summary>A table or column name as T-SQL quotes it (QUOTENAME): in brackets, a closing bracket doubled, so that no name is read as SQL.</summary>
+        private static string Name(string Value)
+        {
+            return "[" + Value.Replace("]", "]]") + "]";
         }
 
         /// <summary>Writes one line of a transfer file into the item's table, its values under the column names of the file's header; the row with the same key is replaced.</summary>
         public static void InsertOfflineData(SystemTransferItemModel Item, string[] FieldNames, string[] FieldValues, string PKValue, SqlConnection SqlCon = null, SqlTransaction SqlTran = null, string DatabaseName = "")
         {
             object[] Values = FieldValues.Select(v => v == "" ? null : (object)v).Concat(new object[] { PKValue }).ToArray();
-            SqlHelper.ExecuteValues("DELETE FROM [" + Item.TransferTableName + "] WHERE [" + Item.PKFieldName + "] = @p" + FieldValues.Length
-                + "; INSERT INTO [" + Item.TransferTableName + "] ([" + string.Join("], [", FieldNames) + "]) VALUES (" + string.Join(", ", FieldNames.Select((f, i) => "@p" + i)) + ")",
+            SqlHelper.ExecuteValues("DELETE FROM " + Name(Item.TransferTableName) + " WHERE " + Name(Item.PKFieldName) + " = @p" + FieldValues.Length
+                + "; INSERT INTO " + Name(Item.TransferTableName) + " (" + string.Join(", ", FieldNames.Select(Name)) + ") VALUES (" + string.Join(", ", FieldNames.Select((f, i) => "@p" + i)) + ")",
                 Values, SqlCon, SqlTran, DatabaseName);
         }
     }

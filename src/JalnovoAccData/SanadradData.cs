@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Linq;
 using Inventory.Data;
 using JalnovoAccModel;
 
@@ -28,7 +29,7 @@ namespace JalnovoAccData
             SqlHelper.Execute("DELETE FROM [Sanadrad] WHERE GSanadID = @GSanadID", new { GSanadID }, SqlCon, SqlTran, DatabaseName);
         }
 
-        /// <summary>Writes the lines under the voucher, making GSanadradID and SanadradID (its place in the list) where they are empty.</summary>
+        /// <summary>Writes the lines under the voucher, making GSanadradID where it is empty, and SanadradID, where it is empty, one past the highest number in the list (kept lines keep theirs).</summary>
         internal static void Insert(List<SanadradModel> LstSanadrad, Guid GSanadID, SqlConnection SqlCon, SqlTransaction SqlTran, string DatabaseName)
         {
             for (int i = 0; i < LstSanadrad.Count; i++)
@@ -38,7 +39,7 @@ namespace JalnovoAccData
                 if (Sanadrad.GSanadradID == Guid.Empty)
                     Sanadrad.GSanadradID = Guid.NewGuid();
                 if (Sanadrad.SanadradID == 0)
-                    Sanadrad.SanadradID = i + 1;
+                    Sanadrad.SanadradID = LstSanadrad.Max(Line => Line.SanadradID) + 1;
                 SqlHelper.Execute("INSERT INTO [Sanadrad] (GSanadradID, SanadradID, GSanadID, GCompanyID, GAccID, GSubDetailID, GSubDetailID5, GSubDetailID6, GSubDetailIDVAT, Debit, Credit, DebitCurrency, CreditCurrency,"
                     + " AccKind, Description, GCurrencyTypeID, CurrencyTypeName, CurrencyPrice, CurrencyRate, PriceType, GSerialID, SerialId, MashmolKind, VatKind, ArticleTypeCode, CreatedBy, CreatedDate)"
                     + " VALUES (@GSanadradID, @SanadradID, @GSanadID, @GCompanyID, @GAccID, @GSubDetailID, @GSubDetailID5, @GSubDetailID6, @GSubDetailIDVAT, @Debit, @Credit, @DebitCurrency, @CreditCurrency,"

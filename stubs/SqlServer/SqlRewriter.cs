@@ -14,7 +14,9 @@
 //   - uniqueidentifier in CREATE/ALTER TABLE  ->  uniqueidentifier COLLATE NOCASE;
 //   - the types decimal, numeric and money  ->  decimal REAL, numeric REAL, money REAL: REAL affinity keeps whole values
 //     as reals, so that SQLite divides them as SQL Server divides decimals (10 / 3 is 3.333..., not 3);
-//   - SET ... statements (SET NOCOUNT ON and the like)  ->  dropped.
+//   - SET ... statements (SET NOCOUNT ON and the like)  ->  dropped;
+//   - the table hint WITH (UPDLOCK, HOLDLOCK)  ->  dropped: SQLite lets one writer at a time, so a writing statement
+//     already holds the tables it reads.
 // String literals, [bracketed] and "quoted" names and comments are never rewritten.
 
 using System;
@@ -238,6 +240,11 @@ namespace SqlServerStandIn
                         i = close;
                         continue;
                     }
+                }
+                else if (token.IsWord("WITH") && callFollows && tokens[NextSolid(tokens, next + 1)].IsWord("UPDLOCK"))
+                {
+                    i = tokens.FindIndex(next, t => t.IsSymbol(')'));
+                    continue;
                 }
                 else if (token.IsWord("ISNULL") || token.IsWord("LEN"))
                 {

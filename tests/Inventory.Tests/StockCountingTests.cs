@@ -185,11 +185,12 @@ namespace Inventory.Tests
 
             SIB = Bll.Select(SIB);
             SIB.Amount = -3;
+            SIB.SecUnitQuantity = -1;
             SIB.Price = 0;
             Bll.Update(SIB);
             Assert.Equal(-3m, Bll.Select(SIB).Amount);
             Row = Assert.Single(Sanad.SelectAllByGOperID(SIB.GStockInventoryBalancingID));
-            Assert.Equal((0m, 3m, SIB.GSanadKalaID), (Row.Varede, Row.Sadere, Row.GSanadKalaID));
+            Assert.Equal((0m, 3m, 1m, SIB.GSanadKalaID), (Row.Varede, Row.Sadere, Row.SecUnitSadere, Row.GSanadKalaID));
             Assert.True(Bll.HaveZiroPrice("1391/03/01", "1391/03/31"));
 
             Bll.Delete(SIB);

@@ -163,8 +163,10 @@ namespace Inventory.Tests
             Guid Acc = Guid.NewGuid();
             Guid SanadId = Bll.InsertSanad(new SanadModel { GOperID = TransferId, OperKind = IntraTransfer, FinancialYear = Year, SanadDate = "1403/02/10", Status = "0", lstSanadrad =
             {
-                new SanadradModel { GAccID = Acc, Debit = 40 }, new SanadradModel { GAccID = Acc, Debit = 60 }, new SanadradModel { GAccID = Guid.NewGuid(), Credit = 100 }
+                new SanadradModel { SanadradID = 1, GAccID = Acc, Debit = 40 }, new SanadradModel { SanadradID = 3, GAccID = Acc, Debit = 60 }, new SanadradModel { GAccID = Guid.NewGuid(), Credit = 100 }
             } });
+            // Lines 1 and 3 kept from an edit, the new line numbered after them.
+            Assert.Equal(3, Convert.ToInt32(DatabaseFixture.Scalar("SELECT COUNT(DISTINCT SanadradID) FROM Sanadrad WHERE GSanadID = @Id", new SqlParameter("@Id", SanadId))));
             List<TransferToSanadradModel> LstOsts = new List<TransferToSanadradModel> { new TransferToSanadradModel { GTransferID = TransferId }, new TransferToSanadradModel { GTransferID = TransferId } };
             Assert.Equal(SanadId, Bll.SelectDistinctSanad(LstOsts).Single().GSanadID);
 
