@@ -102,9 +102,11 @@ namespace Inventory.Tests
             Assert.Equal(0, Count("KalaLabel", "GKalaId", Id));
             Assert.Contains(Bll.SelectAll(), k => k.GKalaID == Id && k.KalaName == "renamed");
 
+            Edited.lstKalaLabel.Add(new KalaLabelModel { LabelName = "fragile" });
+            Bll.Update(Edited);
             Bll.Delete(Edited);
             Assert.DoesNotContain(Bll.SelectAll(), k => k.GKalaID == Id);
-            foreach (string Table in new[] { "SecondaryUnits", "SecondKalaGroupToKala", "KalaOrderPoint", "Attribute2TblKala", "KalaBarcode", "KalaSefRad", "KalaDetail" })
+            foreach (string Table in new[] { "SecondaryUnits", "SecondKalaGroupToKala", "KalaOrderPoint", "Attribute2TblKala", "KalaBarcode", "KalaSefRad", "KalaDetail", "KalaLabel" })
                 Assert.Equal(0, Count(Table, "GKalaID", Id));
         }
 

@@ -372,6 +372,7 @@ namespace Inventory.Business
                 SimilarKalaDAL.DeletebyMasterGKalaID(Kala.GKalaID, cn, trn, DatabaseName);
                 Attribute2TblKalaDAL.DeleteByGKalaID(Kala.GKalaID, cn, trn, DatabaseName);
                 KalaFormulaDAL.DeleteByGKalaMasterID(Kala.GKalaID, cn, trn, DatabaseName);
+                KalaLabelDAL.DeleteByGKalaId(Kala.GKalaID, cn, trn, DatabaseName);
                 KalaBarcodeDAL.Delete(Kala.GKalaID, cn, trn, DatabaseName);
                 #region سفارش و رادیابی
                 KalaSefRadDAL.Delete(Kala.GKalaID, cn, trn, DatabaseName);
