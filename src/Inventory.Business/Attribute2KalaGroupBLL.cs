@@ -99,22 +99,38 @@ namespace Inventory.Business
 
         public void InsertNew(Guid gGroupID, List<Attribute2KalaGroupModel> lstAtt2KalaG, List<AttributeDetail2KalaGroupModel> lstAttDetail2KalaG, string DatabaseName = "")  
         {
-            #region delete group - attribute - attrubutedetail
-            AttributeDetail2KalaGroupDAL.DeleteByGGroupID(gGroupID, null, null, DatabaseName);
-            Attribute2KalaGroupDAL.DeleteByGGroupID(gGroupID, null, null, DatabaseName);
-            #endregion
-
-            foreach (Attribute2KalaGroupModel item in lstAtt2KalaG)
+            SqlConnection SqlCon = DorsanexConnectionManager.GetConnection(DatabaseName);
+            SqlTransaction SqlTran = SqlCon.BeginTransaction();
+            try
             {
-                Attribute2KalaGroupDAL.Insert(item.Value, item.GCompanyID, item.GAttributeID, gGroupID, item.GAttributeTypeCode, item.Priority, null, null, DatabaseName);
-            }
+                #region delete group - attribute - attrubutedetail
+                AttributeDetail2KalaGroupDAL.DeleteByGGroupID(gGroupID, SqlCon, SqlTran, DatabaseName);
+                Attribute2KalaGroupDAL.DeleteByGGroupID(gGroupID, SqlCon, SqlTran, DatabaseName);
+                #endregion
 
-            if (lstAttDetail2KalaG.Count > 0)
-            {
-                foreach (AttributeDetail2KalaGroupModel item in lstAttDetail2KalaG)
+                foreach (Attribute2KalaGroupModel item in lstAtt2KalaG)
                 {
-                    AttributeDetail2KalaGroupDAL.Insert(item.GCompanyID, gGroupID, item.GAttributeDetailID, item.GAttributeID, null, null, DatabaseName);
+                    Attribute2KalaGroupDAL.Insert(item.Value, item.GCompanyID, item.GAttributeID, gGroupID, item.GAttributeTypeCode, item.Priority, SqlCon, SqlTran, DatabaseName);
                 }
+
+                if (lstAttDetail2KalaG.Count > 0)
+                {
+                    foreach (AttributeDetail2KalaGroupModel item in lstAttDetail2KalaG)
+                    {
+                        AttributeDetail2KalaGroupDAL.Insert(item.GCompanyID, gGroupID, item.GAttributeDetailID, item.GAttributeID, SqlCon, SqlTran, DatabaseName);
+                    }
+                }
+
+                SqlTran.Commit();
+                SqlTran = null;
+                DorsanexConnectionManager.CloseConnection(SqlCon, SqlTran);
+            }
+            catch
+            {
+                SqlTran.Rollback();
+                SqlTran = null;
+                DorsanexConnectionManager.CloseConnection(SqlCon, SqlTran);
+                throw;
             }
         }
 

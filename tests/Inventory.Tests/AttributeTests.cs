@@ -254,6 +254,11 @@ namespace Inventory.Tests
             Assert.Equal(Group, All.Single(a => a.GAttributeID == Size.GAttributeID).GGroupID);
             Assert.Equal(Guid.Empty, All.Single(a => a.GAttributeID == Colour.GAttributeID).GAttribute2KalaGroupID);
             Assert.Equal(Small, Assert.Single(DetailBll.SelectByGGroupID(Group)).GAttributeDetailID);
+
+            // a call that fails after the group's links were deleted leaves the group's links as they were
+            Assert.ThrowsAny<Exception>(() => Bll.InsertNew(Group, new List<Attribute2KalaGroupModel> { new Attribute2KalaGroupModel { GAttributeID = Colour.GAttributeID } }, null));
+            Assert.Equal(Size.GAttributeID, Assert.Single(Bll.SelectCheckedAttributeGGroupID(Group)).GAttributeID);
+            Assert.Equal(Small, Assert.Single(DetailBll.SelectByGGroupID(Group)).GAttributeDetailID);
         }
 
         [Fact]
