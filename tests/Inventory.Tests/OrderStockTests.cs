@@ -116,6 +116,25 @@ namespace Inventory.Tests
         }
 
         [Fact]
+        public void ReturnVoucherCreditsADiscountedInvestmentLineNetAndAnEditKeepsTheAwardMark()
+        {
+            Guid Good = NewKala(), Investment = Guid.NewGuid();
+            OrderStockModel Model = NewOrder(Good, 2);
+            Model.lstOrderStockItems[0].IsAward = true;
+            Model.lstOrderStockItems.Add(new OrderStockItemsModel { GroupID = 0, GAccID = Investment, Quantityv1 = 1, UnitPrice = 300, DiscountPrice = 50, TotalPrice = 250 });
+            OrderStockBLL Bll = new OrderStockBLL();
+            Guid Id = Bll.Insert(Model, false, null, null, false);
+            string[] Balanced = { Model.GReturnBuyAccID + " 450 0", Model.Inv.GAccID + " 0 200", Investment + " 0 250" };
+            Assert.Equal(Balanced, Lines(Bll.Select(Model).GSanadID));
+
+            OrderStockModel Read = Bll.Select(new OrderStockModel { GOrderStockID = Id });
+            Read.Inv = Model.Inv;
+            Bll.Update(Read, false, null, null, false);
+            Assert.Equal(Balanced, Lines(Bll.Select(Read).GSanadID));
+            Assert.True(Assert.Single(new SanadKalaBLL().SelectAllByGOperID(Id)).IsAward);
+        }
+
+        [Fact]
         public void OtherCostsAreSpreadOverTheOrderGoodsWithTheirVoucher()
         {
             Guid Good1 = NewKala(), Good2 = NewKala(), Debit = Guid.NewGuid(), Credit = Guid.NewGuid();
@@ -164,6 +183,7 @@ namespace Inventory.Tests
         {
             Guid Good = NewKala(), Serial = NewRow("INSERT INTO KalaSerial (GKalaSerialID, GKalaID, SerialNo) VALUES (@Id, @Good, 'S9')", new SqlParameter("@Good", Good));
             OrderStockModel Model = NewOrder(Good, 2, Kind: 10);
+            Model.lstOrderStockItems[0].IsAward = true;
             Model.lstOrderStockItems[0].LstSerials.Add(new KalaSerialModel { GKalaSerialID = Serial, GKalaID = Good, Sadere = 1 });
             OrderStockBLL Bll = new OrderStockBLL();
             Bll.Insert(Model, false, null, null, false);
@@ -185,6 +205,7 @@ namespace Inventory.Tests
             Assert.Equal(10, Received.OrderStockNo.Length);
             Assert.True(Received.IsOffline);
             Assert.Equal((Guid.Empty, 2m), (Received.GSanadID, new SanadKalaBLL().SelectAllByGOperID(Sent.GOrderStockID).Sum(r => r.Sadere)));
+            Assert.True(new SanadKalaBLL().SelectAllByGOperID(Sent.GOrderStockID).Single().IsAward);
             // Received again, now with the sender's voucher.
             Sent.Sanad = new SanadModel { GSanadID = Guid.NewGuid(), SanadDate = Sent.OrderStockDate, FinancialYear = Year, lstSanadrad = { new SanadradModel { GAccID = Sent.GReturnBuyAccID, Debit = 9 } } };
             Assert.True(Bll.InsertUpdate(Sent, Guid.Empty, Guid.Empty, Guid.Empty));
@@ -200,6 +221,7 @@ namespace Inventory.Tests
             Received = Bll.Select(Sent);
             Assert.True(Bll.InsertUpdate_SaveSanad(Received, Tafzil4, Guid.Empty, Guid.Empty));
             Assert.Equal(3m, new SanadKalaBLL().SelectAllByGOperID(Sent.GOrderStockID).Sum(r => r.Sadere));
+            Assert.Equal(2m, new SanadKalaBLL().SelectAllByGOperID(Sent.GOrderStockID).Where(r => r.IsAward).Sum(r => r.Sadere));
             Assert.Equal(Sent.GReturnBuyAccID + " 250 0", Lines(Received.GSanadID)[0]);
             Assert.Equal(Tafzil4, Scalar("SELECT GSubDetailID FROM Sanadrad WHERE GAccID = @Id", Sent.GReturnBuyAccID));
             Assert.Equal(6, Convert.ToInt32(Scalar("SELECT FinalStatusCode FROM OrderStock WHERE GOrderStockID = @Id", Sent.GOrderStockID)));

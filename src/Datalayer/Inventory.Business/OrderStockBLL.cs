@@ -222,7 +222,7 @@ namespace Inventory.Business
                             sanadrad.GSubDetailID5 = item.GSubDetailID5;
                             sanadrad.GSubDetailID6 = item.GSubDetailID6;
                             sanadrad.Debit = 0;
-                            sanadrad.Credit = item.UnitPrice * item.Quantityv1;
+                            sanadrad.Credit = item.UnitPrice * item.Quantityv1 - item.DiscountPrice;
                             sanadrad.AccKind = 0;
                             sanadrad.Description = SanadDesc;
                             sanadrad.SerialId = 0;
@@ -495,6 +495,7 @@ namespace Inventory.Business
                     tblSanadKala.SefareshNo = item.SefareshNo;
                     tblSanadKala.TotalPrice = item.TotalPrice - item.VATPrice;
                     tblSanadKala.Varede = 0;
+                    tblSanadKala.IsAward = item.IsAward;
                     tblSanadKala.Descript = item.KalaDescript;
                     tblSanadKala.GKalaSecUnitID = item.GKalaSecUnitID;
                     tblSanadKala.SecUnitSadere = item.SecUnitQuantity;
@@ -609,7 +610,7 @@ namespace Inventory.Business
                             sanadrad.GSubDetailID5 = item.GSubDetailID5;
                             sanadrad.GSubDetailID6 = item.GSubDetailID6;
                             sanadrad.Debit = 0;
-                            sanadrad.Credit = item.UnitPrice * item.Quantityv1;
+                            sanadrad.Credit = item.UnitPrice * item.Quantityv1 - item.DiscountPrice;
                             sanadrad.AccKind = 0;
                             sanadrad.Description = SanadDesc;
                             sanadrad.SerialId = 0;
@@ -1072,6 +1073,7 @@ namespace Inventory.Business
                     tblSanadKala.SefareshNo = item.SefareshNo;
                     tblSanadKala.TotalPrice = item.TotalPrice;
                     tblSanadKala.Varede = 0;
+                    tblSanadKala.IsAward = item.IsAward;
                     tblSanadKala.Descript = item.KalaDescript;
                     tblSanadKala.GKalaSecUnitID = item.GKalaSecUnitID;
                     tblSanadKala.SecUnitSadere = item.SecUnitQuantity;
@@ -1264,6 +1266,7 @@ namespace Inventory.Business
                     tblSanadKala.SefareshNo = item.SefareshNo;
                     tblSanadKala.TotalPrice = item.TotalPrice;
                     tblSanadKala.Varede = 0;
+                    tblSanadKala.IsAward = item.IsAward;
                     tblSanadKala.Descript = item.KalaDescript;
                     tblSanadKala.GKalaSecUnitID = item.GKalaSecUnitID;
                     tblSanadKala.SecUnitSadere = item.SecUnitQuantity;
