@@ -44,6 +44,7 @@ namespace Inventory.Tests
             Guid A = Guid.NewGuid(), B = Guid.NewGuid(), K = NewKalaIn(A, 10);
             TransferBLL Bll = new TransferBLL();
             TransferModel Transfer = NewTransfer(A, B, K, 3);
+            Transfer.TransferID = 12;
             Transfer.lstTransferItemsM[0].LstSerials.Add(new KalaSerialModel { GKalaSerialID = Guid.NewGuid(), GKalaID = K, SerialDate = "1403/02/10", Varede = 1 });
             Guid Id = Bll.Insert(Transfer);
             Assert.Equal(7m, Stock(A, K));
@@ -61,6 +62,7 @@ namespace Inventory.Tests
             Bll.Update(Transfer);
             Assert.Equal(5m, Stock(A, K));
             Assert.Equal(5m, Stock(B, K));
+            Assert.Equal(new[] { 12, 12 }, new SanadKalaBLL().SelectAllByGOperID(Id).Select(r => r.OperID));
             Bll.UpdateForOK(new TransferModel { GTransferID = Id, GOkBy = User, OkDate = "1403/02/11", FinalStatusCode = 6 });
             Assert.Equal(6, Bll.Select(new TransferModel { GTransferID = Id }).FinalStatusCode);
 
@@ -111,21 +113,23 @@ namespace Inventory.Tests
         {
             Guid A = Guid.NewGuid(), C = Guid.NewGuid(), To = Guid.NewGuid(), K1 = NewKalaIn(A, 10), K2 = NewKalaIn(C, 5);
             TransferRequestBLL Requests = new TransferRequestBLL();
-            Guid Id = Requests.Insert(new TransferRequestModel { TransferRequestNo = "2", FinancialYear = Year, GToInvID = To, FinalStatusCode = 2, LstTransferRequestItem =
+            TransferRequestModel Entered = new TransferRequestModel { TransferRequestNo = "2", FinancialYear = Year, GToInvID = To, FinalStatusCode = 2, LstTransferRequestItem =
             {
                 new TransferRequestItemsModel { GInvId = A, GKalaID = K1, ApproveAmount = 3 },
-                new TransferRequestItemsModel { GInvId = C, GKalaID = K2, ApproveAmount = 2 }
-            } });
+                new TransferRequestItemsModel { GInvId = C, GKalaID = K2, ApproveAmount = 2 },
+                new TransferRequestItemsModel { GInvId = A, GKalaID = K1, ApproveAmount = 1 }
+            } };
+            Guid Id = Requests.Insert(Entered);
             TransferBLL Bll = new TransferBLL();
             Assert.False(Bll.SelectByGTransferRequestID(Id));
 
             TransferRequestModel Request = Requests.Select(new TransferRequestModel { GTransferRequestID = Id });
             Assert.True(Bll.InsertByGTransferRequestID(Request, Year, User));
-            Assert.True(Bll.InsertByGTransferRequestID(Request, Year, User));
+            Assert.True(Bll.InsertByGTransferRequestID(Entered, Year, User));   // again, from the request as entered, its stores interleaved: still one transfer from A
             Assert.True(Bll.SelectByGTransferRequestID(Id));
             List<TransferModel> Made = Bll.SelectAllByFinancialYear(Year, User);
             Assert.Equal(new[] { A, C }.OrderBy(g => g), Made.Select(t => t.GFromInvID).OrderBy(g => g));
-            Assert.Equal(7m, Stock(A, K1));
+            Assert.Equal(6m, Stock(A, K1));
             Assert.Equal(3m, Stock(C, K2));
             Assert.Equal(2m, Stock(To, K2));
         }

@@ -378,6 +378,7 @@ namespace Inventory.Business
                     tblSanad_KalaSad.GInvID = Transfer.GFromInvID;
                     tblSanad_KalaSad.GKalaID = item.GKalaID;
                     tblSanad_KalaSad.OperDate = Transfer.TransferDate;
+                    tblSanad_KalaSad.OperID = Transfer.TransferID;
                     tblSanad_KalaSad.GOperID = Transfer.GTransferID;
                     tblSanad_KalaSad.OperKind = (byte)OperationKind.IntraTransfer;
                     tblSanad_KalaSad.OperNo = Transfer.TransferNo;
@@ -408,6 +409,7 @@ namespace Inventory.Business
                     tblSanad_KalaSad.GInvID = Transfer.GToInvID;
                     tblSanad_KalaSad.GKalaID = item.GKalaID;
                     tblSanad_KalaSad.OperDate = Transfer.TransferDate;
+                    tblSanad_KalaSad.OperID = Transfer.TransferID;
                     tblSanad_KalaSad.GOperID = Transfer.GTransferID;
                     tblSanad_KalaSad.OperKind = (byte)OperationKind.IntraTransfer;
                     tblSanad_KalaSad.OperNo = Transfer.TransferNo;
@@ -501,7 +503,7 @@ namespace Inventory.Business
                 Guid invId = new Guid();
                 foreach (TransferRequestItemsModel item in TransferRequest.LstTransferRequestItem)
                 {
-                    if (invId != item.GInvId)
+                    if (invId != item.GInvId && !lstTransfer.Exists(t => t.GFromInvID == item.GInvId))
                     {
                         invId = item.GInvId;
 
