@@ -138,14 +138,23 @@ namespace Inventory.Tests
         }
 
         [Fact]
-        public void ReceiptWithAGivenIdIsAdded()
+        public void ReceiptWithAGivenIdIsAddedAndEditedKeepingTheCostsPaidToTheSupplier()
         {
             ReceiptStockModel R = NewReceipt(1403, "1403/04/01", Item(NewKala("W1"), 3, 7));
             R.GReceiptStockID = Guid.NewGuid();
+            R.lstOtherCostStock.Add(new OtherCostStockModel { Price = 30 });
+            R.lstOtherCostStock2.Add(new OtherCostStockModel { Price = 20 });
             Bll.InsertWithId(R, User);
 
-            Assert.Equal(R.GInvID, Bll.Select(R).GInvID);
+            ReceiptStockModel Read = Bll.Select(R);
+            Assert.Equal(R.GInvID, Read.GInvID);
             Assert.Equal(21m, Assert.Single(new SanadKalaBLL().SelectAllByGOperID(R.GReceiptStockID)).TotalPrice);
+            Assert.Equal((30m, 20m), (Read.lstOtherCostStock.Single().Price, Read.lstOtherCostStock2.Single().Price));
+
+            Read.lstOtherCostStock2[0].Price = 25;
+            Bll.Update(Read, User);
+            Read = Bll.Select(R);
+            Assert.Equal((30m, 25m), (Read.lstOtherCostStock.Single().Price, Read.lstOtherCostStock2.Single().Price));
         }
 
         [Fact]

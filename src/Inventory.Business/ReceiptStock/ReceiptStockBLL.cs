@@ -248,6 +248,14 @@ namespace Inventory.Business
                     item.OtherCostTypeCode = 1;
                     OtherCostStockDAL.Insert(item, SqlCon, SqlTran, DatabaseName);
                 }
+                foreach (OtherCostStockModel item in ReceiptStock.lstOtherCostStock2)
+                {
+                    item.GCompanyID = ReceiptStock.GCompanyID;
+                    item.GRecieptStockId = ReceiptStock.GReceiptStockID;
+                    item.OtherCostTypeCode = 1;
+                    item.SupplierPayment = true;
+                    OtherCostStockDAL.Insert(item, SqlCon, SqlTran, DatabaseName);
+                }
                 TransferItemsDAL.DeleteByGTransferID(ReceiptStock.GTransferId, SqlCon, SqlTran, DatabaseName);
                 TransferDAL.Delete(ReceiptStock.GTransferId, SqlCon, SqlTran, DatabaseName);
 
@@ -327,6 +335,14 @@ namespace Inventory.Business
                     item.GCompanyID = ReceiptStock.GCompanyID;
                     item.GRecieptStockId = ReceiptStock.GReceiptStockID;
                     item.OtherCostTypeCode = 1;
+                    OtherCostStockDAL.Insert(item, SqlCon, SqlTran, DatabaseName);
+                }
+                foreach (OtherCostStockModel item in ReceiptStock.lstOtherCostStock2)
+                {
+                    item.GCompanyID = ReceiptStock.GCompanyID;
+                    item.GRecieptStockId = ReceiptStock.GReceiptStockID;
+                    item.OtherCostTypeCode = 1;
+                    item.SupplierPayment = true;
                     OtherCostStockDAL.Insert(item, SqlCon, SqlTran, DatabaseName);
                 }
                 SerialDAL.DeleteByOperation(ReceiptStock.GReceiptStockID, (byte)OperationKind.RecieptStock, SqlCon, SqlTran, DatabaseName);
