@@ -225,6 +225,7 @@ namespace Inventory.Business
             try
             {
                 ReceiptStockDAL.InsertWithId(ReceiptStock, SqlCon, SqlTran, DatabaseName);
+                _result = ReceiptStock.GReceiptStockID;
                 TakmilDetailDAL.Delete(ReceiptStock.GReceiptStockID, SqlCon, SqlTran, DatabaseName);
                 ReceiptStock.MasterTakmilDetail.GOperID = ReceiptStock.GReceiptStockID;
                 TakmilDetailDAL.Insert(ReceiptStock.MasterTakmilDetail, SqlCon, SqlTran, DatabaseName);
