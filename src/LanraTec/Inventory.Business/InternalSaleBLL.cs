@@ -239,6 +239,7 @@ namespace Inventory.Business
                     sanadKalaEntity.GInvID = InternalSale.GFromInvId;
                     sanadKalaEntity.GKalaID = item.GKalaID;
                     sanadKalaEntity.OperDate = InternalSale.InternalSaleDate;
+                    sanadKalaEntity.OperID = InternalSale.InternalSaleID;
                     sanadKalaEntity.GOperID = InternalSale.GInternalSaleId;
                     sanadKalaEntity.OperKind = 144;
                     sanadKalaEntity.OperNo = InternalSale.InternalSaleNo;
@@ -267,6 +268,7 @@ namespace Inventory.Business
                     sanadKalaEntity.GInvID = InternalSale.GToInvId;
                     sanadKalaEntity.GKalaID = item.GKalaID;
                     sanadKalaEntity.OperDate = InternalSale.InternalSaleDate;
+                    sanadKalaEntity.OperID = InternalSale.InternalSaleID;
                     sanadKalaEntity.GOperID = InternalSale.GInternalSaleId;
                     sanadKalaEntity.OperKind = 144;
                     sanadKalaEntity.OperNo = InternalSale.InternalSaleNo;
