@@ -56,6 +56,7 @@ namespace Inventory.Business
                     sanadKalaEntity.OperNo = InternalSale.InternalSaleNo;
                     sanadKalaEntity.OtherCost = 0.0m;
                     sanadKalaEntity.Sadere = item.Quantityv1;
+                    sanadKalaEntity.UnitPrice = item.UnitPrice;
                     sanadKalaEntity.TotalPrice = item.BuyQfPrice;
                     sanadKalaEntity.Varede = 0.0m;
                     sanadKalaEntity.SecUnitSadere = item.SecUnitQuantity;
@@ -84,6 +85,7 @@ namespace Inventory.Business
                     sanadKalaEntity.OperNo = InternalSale.InternalSaleNo;
                     sanadKalaEntity.OtherCost = 0.0m;
                     sanadKalaEntity.Sadere = 0.0m;
+                    sanadKalaEntity.UnitPrice = item.UnitPrice;
                     sanadKalaEntity.TotalPrice = item.SaleQfPrice;
                     sanadKalaEntity.Varede = item.Quantityv1;
                     sanadKalaEntity.SecUnitSadere = 0.0m;
