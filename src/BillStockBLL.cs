@@ -72,6 +72,8 @@ namespace Inventory.Business
                 BillStock.MasterTakmilDetail.GOperID = BillStock.GBillStockID;
                 BuyAndSale.Data.TakmilDetailDAL.Insert(BillStock.MasterTakmilDetail, Con, tran, DatabaseName);
 
+                foreach (BillStockItemModel BillStockItem in BillStockItemDAL.SelectByGBillStockID(BillStock.GBillStockID, Con, tran, DatabaseName))
+                    BuyAndSale.Data.TakmilDetailDAL.Delete(BillStockItem.GBillStockItemID, Con, tran, DatabaseName);
                 BillStockItemDAL.DeleteByGBillStockID(BillStock.GBillStockID, Con, tran, DatabaseName);
                 foreach (BillStockItemModel BillStockItem in BillStock.LstBillStockItem)
                 {
