@@ -225,6 +225,7 @@ namespace Inventory.Business
             try
             {
                 ReceiptStockDAL.InsertWithId(ReceiptStock, SqlCon, SqlTran, DatabaseName);
+                _result = ReceiptStock.GReceiptStockID;
                 TakmilDetailDAL.Delete(ReceiptStock.GReceiptStockID, SqlCon, SqlTran, DatabaseName);
                 ReceiptStock.MasterTakmilDetail.GOperID = ReceiptStock.GReceiptStockID;
                 TakmilDetailDAL.Insert(ReceiptStock.MasterTakmilDetail, SqlCon, SqlTran, DatabaseName);
@@ -246,6 +247,14 @@ namespace Inventory.Business
                     item.GCompanyID = ReceiptStock.GCompanyID;
                     item.GRecieptStockId = ReceiptStock.GReceiptStockID;
                     item.OtherCostTypeCode = 1;
+                    OtherCostStockDAL.Insert(item, SqlCon, SqlTran, DatabaseName);
+                }
+                foreach (OtherCostStockModel item in ReceiptStock.lstOtherCostStock2)
+                {
+                    item.GCompanyID = ReceiptStock.GCompanyID;
+                    item.GRecieptStockId = ReceiptStock.GReceiptStockID;
+                    item.OtherCostTypeCode = 1;
+                    item.SupplierPayment = true;
                     OtherCostStockDAL.Insert(item, SqlCon, SqlTran, DatabaseName);
                 }
                 TransferItemsDAL.DeleteByGTransferID(ReceiptStock.GTransferId, SqlCon, SqlTran, DatabaseName);
@@ -327,6 +336,14 @@ namespace Inventory.Business
                     item.GCompanyID = ReceiptStock.GCompanyID;
                     item.GRecieptStockId = ReceiptStock.GReceiptStockID;
                     item.OtherCostTypeCode = 1;
+                    OtherCostStockDAL.Insert(item, SqlCon, SqlTran, DatabaseName);
+                }
+                foreach (OtherCostStockModel item in ReceiptStock.lstOtherCostStock2)
+                {
+                    item.GCompanyID = ReceiptStock.GCompanyID;
+                    item.GRecieptStockId = ReceiptStock.GReceiptStockID;
+                    item.OtherCostTypeCode = 1;
+                    item.SupplierPayment = true;
                     OtherCostStockDAL.Insert(item, SqlCon, SqlTran, DatabaseName);
                 }
                 SerialDAL.DeleteByOperation(ReceiptStock.GReceiptStockID, (byte)OperationKind.RecieptStock, SqlCon, SqlTran, DatabaseName);

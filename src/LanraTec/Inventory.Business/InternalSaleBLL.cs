@@ -56,6 +56,7 @@ namespace Inventory.Business
                     sanadKalaEntity.OperNo = InternalSale.InternalSaleNo;
                     sanadKalaEntity.OtherCost = 0.0m;
                     sanadKalaEntity.Sadere = item.Quantityv1;
+                    sanadKalaEntity.UnitPrice = item.UnitPrice;
                     sanadKalaEntity.TotalPrice = item.BuyQfPrice;
                     sanadKalaEntity.Varede = 0.0m;
                     sanadKalaEntity.SecUnitSadere = item.SecUnitQuantity;
@@ -84,6 +85,7 @@ namespace Inventory.Business
                     sanadKalaEntity.OperNo = InternalSale.InternalSaleNo;
                     sanadKalaEntity.OtherCost = 0.0m;
                     sanadKalaEntity.Sadere = 0.0m;
+                    sanadKalaEntity.UnitPrice = item.UnitPrice;
                     sanadKalaEntity.TotalPrice = item.SaleQfPrice;
                     sanadKalaEntity.Varede = item.Quantityv1;
                     sanadKalaEntity.SecUnitSadere = 0.0m;
@@ -239,6 +241,7 @@ namespace Inventory.Business
                     sanadKalaEntity.GInvID = InternalSale.GFromInvId;
                     sanadKalaEntity.GKalaID = item.GKalaID;
                     sanadKalaEntity.OperDate = InternalSale.InternalSaleDate;
+                    sanadKalaEntity.OperID = InternalSale.InternalSaleID;
                     sanadKalaEntity.GOperID = InternalSale.GInternalSaleId;
                     sanadKalaEntity.OperKind = 144;
                     sanadKalaEntity.OperNo = InternalSale.InternalSaleNo;
@@ -267,6 +270,7 @@ namespace Inventory.Business
                     sanadKalaEntity.GInvID = InternalSale.GToInvId;
                     sanadKalaEntity.GKalaID = item.GKalaID;
                     sanadKalaEntity.OperDate = InternalSale.InternalSaleDate;
+                    sanadKalaEntity.OperID = InternalSale.InternalSaleID;
                     sanadKalaEntity.GOperID = InternalSale.GInternalSaleId;
                     sanadKalaEntity.OperKind = 144;
                     sanadKalaEntity.OperNo = InternalSale.InternalSaleNo;
