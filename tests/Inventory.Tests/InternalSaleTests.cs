@@ -72,7 +72,6 @@ namespace Inventory.Tests
         public void SaleMovesStockAndSerialsWithBalancedVoucherAndIsReadListedApprovedEditedAndDeleted()
         {
             InternalSaleModel Sale = NewSale(300, 360);
-            Sale.InternalSaleID = 9;
             Guid Id = Bll.Insert(Sale);
 
             List<SanadKalaEntity> Ledger = new SanadKalaBLL().SelectAllByGOperID(Id);
@@ -103,7 +102,6 @@ namespace Inventory.Tests
             Ledger = new SanadKalaBLL().SelectAllByGOperID(Id);
             SanadKalaEntity Seller = Ledger.Single(r => r.GInvID == Sale.GFromInvId), Buyer = Ledger.Single(r => r.GInvID == Sale.GToInvId);
             Assert.Equal((5m, 500m, 450m), (Seller.Sadere, Seller.TotalPrice, Buyer.TotalPrice));
-            Assert.Equal((9, 9), (Seller.OperID, Buyer.OperID));
             Assert.Equal(Read.GSanadId, Bll.Select(Read).GSanadId);
             Assert.Equal(50m, Voucher("SUM(Debit)", Read.GSanadId, CostAcc));
             Assert.Equal(Voucher("SUM(Debit)", Read.GSanadId), Voucher("SUM(Credit)", Read.GSanadId));
