@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using BuyAndSale.Entity;
 using DORSANEX.CommonLibrary;
+using DORSANEX.CommonLibrary.RegistryReader;
 using Inventory.Business;
 using Inventory.Entity;
 using JalnovoAccData;
@@ -189,6 +190,22 @@ namespace Inventory.Tests
             BllNew.DeleteSanad_New(true, Year, Date("02/01"), Date("02/31"), false, E);
             Assert.Empty(MonthVoucher("02/31"));
             Assert.Equal((0m, 0m), Price(Order));
+        }
+
+        [Fact]
+        public void PricingADateWithNoOperationsGivesItsConnectionBack()
+        {
+            string Setting = Environment.GetEnvironmentVariable(Settings.ConnectionSetting);
+            Environment.SetEnvironmentVariable(Settings.ConnectionSetting, Setting + ";Max Pool Size=1;Connect Timeout=2");
+            try
+            {
+                for (int i = 0; i < 2; i++)
+                    Assert.Empty(BllNew.CalculateInvPricingByDate(Year, Date("02/20"), Guid.Empty, Guid.Empty, false, false, false));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(Settings.ConnectionSetting, Setting);
+            }
         }
     }
 }

@@ -1522,7 +1522,12 @@ namespace Inventory.Business
                 string item = calcOperDate;
                 List<SanadKalaPricingEntity> lst_operation = CalcCostDAL_New.SelectOperationByDate(item, year, OrderSadere, SefRad, connection, transaction, DatabaseName);
                 if (lst_operation.Count == 0)
+                {
+                    transaction.Rollback();
+                    transaction = null;
+                    DorsanexConnectionManager.CloseConnection(connection, transaction);
                     return lst;
+                }
                 foreach (SanadKalaPricingEntity entity in lst_operation)
                 {
                     ErrorEntity err = new ErrorEntity();
