@@ -1528,6 +1528,7 @@ namespace Inventory.Business
 
                 Transaction = null;
                 Inventory.Data.DorsanexConnectionManager.CloseConnection(Connection, Transaction);
+                throw;
             }
 
         }

@@ -81,10 +81,16 @@ namespace Inventory.Tests
             return Bll.CalculateInvPricing(DeleteOldPricing, Date("02/01"), Date("02/31"), Year, Date("12/29"), E, Cogs, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, false, false, false, 1, false);
         }
 
-        private void BuildVouchers(string OperDate)
+        private void BuildVouchers(string OperDate, string DatabaseName = "")
         {
             Guid E = Guid.Empty;
-            Bll.CalculateInvPricingSanad(Year, Date(OperDate), Date("12/29"), E, E, Cogs, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, false, false, false);
+            Bll.CalculateInvPricingSanad(Year, Date(OperDate), Date("12/29"), E, E, Cogs, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, false, false, false, DatabaseName);
+        }
+
+        private void BuildVouchersNew(string OperDate, string DatabaseName = "")
+        {
+            Guid E = Guid.Empty;
+            BllNew.CalculateInvPricingSanad(Year, Date(OperDate), Date("12/29"), E, E, Cogs, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, false, false, false, DatabaseName);
         }
 
         [Fact]
@@ -190,6 +196,17 @@ namespace Inventory.Tests
             BllNew.DeleteSanad_New(true, Year, Date("02/01"), Date("02/31"), false, E);
             Assert.Empty(MonthVoucher("02/31"));
             Assert.Equal((0m, 0m), Price(Order));
+        }
+
+        [Fact]
+        public void PricingInACompanyDatabaseWithoutItsTablesFailsInsteadOfReportingNothing()
+        {
+            string NoTables = "NoTables" + Year;
+            Guid E = Guid.Empty;
+            Assert.ThrowsAny<SqlException>(() => Bll.CalculateInvPricingByDate(Year, Date("02/10"), E, E, false, false, false, NoTables));
+            Assert.ThrowsAny<SqlException>(() => BllNew.CalculateInvPricingByDate(Year, Date("02/10"), E, E, false, false, false, NoTables));
+            Assert.ThrowsAny<SqlException>(() => BuildVouchers("02/31", NoTables));
+            Assert.ThrowsAny<SqlException>(() => BuildVouchersNew("02/31", NoTables));
         }
 
         [Fact]

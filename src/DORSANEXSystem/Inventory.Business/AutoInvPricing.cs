@@ -217,6 +217,7 @@ namespace Inventory.Business
                 transaction.Rollback();
                 transaction = null;
                 DorsanexConnectionManager.CloseConnection(connection, transaction);
+                throw;
             }
 
             return lst;

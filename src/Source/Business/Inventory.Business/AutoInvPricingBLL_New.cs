@@ -1623,6 +1623,7 @@ namespace Inventory.Business
                 transaction.Rollback();
                 transaction = null;
                 DorsanexConnectionManager.CloseConnection(connection, transaction);
+                throw;
             }
 
             return lst;
@@ -3046,6 +3047,7 @@ namespace Inventory.Business
                 transaction.Rollback();
                 transaction = null;
                 DorsanexConnectionManager.CloseConnection(connection, transaction);
+                throw;
             }
         }
 
