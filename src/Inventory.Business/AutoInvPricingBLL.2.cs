@@ -118,7 +118,6 @@ namespace Inventory.Business
                                 {
                                     if (BFilo < 10 && BOperKindCode < 10)
                                         BErrorEntity = CalcCostDAL.UpdateUnitPrice_KalaAssembly(GBOPERID, SimplePricing, SefRad, BDate, FinancialYear, con, tr,DatabaseName);
-                                    continue;
                                 }
                                 else if (BOperKind == 147)
                                 {

@@ -93,6 +93,11 @@ namespace Inventory.Tests
             BllNew.CalculateInvPricingSanad(Year, Date(OperDate), Date("12/29"), E, E, Cogs, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, false, false, false, DatabaseName);
         }
 
+        private List<ErrorEntity> PriceRangeBySaleSettings()
+        {
+            return Bll.CalculateInvPricing_New(true, Date("02/01"), Date("02/31"), Year, Date("12/29"), Guid.Empty, new SaleGlobalValue { GMNetAmountAccCodeID = Cogs }, 0, 0, false, false, false, 1, false);
+        }
+
         [Fact]
         public void RegisteredDatesArePricedOneAtATimeAndTheMonthEndMakesTheVoucher()
         {
@@ -196,6 +201,26 @@ namespace Inventory.Tests
             BllNew.DeleteSanad_New(true, Year, Date("02/01"), Date("02/31"), false, E);
             Assert.Empty(MonthVoucher("02/31"));
             Assert.Equal((0m, 0m), Price(Order));
+        }
+
+        [Fact]
+        public void AnAssemblyOfAGoodWithNoPricedReceiptBeforeItIsReportedByEveryPricing()
+        {
+            Guid Product = Guid.NewGuid(), E = Guid.Empty;
+            DatabaseFixture.Scalar("INSERT INTO Kala (GKalaID, KalaNo, KalaName) VALUES (@Id, @No, 'product')", new SqlParameter("@Id", Product), new SqlParameter("@No", "M" + Year));
+            Receive("02/03", 10, 0);
+            MontajModel Montaj = new MontajModel { FinancialYear = Year, MontajNo = "M", MontajDate = Date("02/10") };
+            Montaj.lstMontajProduct.Add(new MontajProductModel { GKalaID = Product, GInvID = Inv, Quantity = 1 });
+            Montaj.lstMontajConsum.Add(new MontajConsumModel { GKalaID = Good, GInvID = Inv, Quantity = 4 });
+            List<ErrorEntity> Errors = new List<ErrorEntity>();
+            new MontajBLL().Insert(Montaj, ref Errors);
+            Assert.Empty(Errors);
+
+            string[] Expected = { "P" + Year + " store" };
+            Assert.Equal(Expected, Bll.CalculateInvPricingByDate(Year, Date("02/10"), E, E, false, false, false).Select(e => e.ECode + " " + e.ECode1));
+            Assert.Equal(Expected, BllNew.CalculateInvPricingByDate(Year, Date("02/10"), E, E, false, false, false).Select(e => e.ECode + " " + e.ECode1));
+            Assert.Equal(Expected, PriceRange(true).Select(e => e.ECode + " " + e.ECode1));
+            Assert.Equal(Expected, PriceRangeBySaleSettings().Select(e => e.ECode + " " + e.ECode1));
         }
 
         [Fact]

@@ -138,7 +138,6 @@ namespace Inventory.Business
 
                         if (Filo < 10 && OperKindCode < 10)
                             result = CalcCostDAL.UpdateUnitPrice_KalaAssembly(GOperID, SimplePricing, SefRad, OperDate, FinancialYear, connection, transaction, DatabaseName);
-                        continue;
                     }
                     else
                             if (OperKind == 147)  // فاکتور فروش 

@@ -102,7 +102,6 @@ namespace Inventory.Business
                             if (GodStatusCode < 10 && OperKindCode < 10)
                               Error = CalculateCostDAL.UpdateUnitPrice_KalaAssembly(GOperId,
                                   SimplePricing, SefRad, PriceDate, FinancialYear, SqlCon, SqlTra,DatabaseName);
-                            continue;
                         }
                         // OperKind 147 = Send to contractor
                         else if (OperKind == 147)

@@ -1561,7 +1561,6 @@ namespace Inventory.Business
                     {
                         if (Filo < 10 && OperKindCode < 10)
                             err = CalcCostDAL_New.UpdateUnitPrice_KalaAssembly(OperID, SimplePricing, SefRad, OperDate, connection, transaction, DatabaseName);
-                        continue;
                     }
                     else if (OperKind == 147)
                     {
