@@ -585,7 +585,7 @@ namespace Inventory.Business
                                     UnitPrice += QfiPrice;
 
                                     sanadrad = new SanadradModel();
-                                    if (READER["GAccID"] != null)
+                                    if (READER["GAccID"] != DBNull.Value)
                                         sanadrad.GAccID =
                                         new Guid(READER["GAccID"].ToString());
                                     sanadrad.GSerialID = Guid.Empty;

@@ -506,7 +506,7 @@ namespace Inventory.Business
 
                                     ArticleSetad = new SanadradModel();
                                     //ستاد
-                                    if (ReaderItems["GAccID"] != null)
+                                    if (ReaderItems["GAccID"] != DBNull.Value)
                                         ArticleSetad.GAccID = new Guid(ReaderItems["GAccID"].ToString());
                                     ArticleSetad.GSerialID = new Guid();
                                     if (ReaderItems["GSubDetailID4"] != DBNull.Value)

@@ -38,10 +38,10 @@ namespace Inventory.Tests
                 lstReceiptStockItem = { new ReceiptStockItemModel { GKalaID = Good, GInvId = Inv, GroupID = 1, Quantityv1 = Quantity, UnitPrice = UnitPrice } } });
         }
 
-        /// <summary>A sale order (kind 1) of the good; returns its key.</summary>
-        private Guid Issue(string MonthDay, decimal Quantity)
+        /// <summary>An order of the good, a sale (kind 1) unless told; returns its key.</summary>
+        private Guid Issue(string MonthDay, decimal Quantity, int Kind = 1)
         {
-            OrderStockModel Order = new OrderStockModel { OrderStockNo = "O", OrderStockDate = Date(MonthDay), FinancialYear = Year, GInvID = Inv, OrderKindCode = 1,
+            OrderStockModel Order = new OrderStockModel { OrderStockNo = "O", OrderStockDate = Date(MonthDay), FinancialYear = Year, GInvID = Inv, OrderKindCode = Kind,
                 lstOrderStockItems = { new OrderStockItemsModel { GKalaID = Good, GInvId = Inv, GroupID = 1, Quantityv1 = Quantity, UnitPrice = 999, TotalPrice = 999 * Quantity } } };
             return new OrderStockBLL().Insert(Order, false, null, null, false);
         }
@@ -91,6 +91,12 @@ namespace Inventory.Tests
         {
             Guid E = Guid.Empty;
             BllNew.CalculateInvPricingSanad(Year, Date(OperDate), Date("12/29"), E, E, Cogs, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, false, false, false, DatabaseName);
+        }
+
+        private List<ErrorEntity> PriceRangeNew()
+        {
+            Guid E = Guid.Empty;
+            return BllNew.CalculateInvPricing_New(true, Date("02/01"), Date("02/31"), Year, Date("12/29"), E, Cogs, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, false, false, false, 1, false);
         }
 
         private List<ErrorEntity> PriceRangeBySaleSettings()
@@ -221,6 +227,28 @@ namespace Inventory.Tests
             Assert.Equal(Expected, BllNew.CalculateInvPricingByDate(Year, Date("02/10"), E, E, false, false, false).Select(e => e.ECode + " " + e.ECode1));
             Assert.Equal(Expected, PriceRange(true).Select(e => e.ECode + " " + e.ECode1));
             Assert.Equal(Expected, PriceRangeBySaleSettings().Select(e => e.ECode + " " + e.ECode1));
+        }
+
+        [Fact]
+        public void AnOrderOfAKindWithNoAccountSetIsPostedWithTheAccountLeftEmptyByEveryPricing()
+        {
+            Receive("02/03", 10, 100);
+            Issue("02/10", 5, Kind: Year);
+            string[] Expected = new[] { Guid.Empty + " 500 0", InvAcc + " 0 500" }.OrderBy(l => l).ToArray();
+
+            Assert.Empty(PriceRange(true));
+            Assert.Equal(Expected, MonthVoucher("02/31"));
+            Assert.Empty(PriceRangeBySaleSettings());
+            Assert.Equal(Expected, MonthVoucher("02/31"));
+            Bll.DeleteSanad(false, Year, Date("02/01"), Date("02/31"), false, Guid.Empty);
+            BuildVouchers("02/31");
+            Assert.Equal(Expected, MonthVoucher("02/31"));
+
+            Assert.Empty(PriceRangeNew());
+            Assert.Equal(Expected, MonthVoucher("02/31"));
+            BllNew.DeleteSanad_New(false, Year, Date("02/01"), Date("02/31"), false, Guid.Empty);
+            BuildVouchersNew("02/31");
+            Assert.Equal(Expected, MonthVoucher("02/31"));
         }
 
         [Fact]

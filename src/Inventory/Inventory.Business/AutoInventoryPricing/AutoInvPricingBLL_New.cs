@@ -613,7 +613,7 @@ namespace Inventory.Business
                                     SellPriceNotZero += QfiPrice; 
 
                                     Sanadrad = new SanadradModel();
-                                    if (Dr["GAccID"] != null)
+                                    if (Dr["GAccID"] != DBNull.Value)
                                       Sanadrad.GAccID = new Guid(Dr["GAccID"].ToString());
                                     Sanadrad.GSerialID = Guid.Empty;
                                     if (Dr["GSubDetailID4"] != DBNull.Value)

@@ -582,7 +582,7 @@ namespace Inventory.Business
                                         continue;
                                     Price += oDF;
                                     oSanadrad = new SanadradModel();
-                                    if (dr["GAccID"] != null)
+                                    if (dr["GAccID"] != System.DBNull.Value)
                                         oSanadrad.GAccID = new Guid(dr["GAccID"].ToString());
                                     oSanadrad.GSerialID = new Guid();
                                     if (dr["GSubDetailID4"] != System.DBNull.Value)
@@ -2064,7 +2064,7 @@ namespace Inventory.Business
                                         continue;
                                     Price += oDF;
                                     oSanadrad = new SanadradModel();
-                                    if (dr["GAccID"] != null)
+                                    if (dr["GAccID"] != System.DBNull.Value)
                                         oSanadrad.GAccID = new Guid(dr["GAccID"].ToString());
                                     oSanadrad.GSerialID = new Guid();
                                     if (dr["GSubDetailID4"] != System.DBNull.Value)
