@@ -1485,12 +1485,15 @@ namespace Inventory.Business
                             TotalDeb += SanadradDR.Debit;
                         }
                         DifTotal = TotalDeb - TotalCred;
-                        foreach (SanadradModel SanadradDR in SanadEntity.lstSanadrad)
+                        if (Math.Abs(DifTotal) < 1000)
                         {
-                            if (SanadradDR.GAccID == GMNetAmountAccCodeID && SanadradDR.Debit > 0)
+                            foreach (SanadradModel SanadradDR in SanadEntity.lstSanadrad)
                             {
-                                SanadradDR.Debit -= DifTotal;
-                                break;
+                                if (SanadradDR.GAccID == GMNetAmountAccCodeID && SanadradDR.Debit > DifTotal)
+                                {
+                                    SanadradDR.Debit -= DifTotal;
+                                    break;
+                                }
                             }
                         }
 

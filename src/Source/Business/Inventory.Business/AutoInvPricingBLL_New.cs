@@ -3009,13 +3009,15 @@ namespace Inventory.Business
                             mSumD += sarad.Debit;
                         }
                         decimal SumMASSanad = mSumD - mSumC;
-
-                        foreach (SanadradModel sarad in sanad.lstSanadrad)
+                        if (Math.Abs(SumMASSanad) < 1000)
                         {
-                            if (sarad.GAccID == GMNetAmountAccCodeID && sarad.Debit > 0)
+                            foreach (SanadradModel sarad in sanad.lstSanadrad)
                             {
-                                sarad.Debit -= SumMASSanad;
-                                break;
+                                if (sarad.GAccID == GMNetAmountAccCodeID && sarad.Debit > SumMASSanad)
+                                {
+                                    sarad.Debit -= SumMASSanad;
+                                    break;
+                                }
                             }
                         }
 
