@@ -118,7 +118,6 @@ namespace Inventory.Business
                                 {
                                     if (BFilo < 10 && BOperKindCode < 10)
                                         BErrorEntity = CalcCostDAL.UpdateUnitPrice_KalaAssembly(GBOPERID, SimplePricing, SefRad, BDate, FinancialYear, con, tr,DatabaseName);
-                                    continue;
                                 }
                                 else if (BOperKind == 147)
                                 {
@@ -586,7 +585,7 @@ namespace Inventory.Business
                                     UnitPrice += QfiPrice;
 
                                     sanadrad = new SanadradModel();
-                                    if (READER["GAccID"] != null)
+                                    if (READER["GAccID"] != DBNull.Value)
                                         sanadrad.GAccID =
                                         new Guid(READER["GAccID"].ToString());
                                     sanadrad.GSerialID = Guid.Empty;

@@ -506,7 +506,7 @@ namespace Inventory.Business
 
                                     ArticleSetad = new SanadradModel();
                                     //ستاد
-                                    if (ReaderItems["GAccID"] != null)
+                                    if (ReaderItems["GAccID"] != DBNull.Value)
                                         ArticleSetad.GAccID = new Guid(ReaderItems["GAccID"].ToString());
                                     ArticleSetad.GSerialID = new Guid();
                                     if (ReaderItems["GSubDetailID4"] != DBNull.Value)
@@ -1485,12 +1485,15 @@ namespace Inventory.Business
                             TotalDeb += SanadradDR.Debit;
                         }
                         DifTotal = TotalDeb - TotalCred;
-                        foreach (SanadradModel SanadradDR in SanadEntity.lstSanadrad)
+                        if (Math.Abs(DifTotal) < 1000)
                         {
-                            if (SanadradDR.GAccID == GMNetAmountAccCodeID && SanadradDR.Debit > 0)
+                            foreach (SanadradModel SanadradDR in SanadEntity.lstSanadrad)
                             {
-                                SanadradDR.Debit -= DifTotal;
-                                break;
+                                if (SanadradDR.GAccID == GMNetAmountAccCodeID && SanadradDR.Debit > DifTotal)
+                                {
+                                    SanadradDR.Debit -= DifTotal;
+                                    break;
+                                }
                             }
                         }
 
@@ -1528,6 +1531,7 @@ namespace Inventory.Business
 
                 Transaction = null;
                 Inventory.Data.DorsanexConnectionManager.CloseConnection(Connection, Transaction);
+                throw;
             }
 
         }

@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using BuyAndSale.Entity;
 using DORSANEX.CommonLibrary;
+using DORSANEX.CommonLibrary.RegistryReader;
 using Inventory.Business;
 using Inventory.Entity;
 using JalnovoAccData;
@@ -37,10 +38,10 @@ namespace Inventory.Tests
                 lstReceiptStockItem = { new ReceiptStockItemModel { GKalaID = Good, GInvId = Inv, GroupID = 1, Quantityv1 = Quantity, UnitPrice = UnitPrice } } });
         }
 
-        /// <summary>A sale order (kind 1) of the good; returns its key.</summary>
-        private Guid Issue(string MonthDay, decimal Quantity)
+        /// <summary>An order of the good, a sale (kind 1) unless told; returns its key.</summary>
+        private Guid Issue(string MonthDay, decimal Quantity, int Kind = 1)
         {
-            OrderStockModel Order = new OrderStockModel { OrderStockNo = "O", OrderStockDate = Date(MonthDay), FinancialYear = Year, GInvID = Inv, OrderKindCode = 1,
+            OrderStockModel Order = new OrderStockModel { OrderStockNo = "O", OrderStockDate = Date(MonthDay), FinancialYear = Year, GInvID = Inv, OrderKindCode = Kind,
                 lstOrderStockItems = { new OrderStockItemsModel { GKalaID = Good, GInvId = Inv, GroupID = 1, Quantityv1 = Quantity, UnitPrice = 999, TotalPrice = 999 * Quantity } } };
             return new OrderStockBLL().Insert(Order, false, null, null, false);
         }
@@ -80,10 +81,27 @@ namespace Inventory.Tests
             return Bll.CalculateInvPricing(DeleteOldPricing, Date("02/01"), Date("02/31"), Year, Date("12/29"), E, Cogs, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, false, false, false, 1, false);
         }
 
-        private void BuildVouchers(string OperDate)
+        private void BuildVouchers(string OperDate, string DatabaseName = "")
         {
             Guid E = Guid.Empty;
-            Bll.CalculateInvPricingSanad(Year, Date(OperDate), Date("12/29"), E, E, Cogs, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, false, false, false);
+            Bll.CalculateInvPricingSanad(Year, Date(OperDate), Date("12/29"), E, E, Cogs, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, false, false, false, DatabaseName);
+        }
+
+        private void BuildVouchersNew(string OperDate, string DatabaseName = "")
+        {
+            Guid E = Guid.Empty;
+            BllNew.CalculateInvPricingSanad(Year, Date(OperDate), Date("12/29"), E, E, Cogs, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, false, false, false, DatabaseName);
+        }
+
+        private List<ErrorEntity> PriceRangeNew()
+        {
+            Guid E = Guid.Empty;
+            return BllNew.CalculateInvPricing_New(true, Date("02/01"), Date("02/31"), Year, Date("12/29"), E, Cogs, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, 0, 0, E, E, E, E, 0, false, false, false, 1, false);
+        }
+
+        private List<ErrorEntity> PriceRangeBySaleSettings()
+        {
+            return Bll.CalculateInvPricing_New(true, Date("02/01"), Date("02/31"), Year, Date("12/29"), Guid.Empty, new SaleGlobalValue { GMNetAmountAccCodeID = Cogs }, 0, 0, false, false, false, 1, false);
         }
 
         [Fact]
@@ -189,6 +207,75 @@ namespace Inventory.Tests
             BllNew.DeleteSanad_New(true, Year, Date("02/01"), Date("02/31"), false, E);
             Assert.Empty(MonthVoucher("02/31"));
             Assert.Equal((0m, 0m), Price(Order));
+        }
+
+        [Fact]
+        public void AnAssemblyOfAGoodWithNoPricedReceiptBeforeItIsReportedByEveryPricing()
+        {
+            Guid Product = Guid.NewGuid(), E = Guid.Empty;
+            DatabaseFixture.Scalar("INSERT INTO Kala (GKalaID, KalaNo, KalaName) VALUES (@Id, @No, 'product')", new SqlParameter("@Id", Product), new SqlParameter("@No", "M" + Year));
+            Receive("02/03", 10, 0);
+            MontajModel Montaj = new MontajModel { FinancialYear = Year, MontajNo = "M", MontajDate = Date("02/10") };
+            Montaj.lstMontajProduct.Add(new MontajProductModel { GKalaID = Product, GInvID = Inv, Quantity = 1 });
+            Montaj.lstMontajConsum.Add(new MontajConsumModel { GKalaID = Good, GInvID = Inv, Quantity = 4 });
+            List<ErrorEntity> Errors = new List<ErrorEntity>();
+            new MontajBLL().Insert(Montaj, ref Errors);
+            Assert.Empty(Errors);
+
+            string[] Expected = { "P" + Year + " store" };
+            Assert.Equal(Expected, Bll.CalculateInvPricingByDate(Year, Date("02/10"), E, E, false, false, false).Select(e => e.ECode + " " + e.ECode1));
+            Assert.Equal(Expected, BllNew.CalculateInvPricingByDate(Year, Date("02/10"), E, E, false, false, false).Select(e => e.ECode + " " + e.ECode1));
+            Assert.Equal(Expected, PriceRange(true).Select(e => e.ECode + " " + e.ECode1));
+            Assert.Equal(Expected, PriceRangeBySaleSettings().Select(e => e.ECode + " " + e.ECode1));
+        }
+
+        [Fact]
+        public void AnOrderOfAKindWithNoAccountSetIsPostedWithTheAccountLeftEmptyByEveryPricing()
+        {
+            Receive("02/03", 10, 100);
+            Issue("02/10", 5, Kind: Year);
+            string[] Expected = new[] { Guid.Empty + " 500 0", InvAcc + " 0 500" }.OrderBy(l => l).ToArray();
+
+            Assert.Empty(PriceRange(true));
+            Assert.Equal(Expected, MonthVoucher("02/31"));
+            Assert.Empty(PriceRangeBySaleSettings());
+            Assert.Equal(Expected, MonthVoucher("02/31"));
+            Bll.DeleteSanad(false, Year, Date("02/01"), Date("02/31"), false, Guid.Empty);
+            BuildVouchers("02/31");
+            Assert.Equal(Expected, MonthVoucher("02/31"));
+
+            Assert.Empty(PriceRangeNew());
+            Assert.Equal(Expected, MonthVoucher("02/31"));
+            BllNew.DeleteSanad_New(false, Year, Date("02/01"), Date("02/31"), false, Guid.Empty);
+            BuildVouchersNew("02/31");
+            Assert.Equal(Expected, MonthVoucher("02/31"));
+        }
+
+        [Fact]
+        public void PricingInACompanyDatabaseWithoutItsTablesFailsInsteadOfReportingNothing()
+        {
+            string NoTables = "NoTables" + Year;
+            Guid E = Guid.Empty;
+            Assert.ThrowsAny<SqlException>(() => Bll.CalculateInvPricingByDate(Year, Date("02/10"), E, E, false, false, false, NoTables));
+            Assert.ThrowsAny<SqlException>(() => BllNew.CalculateInvPricingByDate(Year, Date("02/10"), E, E, false, false, false, NoTables));
+            Assert.ThrowsAny<SqlException>(() => BuildVouchers("02/31", NoTables));
+            Assert.ThrowsAny<SqlException>(() => BuildVouchersNew("02/31", NoTables));
+        }
+
+        [Fact]
+        public void PricingADateWithNoOperationsGivesItsConnectionBack()
+        {
+            string Setting = Environment.GetEnvironmentVariable(Settings.ConnectionSetting);
+            Environment.SetEnvironmentVariable(Settings.ConnectionSetting, Setting + ";Max Pool Size=1;Connect Timeout=2");
+            try
+            {
+                for (int i = 0; i < 2; i++)
+                    Assert.Empty(BllNew.CalculateInvPricingByDate(Year, Date("02/20"), Guid.Empty, Guid.Empty, false, false, false));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(Settings.ConnectionSetting, Setting);
+            }
         }
     }
 }

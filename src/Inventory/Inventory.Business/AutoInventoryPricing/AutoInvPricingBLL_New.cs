@@ -102,7 +102,6 @@ namespace Inventory.Business
                             if (GodStatusCode < 10 && OperKindCode < 10)
                               Error = CalculateCostDAL.UpdateUnitPrice_KalaAssembly(GOperId,
                                   SimplePricing, SefRad, PriceDate, FinancialYear, SqlCon, SqlTra,DatabaseName);
-                            continue;
                         }
                         // OperKind 147 = Send to contractor
                         else if (OperKind == 147)
@@ -614,7 +613,7 @@ namespace Inventory.Business
                                     SellPriceNotZero += QfiPrice; 
 
                                     Sanadrad = new SanadradModel();
-                                    if (Dr["GAccID"] != null)
+                                    if (Dr["GAccID"] != DBNull.Value)
                                       Sanadrad.GAccID = new Guid(Dr["GAccID"].ToString());
                                     Sanadrad.GSerialID = Guid.Empty;
                                     if (Dr["GSubDetailID4"] != DBNull.Value)

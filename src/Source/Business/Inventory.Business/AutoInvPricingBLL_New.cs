@@ -582,7 +582,7 @@ namespace Inventory.Business
                                         continue;
                                     Price += oDF;
                                     oSanadrad = new SanadradModel();
-                                    if (dr["GAccID"] != null)
+                                    if (dr["GAccID"] != System.DBNull.Value)
                                         oSanadrad.GAccID = new Guid(dr["GAccID"].ToString());
                                     oSanadrad.GSerialID = new Guid();
                                     if (dr["GSubDetailID4"] != System.DBNull.Value)
@@ -1522,7 +1522,12 @@ namespace Inventory.Business
                 string item = calcOperDate;
                 List<SanadKalaPricingEntity> lst_operation = CalcCostDAL_New.SelectOperationByDate(item, year, OrderSadere, SefRad, connection, transaction, DatabaseName);
                 if (lst_operation.Count == 0)
+                {
+                    transaction.Rollback();
+                    transaction = null;
+                    DorsanexConnectionManager.CloseConnection(connection, transaction);
                     return lst;
+                }
                 foreach (SanadKalaPricingEntity entity in lst_operation)
                 {
                     ErrorEntity err = new ErrorEntity();
@@ -1556,7 +1561,6 @@ namespace Inventory.Business
                     {
                         if (Filo < 10 && OperKindCode < 10)
                             err = CalcCostDAL_New.UpdateUnitPrice_KalaAssembly(OperID, SimplePricing, SefRad, OperDate, connection, transaction, DatabaseName);
-                        continue;
                     }
                     else if (OperKind == 147)
                     {
@@ -1618,6 +1622,7 @@ namespace Inventory.Business
                 transaction.Rollback();
                 transaction = null;
                 DorsanexConnectionManager.CloseConnection(connection, transaction);
+                throw;
             }
 
             return lst;
@@ -2059,7 +2064,7 @@ namespace Inventory.Business
                                         continue;
                                     Price += oDF;
                                     oSanadrad = new SanadradModel();
-                                    if (dr["GAccID"] != null)
+                                    if (dr["GAccID"] != System.DBNull.Value)
                                         oSanadrad.GAccID = new Guid(dr["GAccID"].ToString());
                                     oSanadrad.GSerialID = new Guid();
                                     if (dr["GSubDetailID4"] != System.DBNull.Value)
@@ -3004,13 +3009,15 @@ namespace Inventory.Business
                             mSumD += sarad.Debit;
                         }
                         decimal SumMASSanad = mSumD - mSumC;
-
-                        foreach (SanadradModel sarad in sanad.lstSanadrad)
+                        if (Math.Abs(SumMASSanad) < 1000)
                         {
-                            if (sarad.GAccID == GMNetAmountAccCodeID && sarad.Debit > 0)
+                            foreach (SanadradModel sarad in sanad.lstSanadrad)
                             {
-                                sarad.Debit -= SumMASSanad;
-                                break;
+                                if (sarad.GAccID == GMNetAmountAccCodeID && sarad.Debit > SumMASSanad)
+                                {
+                                    sarad.Debit -= SumMASSanad;
+                                    break;
+                                }
                             }
                         }
 
@@ -3041,6 +3048,7 @@ namespace Inventory.Business
                 transaction.Rollback();
                 transaction = null;
                 DorsanexConnectionManager.CloseConnection(connection, transaction);
+                throw;
             }
         }
 
