@@ -118,6 +118,8 @@ namespace Inventory.Business
                                 {
                                     if (BFilo < 10 && BOperKindCode < 10)
                                         BErrorEntity = CalcCostDAL.UpdateUnitPrice_KalaAssembly(GBOPERID, SimplePricing, SefRad, BDate, FinancialYear, con, tr,DatabaseName);
+                                    if (String.IsNullOrEmpty(BErrorEntity.ECode))
+                                        continue;
                                 }
                                 else if (BOperKind == 147)
                                 {

@@ -138,6 +138,8 @@ namespace Inventory.Business
 
                         if (Filo < 10 && OperKindCode < 10)
                             result = CalcCostDAL.UpdateUnitPrice_KalaAssembly(GOperID, SimplePricing, SefRad, OperDate, FinancialYear, connection, transaction, DatabaseName);
+                        if (string.IsNullOrEmpty(result.ECode))
+                            continue;
                     }
                     else
                             if (OperKind == 147)  // فاکتور فروش 

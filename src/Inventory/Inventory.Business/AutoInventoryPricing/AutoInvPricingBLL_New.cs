@@ -102,6 +102,8 @@ namespace Inventory.Business
                             if (GodStatusCode < 10 && OperKindCode < 10)
                               Error = CalculateCostDAL.UpdateUnitPrice_KalaAssembly(GOperId,
                                   SimplePricing, SefRad, PriceDate, FinancialYear, SqlCon, SqlTra,DatabaseName);
+                            if (string.IsNullOrEmpty(Error.ECode))
+                                continue;
                         }
                         // OperKind 147 = Send to contractor
                         else if (OperKind == 147)

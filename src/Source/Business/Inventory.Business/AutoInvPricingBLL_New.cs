@@ -1561,6 +1561,8 @@ namespace Inventory.Business
                     {
                         if (Filo < 10 && OperKindCode < 10)
                             err = CalcCostDAL_New.UpdateUnitPrice_KalaAssembly(OperID, SimplePricing, SefRad, OperDate, connection, transaction, DatabaseName);
+                        if (string.IsNullOrEmpty(err.ECode))
+                            continue;
                     }
                     else if (OperKind == 147)
                     {
