@@ -95,6 +95,8 @@ namespace Inventory.Tests
             Assert.Empty(Errors);
             AssertLedger(Id);
             Assert.DoesNotContain(Bll.SelectAll(Year), m => m.GMontajID == Id);
+            Bll.DeleteByOperKind(Oper, 150, ref Errors);
+            Assert.Empty(Errors);
         }
 
         [Fact]
@@ -159,6 +161,52 @@ namespace Inventory.Tests
             Bll.DeleteByOperKind(Oper, 151, ref Errors);
             AssertLedger(Id);
             Assert.DoesNotContain(Bll.SelectAll(Year), a => a.GKalaAssemblyID == Id);
+            Bll.DeleteByOperKind(Oper, 151, ref Errors);
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void MontajWhoseProductWasUsedOrWhosePartRunsShortIsNotEditedOrDeletedByItsOperation()
+        {
+            var (Product, Part, Inv) = NewGoods(10, 2);
+            Guid Oper = Guid.NewGuid();
+            MontajBLL Bll = new MontajBLL();
+            Guid Id = Bll.InsertMontajByKalaList(Oper, 150, "R-8", new List<KalaEntitywithInv> { new KalaEntitywithInv { GKalaID = Product, GInvID = Inv, Amount = 3 } }, ref Errors, Guid.NewGuid(), Year);
+            MontajModel User = new MontajModel { FinancialYear = Year, MontajNo = "5", MontajDate = AHelper.ToShamsi(DateTime.Now), IsMontaj = true };
+            User.lstMontajConsum.Add(new MontajConsumModel { GKalaID = Product, GInvID = Inv, Quantity = 2 });
+            Bll.Insert(User, ref Errors);
+            Assert.Empty(Errors);
+
+            MontajModel Read = Bll.Select(new MontajModel { GMontajID = Id });
+            Read.lstMontajProduct[0].Quantity = 1;
+            Read.lstMontajConsum[0].Quantity = 11;
+            Bll.Update(Read, ref Errors);
+            Assert.Equal(new[] { "Part", "Product" }, Errors.Select(e => e.EName).OrderBy(n => n));
+            Bll.DeleteByOperKind(Oper, 150, ref Errors);
+            Assert.Equal("Product", Errors[2].EName);
+            AssertLedger(Id, (Product, 3, 0), (Part, 0, 6));
+        }
+
+        [Fact]
+        public void KalaAssemblyWhoseProductWasUsedOrWhosePartRunsShortIsNotEditedOrDeletedByItsOperation()
+        {
+            var (Product, Part, Inv) = NewGoods(10, 2);
+            Guid Oper = Guid.NewGuid();
+            KalaAssemblyBLL Bll = new KalaAssemblyBLL();
+            Guid Id = Bll.InsertKalaAssemblyByKalaList(Oper, 151, "P-3", new List<KalaEntitywithInv> { new KalaEntitywithInv { GKalaID = Product, GInvID = Inv, Amount = 3 } }, ref Errors, Guid.NewGuid(), Year);
+            KalaAssemblyModel User = new KalaAssemblyModel { FinancialYear = Year, KalaAssemblyNo = "4", KalaAssemblyDate = AHelper.ToShamsi(DateTime.Now), IsMontaj = true };
+            User.lstKalaAssemblyConsum.Add(new KalaAssemblyConsumModel { GKalaID = Product, GInvID = Inv, Quantity = 2 });
+            Bll.Insert(User, ref Errors);
+            Assert.Empty(Errors);
+
+            KalaAssemblyModel Read = Bll.Select(new KalaAssemblyModel { GKalaAssemblyID = Id });
+            Read.lstKalaAssemblyProduct[0].Quantity = 1;
+            Read.lstKalaAssemblyConsum[0].Quantity = 11;
+            Bll.Update(Read, ref Errors);
+            Assert.Equal(new[] { "Part", "Product" }, Errors.Select(e => e.EName).OrderBy(n => n));
+            Bll.DeleteByOperKind(Oper, 151, ref Errors);
+            Assert.Equal("Product", Errors[2].EName);
+            AssertLedger(Id, (Product, 3, 0), (Part, 0, 6));
         }
 
         [Fact]

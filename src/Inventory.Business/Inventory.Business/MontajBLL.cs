@@ -126,6 +126,84 @@ namespace Inventory.Business
                 List<MontajConsumModel> ListOldMontajConsums =
                     MontajConsumDAL.SelectByGMontajID(MontajID, SqlCon, SqlTran, DatabaseName);
 
+                // بررسی مشکل در موجودی کالاهای اضافه شده
+                List<KalaEntityChMojodi> LstCheckKalaMojodi = new List<KalaEntityChMojodi>();
+                foreach (MontajProductModel Item in Montaj.lstMontajProduct)
+                {
+                    KalaEntityChMojodi EntryItem = new KalaEntityChMojodi();
+                    EntryItem.GKalaID = Item.GKalaID;
+                    EntryItem.GInvID = Item.GInvID;
+                    EntryItem.newValue = Item.Quantity;
+                    EntryItem.oldValue = 0;
+                    EntryItem.EntryKind = (byte)EntryKind.Varedi;  //ورودی
+                    EntryItem.SefareshNo = Item.SefareshNo;
+                    EntryItem.RadyabiNo = Item.RadyabiNo;
+                    EntryItem.KalaNo = Item.KalaNo;
+                    EntryItem.KalaName = Item.KalaName;
+                    EntryItem.InvName = Item.InvName;
+                    LstCheckKalaMojodi.Add(EntryItem);
+                }
+                foreach (MontajProductModel Item in ListOldMontajProducts)
+                {
+                    KalaEntityChMojodi EntryItem = new KalaEntityChMojodi();
+                    EntryItem.GKalaID = Item.GKalaID;
+                    EntryItem.GInvID = Item.GInvID;
+                    EntryItem.newValue = 0;
+                    EntryItem.oldValue = Item.Quantity;
+                    EntryItem.EntryKind = (byte)EntryKind.Varedi;  //برگشت میشود
+                    EntryItem.SefareshNo = Item.SefareshNo;
+                    EntryItem.RadyabiNo = Item.RadyabiNo;
+                    EntryItem.KalaNo = Item.KalaNo;
+                    EntryItem.KalaName = Item.KalaName;
+                    EntryItem.InvName = Item.InvName;
+                    LstCheckKalaMojodi.Add(EntryItem);
+                }
+                foreach (MontajConsumModel Item in Montaj.lstMontajConsum)
+                {
+                    KalaEntityChMojodi EntryItem = new KalaEntityChMojodi();
+                    EntryItem.GKalaID = Item.GKalaID;
+                    EntryItem.GInvID = Item.GInvID;
+                    EntryItem.newValue = Item.Quantity;
+                    EntryItem.oldValue = 0;
+                    EntryItem.EntryKind = (byte)EntryKind.Deli;  //مصرفی
+                    EntryItem.SefareshNo = Item.SefareshNo;
+                    EntryItem.RadyabiNo = Item.RadyabiNo;
+                    EntryItem.KalaNo = Item.KalaNo;
+                    EntryItem.KalaName = Item.KalaName;
+                    EntryItem.InvName = Item.InvName;
+                    LstCheckKalaMojodi.Add(EntryItem);
+                }
+                foreach (MontajConsumModel Item in ListOldMontajConsums)
+                {
+                    KalaEntityChMojodi EntryItem = new KalaEntityChMojodi();
+                    EntryItem.GKalaID = Item.GKalaID;
+                    EntryItem.GInvID = Item.GInvID;
+                    EntryItem.newValue = 0;
+                    EntryItem.oldValue = Item.Quantity;
+                    EntryItem.EntryKind = (byte)EntryKind.Deli;  //برگشت میشود
+                    EntryItem.SefareshNo = Item.SefareshNo;
+                    EntryItem.RadyabiNo = Item.RadyabiNo;
+                    EntryItem.KalaNo = Item.KalaNo;
+                    EntryItem.KalaName = Item.KalaName;
+                    EntryItem.InvName = Item.InvName;
+                    LstCheckKalaMojodi.Add(EntryItem);
+                }
+                List<KalaEntityChMojodi> ChkMojoodi;
+                ChkMojoodi = SanadKalaData.CheckKalaMojoodiNew(LstCheckKalaMojodi, Montaj.FinancialYear, Montaj.MontajDate, SqlCon, SqlTran, DatabaseName);
+                if (ChkMojoodi.Count > 0)
+                {
+                    foreach (KalaEntityChMojodi Item in ChkMojoodi)
+                    {
+                        ErrorEntity Er = new ErrorEntity();
+                        Er.ECode = Item.KalaNo;
+                        Er.EName = Item.KalaName;
+                        Er.EDesc = Item.InvName;
+                        LstError.Add(Er);
+                    }
+                    DorsanexConnectionManager.CloseConnection(SqlCon, SqlTran);
+                    return;
+                }
+
                 MontajProductDAL.DeleteByGMontajID(MontajID, SqlCon, SqlTran, DatabaseName);
                 KalaSerialDAL.DeleteByOperation(MontajID, (Byte)Operation.KalaConvert, SqlCon, SqlTran, DatabaseName);  //حذف سریالها
                 SerialDAL.DeleteByOperation(MontajID, (Byte)Operation.KalaConvert, SqlCon, SqlTran, DatabaseName);  //حذف سریالها
@@ -236,6 +314,9 @@ namespace Inventory.Business
         public void DeleteByOperKind(Guid GOperID, byte OperKind, ref List<ErrorEntity> LstError, String DatabaseName = "")
         {
             MontajModel Montaj = MontajDAL.SelectByOperKind(GOperID, OperKind, null, null, DatabaseName);
+            if (Montaj == null)
+                return;
+            Montaj.lstMontajProduct = MontajProductDAL.SelectByGMontajID(Montaj.GMontajID, null, null, DatabaseName);
             SqlConnection SqlCon = DorsanexConnectionManager.GetConnection(DatabaseName);
             SqlTransaction SqlTran = SqlCon.BeginTransaction();
             try

@@ -167,6 +167,80 @@ namespace Inventory.Business
                 List<KalaAssemblyConsumModel> LstKalaAssemblyConsum = KalaAssemblyConsumDAL.SelectByGKalaAssemblyID(GKalaAssemblyID, SqlCon, SqlTran, DatabaseName);
 
                 List<KalaEntityChMojodi> lstMojodi = new List<KalaEntityChMojodi>();
+                foreach (KalaAssemblyProductModel row in KalaAssembly.lstKalaAssemblyProduct)
+                {
+                    KalaEntityChMojodi EMojodi = new KalaEntityChMojodi();
+                    EMojodi.GKalaID = row.GKalaID;
+                    EMojodi.GInvID = row.GInvID;
+                    EMojodi.newValue = row.Quantity;
+                    EMojodi.oldValue = 0;
+                    EMojodi.EntryKind = 1;
+                    EMojodi.SefareshNo = row.SefareshNo;
+                    EMojodi.RadyabiNo = row.RadyabiNo;
+                    EMojodi.KalaNo = row.KalaNo;
+                    EMojodi.KalaName = row.KalaName;
+                    EMojodi.InvName = row.InvName;
+                    lstMojodi.Add(EMojodi);
+                }
+                foreach (KalaAssemblyProductModel row in LstKalaAssemblyProduct)
+                {
+                    KalaEntityChMojodi EMojodi = new KalaEntityChMojodi();
+                    EMojodi.GKalaID = row.GKalaID;
+                    EMojodi.GInvID = row.GInvID;
+                    EMojodi.newValue = 0;
+                    EMojodi.oldValue = row.Quantity;
+                    EMojodi.EntryKind = 1;
+                    EMojodi.SefareshNo = row.SefareshNo;
+                    EMojodi.RadyabiNo = row.RadyabiNo;
+                    EMojodi.KalaNo = row.KalaNo;
+                    EMojodi.KalaName = row.KalaName;
+                    EMojodi.InvName = row.InvName;
+                    lstMojodi.Add(EMojodi);
+                }
+                foreach (KalaAssemblyConsumModel row in KalaAssembly.lstKalaAssemblyConsum)
+                {
+                    KalaEntityChMojodi EMojodi = new KalaEntityChMojodi();
+                    EMojodi.GKalaID = row.GKalaID;
+                    EMojodi.GInvID = row.GInvID;
+                    EMojodi.newValue = row.Quantity;
+                    EMojodi.oldValue = 0;
+                    EMojodi.EntryKind = 2;
+                    EMojodi.SefareshNo = row.SefareshNo;
+                    EMojodi.RadyabiNo = row.RadyabiNo;
+                    EMojodi.KalaNo = row.KalaNo;
+                    EMojodi.KalaName = row.KalaName;
+                    EMojodi.InvName = row.InvName;
+                    lstMojodi.Add(EMojodi);
+                }
+                foreach (KalaAssemblyConsumModel row in LstKalaAssemblyConsum)
+                {
+                    KalaEntityChMojodi EMojodi = new KalaEntityChMojodi();
+                    EMojodi.GKalaID = row.GKalaID;
+                    EMojodi.GInvID = row.GInvID;
+                    EMojodi.newValue = 0;
+                    EMojodi.oldValue = row.Quantity;
+                    EMojodi.EntryKind = 2;
+                    EMojodi.SefareshNo = row.SefareshNo;
+                    EMojodi.RadyabiNo = row.RadyabiNo;
+                    EMojodi.KalaNo = row.KalaNo;
+                    EMojodi.KalaName = row.KalaName;
+                    EMojodi.InvName = row.InvName;
+                    lstMojodi.Add(EMojodi);
+                }
+                List<KalaEntityChMojodi> lstKalaNegative = SanadKalaData.CheckKalaMojoodiNew(lstMojodi, KalaAssembly.FinancialYear, KalaAssembly.KalaAssemblyDate, SqlCon, SqlTran, DatabaseName);
+                if (lstKalaNegative.Count > 0)
+                {
+                    foreach (KalaEntityChMojodi row in lstKalaNegative)
+                    {
+                        ErrorEntity er = new ErrorEntity();
+                        er.ECode = row.KalaNo;
+                        er.EName = row.KalaName;
+                        er.EDesc = row.InvName;
+                        LstError.Add(er);
+                    }
+                    DpaConnectionManager.CloseConnection(SqlCon, SqlTran);
+                    return;
+                }
                 KalaAssemblyProductDAL.DeleteByGKalaAssemblyID(GKalaAssemblyID, SqlCon, SqlTran, DatabaseName);
                 KalaSerialDAL.DeleteByOperation(GKalaAssemblyID, (byte)140, SqlCon, SqlTran, DatabaseName);
                 SerialDAL.DeleteByOperation(GKalaAssemblyID, (byte)140, SqlCon, SqlTran, DatabaseName);
@@ -287,6 +361,9 @@ namespace Inventory.Business
         public void DeleteByOperKind(Guid GOperID, byte OperKind, ref List<DPA.CommonLibrary.ErrorEntity> LstError, string DatabaseName = "")
         {
             KalaAssemblyModel KalaAssemblyobj = KalaAssemblyDAL.SelectByOperKind(GOperID, OperKind, null, null, DatabaseName);
+            if (KalaAssemblyobj == null)
+                return;
+            KalaAssemblyobj.lstKalaAssemblyProduct = KalaAssemblyProductDAL.SelectByGKalaAssemblyID(KalaAssemblyobj.GKalaAssemblyID, null, null, DatabaseName);
             SqlConnection SqlCon = DpaConnectionManager.GetConnection(DatabaseName);
             SqlTransaction SqlTran = SqlCon.BeginTransaction();
             try
