@@ -267,6 +267,22 @@ namespace Inventory.Tests
         }
 
         [Fact]
+        public void SerialChangeWhoseEditFailsKeepsItsRecordAndTheNewNumbers()
+        {
+            KalaSerialModel Serial = new KalaSerialModel { GKalaID = NewKala(), GInvID = Guid.NewGuid(), SerialNo = "OLD", SerialDate = "1403/02/01", Varede = 1 };
+            KalaSerialBLL Serials = new KalaSerialBLL();
+            Serials.Insert(new List<KalaSerialModel> { Serial }, Receipt, Guid.NewGuid());
+            ChangeSerialBLL Bll = new ChangeSerialBLL();
+            ChangeSerialModel Change = new ChangeSerialModel { ChangeSerialDate = "1399/07/15", LstSerials = { new ChangeSerialDetailModel { GKalaSerialID = Serial.GKalaSerialID, NewSerialNo = "NEW" } } };
+            Bll.Insert(Change);
+
+            Change.LstSerials.Add(Change.LstSerials[0]);
+            Assert.Throws<SqlException>(() => Bll.Update(Change));
+            Assert.Equal("NEW", Serials.Select(Serial).SerialNo);
+            Assert.Single(Bll.Select(Change).LstSerials);
+        }
+
+        [Fact]
         public void StandardPricesAreWrittenReplacedAndDeletedByStoreAndYear()
         {
             Guid Inv = Guid.NewGuid(), K1 = NewKala(), K2 = NewKala();

@@ -57,8 +57,33 @@ namespace Inventory.Business
 
         public void Update(ChangeSerialModel SIB, string DatabaseName = "")
         {
-            Delete(SIB, DatabaseName);
-            Insert(SIB, DatabaseName);
+            SqlConnection connection = DorsanexConnectionManager.GetConnection(DatabaseName);
+            SqlTransaction transaction = connection.BeginTransaction();
+            try
+            {
+                KalaSerialDAL.ChangeKala(SIB.GChangeSerialID, true, connection, transaction, DatabaseName);
+                ChangeSerialDetailDAL.DeleteByGChangeSerialID(SIB.GChangeSerialID, connection, transaction, DatabaseName);
+                ChangeSerialDAL.Delete(SIB.GChangeSerialID, connection, transaction, DatabaseName);
+
+                ChangeSerialDAL.Insert(SIB, connection, transaction, DatabaseName);
+                foreach (ChangeSerialDetailModel Item in SIB.LstSerials)
+                {
+                    Item.GChangeSerialID = SIB.GChangeSerialID;
+                    ChangeSerialDetailDAL.Insert(Item, connection, transaction, DatabaseName);
+                }
+                KalaSerialDAL.ChangeKala(SIB.GChangeSerialID, false, connection, transaction, DatabaseName);
+
+                transaction.Commit();
+                transaction = null;
+                DorsanexConnectionManager.CloseConnection(connection, transaction);
+            }
+            catch
+            {
+                transaction.Rollback();
+                transaction = null;
+                DorsanexConnectionManager.CloseConnection(connection, transaction);
+                throw;
+            }
         }
 
         public void Delete(ChangeSerialModel ChangeSerial, string DatabaseName = "")
