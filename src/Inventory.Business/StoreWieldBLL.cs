@@ -97,6 +97,7 @@ namespace Inventory.Business
                                   , SW.GSanadID
                                   , SW.CountingTypeCode
                                   , SW.StoreWieldDesc, _Cnn, _Trn, DatabaseName);
+                    StoreWieldDetailInvDAL.DeleteByGStoreWieldID(SW.GStoreWieldID, _Cnn, _Trn, DatabaseName);
                 }
 
                 foreach (StoreWieldDetailInvModel storewielddetailinv in SW.LstStoreWieldDetailInv)

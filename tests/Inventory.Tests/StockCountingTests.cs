@@ -82,7 +82,6 @@ namespace Inventory.Tests
 
             First.StoreWieldNo = null;
             First.StoreWieldDesc = "recounted";
-            First.LstStoreWieldDetailInv.Clear();
             Bll.InsertUpdate(First);
             StoreWieldModel Read = Bll.Select(First);
             Assert.Equal("recounted", Read.StoreWieldDesc);
