@@ -47,8 +47,8 @@ namespace Inventory.Business
             SqlTransaction Tran = cnn.BeginTransaction();
             try
             {
-                SerialDAL.DeleteByOperation(LstKalaSerial[0].GOperID, LstKalaSerial[0].OperKind, cnn, Tran, DatabaseName);
-                KalaSerialDAL.DeleteByOperation(LstKalaSerial[0].GOperID, LstKalaSerial[0].OperKind, cnn, Tran, DatabaseName);
+                SerialDAL.DeleteByOperation(GOperID, OperKind, cnn, Tran, DatabaseName);
+                KalaSerialDAL.DeleteByOperation(GOperID, OperKind, cnn, Tran, DatabaseName);
                 
                 foreach (KalaSerialModel KalaSerial in LstKalaSerial)                
                     KalaSerial.GKalaSerialID = Guid.NewGuid();
