@@ -13,11 +13,15 @@ namespace Inventory.Business
         public bool UpdateInvStatus(List<InvModel> LstInv ,int FinancialYear, string CompanyID, bool LockInv, string DatabaseName = "")
         {
             bool Result = false;
+            SqlConnection SqlCon = DorsanexConnectionManager.GetConnection(DatabaseName);
+            SqlTransaction SqlTran = SqlCon.BeginTransaction();
             try
             {
-                SanadKalaData.DeleteLockInvStatus(FinancialYear, null, null, DatabaseName);
+                SanadKalaData.DeleteLockInvStatus(FinancialYear, SqlCon, SqlTran, DatabaseName);
                 if (LockInv)
-                    SanadKalaData.UpdateInvStatus(LstInv, FinancialYear, CompanyID, null, null, DatabaseName);
+                    SanadKalaData.UpdateInvStatus(LstInv, FinancialYear, CompanyID, SqlCon, SqlTran, DatabaseName);
+                SqlTran.Commit();
+                SqlTran = null;
 
                 Result = true;
 
@@ -25,7 +29,10 @@ namespace Inventory.Business
             }
             catch 
             {
+                SqlTran.Rollback();
+                SqlTran = null;
             }
+            DorsanexConnectionManager.CloseConnection(SqlCon, SqlTran);
 
             return Result;
         }
