@@ -65,6 +65,8 @@ namespace Inventory.Business
             using (MyStreamReader = new System.IO.StreamReader(System.IO.Path.Combine(source, SystemTransferItem.TableFileName)))
             {
                 Line = MyStreamReader.ReadLine();
+                if (Line == null)
+                    return;
                 char[] sep = new char[1];
                 sep[0] = Seperator == "," ? ',' : ';';
                 RecordData = Line.Split(sep);
@@ -81,6 +83,8 @@ namespace Inventory.Business
                 while (MyStreamReader.Peek() != -1)
                 {
                     Line = MyStreamReader.ReadLine();
+                    if (Line == "")
+                        continue;
                     string[] RecordData2 = Line.Split(sep);
                     SystemTransferItemDAL.InsertOfflineData(SystemTransferItem, RecordData, RecordData2, RecordData2[PK_I], SqlCon, SqlTran, DatabaseName);
 
