@@ -205,7 +205,7 @@ namespace Inventory.Business
                     sanad.OkDate = "";
                     sanad.FinancialYear = FinancialYear;
                     sanad.GOperID = Guid.Empty;
-                    sanad.OperKind = 155;
+                    sanad.OperKind = (byte)Operation.OperationSptinv;
                     sanad.SanadNo = "0";
                     sanad.Status = "0";
                     sanad.OperNo = "0";
@@ -282,8 +282,8 @@ namespace Inventory.Business
                             }
                             if (Convert.ToInt32(BDataRow["OperKindCode"].ToString()) == 99)
                             {
-                                var m = ReceiptStockDAL.Select(new Guid(BDataRow["GOperID"].ToString()),con, tr, DatabaseName);
-                                if(m!=null && m.FinalStatusCode == 6)
+                                var receipt = ReceiptStockDAL.Select(new Guid(BDataRow["GOperID"].ToString()),con, tr, DatabaseName);
+                                if(receipt!=null && receipt.FinalStatusCode == (int)FinalStatusCode.Submited)
                                     continue;
                                 foreach (InvModel BInvTemp in BInv)
                                 {

@@ -34,7 +34,7 @@ namespace Inventory.Business
             {
                 foreach (string CalcWorkDate in CheckPeriod)
                 {
-                    string ChangeCode = CalcWorkDate;
+                    string endDate = CalcWorkDate;
 
                     string startDate = CalcWorkDate;
                     if (SanadType == 0)
@@ -42,7 +42,7 @@ namespace Inventory.Business
                     else if (SanadType == 2)
                         startDate = CalcWorkDate.Substring(0, 5) + "01/01";
 
-                    DataSet res = CalcCostDAL.SelectOperationForSanad(startDate, ChangeCode, OrderSadere, null, null, DatabaseName);
+                    DataSet res = CalcCostDAL.SelectOperationForSanad(startDate, endDate, OrderSadere, null, null, DatabaseName);
                     string sanadnadskey = GetMonthName(CalcWorkDate, SanadType);
 
                     OrderStockToSanadradBLL acBLL = new OrderStockToSanadradBLL();
@@ -57,11 +57,11 @@ namespace Inventory.Business
                     SanadEntity.OkDate = "";
                     SanadEntity.FinancialYear = year;
                     SanadEntity.GOperID = new Guid();
-                    SanadEntity.OperKind = 155;
+                    SanadEntity.OperKind = (byte)Operation.OperationSptinv;
                     SanadEntity.SanadNo = "0";
                     SanadEntity.Status = "0";
                     SanadEntity.OperNo = "0";
-                    SanadEntity.SanadDate = ChangeCode;
+                    SanadEntity.SanadDate = endDate;
                     SanadEntity.SanadDesc = "قیمت تمام شده انبار، " +  sanadnadskey;
 
                     List<InvModel> lsInv = InvDAL.SelectAll(new Guid(), Connection, Transaction, DatabaseName);
@@ -707,7 +707,7 @@ namespace Inventory.Business
                         //انبارگرددانی
                         else if (int.Parse(drOper["OperKind"].ToString()) == 139)
                         {
-                            decimal StockCount, StockPrice;
+                            decimal StockPriceVP, StockPrice;
                             StockPrice = 0;
                             DataSet Res = CalcCostDAL.GetTransferPrice(new Guid(drOper["GOperID"].ToString()),
                                                        new Guid(drOper["GInvID"].ToString()), Connection,
@@ -717,7 +717,7 @@ namespace Inventory.Business
                                 DataTable dtOperPrices = Res.Tables[0];
                                 foreach (DataRow drOperPrice in dtOperPrices.Rows)
                                 {
-                                    StockCount = decimal.Parse(drOperPrice["vp"].ToString());
+                                    StockPriceVP = decimal.Parse(drOperPrice["vp"].ToString());
                                     StockPrice = decimal.Parse(drOperPrice["sp"].ToString());
                                     //قیمت ردیف های عملیات
                                     foreach (InvModel itemInv in lsInv)
@@ -729,7 +729,7 @@ namespace Inventory.Business
                                         }
                                     }
 
-                                    if (StockCount > 0)
+                                    if (StockPriceVP > 0)
                                     {
                                         //ستاد
                                         SanadradModel ArticleSetad = new SanadradModel();
@@ -739,7 +739,7 @@ namespace Inventory.Business
                                         ArticleSetad.GSubDetailID5 = SelectedInv.GTafzilID5;
                                         ArticleSetad.GSubDetailID6 = SelectedInv.GTafzilID6;
                                         ArticleSetad.Credit = 0;
-                                        ArticleSetad.Debit = StockCount;
+                                        ArticleSetad.Debit = StockPriceVP;
                                         ArticleSetad.CurrencyPrice = 0;
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
@@ -755,7 +755,7 @@ namespace Inventory.Business
                                         ArticleSetad.GSubDetailID = SelectedInv.GKasrTafzilID;
                                         ArticleSetad.GSubDetailID5 = SelectedInv.GKasrTafzilID5;
                                         ArticleSetad.GSubDetailID6 = SelectedInv.GKasrTafzilID6;
-                                        ArticleSetad.Credit = StockCount;
+                                        ArticleSetad.Credit = StockPriceVP;
                                         ArticleSetad.Debit = 0;
                                         ArticleSetad.CurrencyPrice = 0;
                                         ArticleSetad.CurrencyRate = 0;
@@ -806,7 +806,7 @@ namespace Inventory.Business
                         }
                     }
                     SanadradModel lineRevalue = GetKalaAssemblyArticle(year, startDate,
-                                                                       ChangeCode, sanadnadskey, Connection, Transaction, DatabaseName);
+                                                                       endDate, sanadnadskey, Connection, Transaction, DatabaseName);
 
                     if (lineRevalue.GAccID != Guid.Empty)
                         SanadEntity.lstSanadrad.Add(lineRevalue);
@@ -814,13 +814,13 @@ namespace Inventory.Business
 
 
                     List<SanadradModel> lineFFPymankar = GetKalaFromPymankarArticle(startDate,
-                                                                       ChangeCode, sanadnadskey, Connection, Transaction, DatabaseName);
+                                                                       endDate, sanadnadskey, Connection, Transaction, DatabaseName);
 
                     foreach (SanadradModel eachFFPymankar in lineFFPymankar)
                         SanadEntity.lstSanadrad.Add(eachFFPymankar);
 
                         #region محاسبه قیمت تولید
-                        DataSet resp = CalcCostDAL.SelectForSanadProduction(startDate, ChangeCode, Connection, Transaction, DatabaseName);
+                        DataSet resp = CalcCostDAL.SelectForSanadProduction(startDate, endDate, Connection, Transaction, DatabaseName);
                     DataTable dtprod = resp.Tables[0];
                     //محاسبه قیمت محصولات
                     bool PinpProduct = false;
@@ -1290,7 +1290,7 @@ namespace Inventory.Business
                         #endregion
 
                         #region پین پروداکت
-                        DataSet respr = CalcCostDAL.SelectForSanadPinpProduct(startDate, ChangeCode, Connection, Transaction, DatabaseName);
+                        DataSet respr = CalcCostDAL.SelectForSanadPinpProduct(startDate, endDate, Connection, Transaction, DatabaseName);
                         DataTable dtpinprod = respr.Tables[0];
 
                         foreach (DataRow drOper in dtpinprod.Rows)
@@ -1517,7 +1517,7 @@ namespace Inventory.Business
                         YMSanad.SanadDate = CalcWorkDate;
                         CalcCostDAL.InsertYearMonthSanad(YMSanad, Connection, Transaction, DatabaseName);
                     }
-                    InternalSaleDAL.ChaneSanadByKardex(startDate, ChangeCode, Connection, Transaction, DatabaseName);
+                    InternalSaleDAL.ChaneSanadByKardex(startDate, endDate, Connection, Transaction, DatabaseName);
                 }
 
                 Transaction.Commit();

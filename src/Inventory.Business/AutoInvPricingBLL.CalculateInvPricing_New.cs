@@ -29,7 +29,7 @@ namespace Inventory.Business
             Guid GOperId = Guid.Empty;
             int OperKindCode = 0;
             int OperKind = 0;
-            int GodStatusCode;
+            int Filo;
             string OperNo = "";
             string Sefaresh = "";
             string Radyabi = "";
@@ -72,7 +72,7 @@ namespace Inventory.Business
                         GOperId = item.GOperID;
                         OperKindCode = item.OperKindCode;
                         OperKind = item.OperKind;
-                        GodStatusCode = item.Filo;
+                        Filo = item.Filo;
                         OperNo = item.OperNo;
                         Sefaresh = item.SefareshNo;
                         Radyabi = item.RadyabiNo;
@@ -88,18 +88,18 @@ namespace Inventory.Business
                         // OperKind 135 = Transfer
                         if (OperKind == 135)
                         {
-                            if (GodStatusCode < 10 )
+                            if (Filo < 10 )
                             {
                                 Guid GSInvId = CalculateCostDAL.SelectSInv(GOperId,SqlCon, SqlTra, DatabaseName);
                                 Error = CalculateCostDAL.UpdateUnitPrice(GSanadKalaId, GKalaId, GSInvId, FinancialYear,
-                                  PriceDate, GOperId, OperKind, GodStatusCode, OperKindCode,
+                                  PriceDate, GOperId, OperKind, Filo, OperKindCode,
                                   SimplePricing, SefRad,Sefaresh, Radyabi, Tedad, Desc, Remain ,SqlCon, SqlTra,DatabaseName);
                             }
                         }
                         // OperKind 140 = Kala Assembly
                         else if (OperKind == 140)
                         {
-                            if (GodStatusCode < 10 && OperKindCode < 10)
+                            if (Filo < 10 && OperKindCode < 10)
                               Error = CalculateCostDAL.UpdateUnitPrice_KalaAssembly(GOperId,
                                   SimplePricing, SefRad, PriceDate, FinancialYear, SqlCon, SqlTra,DatabaseName);
                             if (string.IsNullOrEmpty(Error.ECode))
@@ -108,25 +108,25 @@ namespace Inventory.Business
                         // OperKind 147 = Send to contractor
                         else if (OperKind == 147)
                         {
-                            if (GodStatusCode < 10)
+                            if (Filo < 10)
                             {
                               Guid GBSInvId = CalculateCostDAL.SelectBSInv(GOperId,  GKalaId, SqlCon, SqlTra,DatabaseName);
                               Error = CalculateCostDAL.UpdateUnitPrice(GSanadKalaId, GKalaId, GBSInvId, FinancialYear,
-                                  PriceDate, GOperId, OperKind, GodStatusCode, OperKindCode,
+                                  PriceDate, GOperId, OperKind, Filo, OperKindCode,
                                   SimplePricing, SefRad,Sefaresh, Radyabi, Tedad, "", Remain,SqlCon, SqlTra,DatabaseName);
                             }
                         }
                         // OperKind 148 = Kharid Az Borooni
                         else if (OperKind == 148)
                         {
-                            if (GodStatusCode < 10 && OperKindCode == 1)
+                            if (Filo < 10 && OperKindCode == 1)
                               CalculateCostDAL.UpdateUnitPrice_BoroonSepari(GOperId,
                                   FinancialYear, PriceDate, SimplePricing, SefRad, GuCode,SqlCon, SqlTra,DatabaseName);
                         }
                         // OperKind 150 = Production
                         else if (OperKind == 150)
                         {
-                          if (GodStatusCode < 10 && OperKindCode == 1)
+                          if (Filo < 10 && OperKindCode == 1)
                           {
                             CalculateCostDAL.UpdateUnitPrice_Production(GOperId, GKalaId, GInvId, FinancialYear, int.Parse(PriceDate.Substring(5, 2)),
                               SimplePricing, SefRad, GuCode, PriceDate,SqlCon, SqlTra,DatabaseName);
@@ -135,7 +135,7 @@ namespace Inventory.Business
                         // OperKind 151 = Inv_ToolProduct
                         else if (OperKind == 151)
                         {
-                            if (GodStatusCode > 10 && OperKindCode == 1)
+                            if (Filo > 10 && OperKindCode == 1)
                             {
                               CalculateCostDAL.UpdateUnitPrice_PinpProduct(GOperId, GKalaId, GInvId, FinancialYear,
                                    int.Parse(PriceDate.Substring(5, 2)), SimplePricing, SefRad, PriceDate,SqlCon, SqlTra,DatabaseName);
@@ -150,7 +150,7 @@ namespace Inventory.Business
                         else
                         {
                           Error = CalculateCostDAL.UpdateUnitPrice(GSanadKalaId, GKalaId, GInvId, FinancialYear,
-                              PriceDate, GOperId, OperKind, GodStatusCode, OperKindCode,
+                              PriceDate, GOperId, OperKind, Filo, OperKindCode,
                               SimplePricing, SefRad, Sefaresh, Radyabi, Tedad, Desc, Remain,SqlCon, SqlTra,DatabaseName);
                         }
 
@@ -211,7 +211,7 @@ namespace Inventory.Business
                     SanadMaster.OkDate = "";
                     SanadMaster.FinancialYear = FinancialYear;
                     SanadMaster.GOperID = Guid.Empty;
-                    SanadMaster.OperKind = (byte)155;
+                    SanadMaster.OperKind = (byte)Operation.OperationSptinv;
                     SanadMaster.SanadNo = "0";
                     SanadMaster.Status = "0";
                     SanadMaster.OperNo = "0";
@@ -1473,7 +1473,7 @@ namespace Inventory.Business
                               }
                           }
                             decimal PymankarPrice = 0, SarbarPrice = 0;
-                            decimal M = Inventory.Data.CalcCostDAL.GetSumPriceForPinpProduct(new Guid(dr2["GOperID"].ToString()),
+                            decimal MaterialsPrice = Inventory.Data.CalcCostDAL.GetSumPriceForPinpProduct(new Guid(dr2["GOperID"].ToString()),
                                 ref PymankarPrice, ref SarbarPrice, SqlCon, SqlTra,DatabaseName);
                             System.Data.IDataReader IndR = Inventory.Data.CalcCostDAL.SelectIndustrySanadSetting( SqlCon, SqlTra,DatabaseName);
                             
@@ -1526,7 +1526,7 @@ namespace Inventory.Business
                                     SanadMaster.lstSanadrad.Add(Sanadrad);
                                 }
 
-                                if (M > 0)
+                                if (MaterialsPrice > 0)
                                 {
                                     SanadradModel Sanadrad = new SanadradModel();
                                     if (IndR["GIngCostAccId"] != DBNull.Value)
@@ -1538,7 +1538,7 @@ namespace Inventory.Business
                                     if (IndR["GIngCostSubDetailId6"] != DBNull.Value)
                                         Sanadrad.GSubDetailID6 = new Guid(IndR["GIngCostSubDetailId6"].ToString());
                                     Sanadrad.Credit = 0;
-                                    Sanadrad.Debit = M;
+                                    Sanadrad.Debit = MaterialsPrice;
                                     Sanadrad.CurrencyPrice = 0;
                                     Sanadrad.CurrencyRate = 0;
                                     Sanadrad.GCurrencyTypeID = Guid.Empty;
@@ -1558,7 +1558,7 @@ namespace Inventory.Business
                                         Sanadrad.GSubDetailID5 = new Guid(IndR["GAbsMaterialSubDetailId5"].ToString());
                                     if (IndR["GAbsMaterialSubDetailId6"] != DBNull.Value)
                                         Sanadrad.GSubDetailID6 = new Guid(IndR["GAbsMaterialSubDetailId6"].ToString());
-                                    Sanadrad.Credit = M;
+                                    Sanadrad.Credit = MaterialsPrice;
                                     Sanadrad.Debit = 0;
                                     Sanadrad.CurrencyPrice = 0;
                                     Sanadrad.CurrencyRate = 0;
@@ -1606,7 +1606,7 @@ namespace Inventory.Business
                             }
                         }
 
-                        if (AHelper.SystemType == default(Aplus))
+                        if (AHelper.SystemType == Aplus.General)
                           SanadData.CheckCredSanad(SanadMaster, 1, SqlCon, SqlTra,DatabaseName);
                         SanadMaster.GSanadID = SanadData.Insert(SanadMaster, SqlCon, SqlTra, DatabaseName);
                     SanadData.ConvertTajmieSanadByGuid(SanadMaster.GSanadID, SqlCon, SqlTra,DatabaseName);

@@ -80,23 +80,23 @@ namespace Inventory.Business
                 List<string> lst = new List<string>();
                 int FirstMonth = int.Parse(fromDate.Substring(0, 7).Replace("/", ""));
                 int LastMonth = int.Parse(toDate.Substring(0, 7).Replace("/", ""));
-                String txt;
+                String DaySuffix;
 
                 for (int i = FirstMonth; i <= LastMonth; i++)
                 {
-                    txt = "/31";
+                    DaySuffix = "/31";
 
                     int MM = int.Parse(i.ToString().Substring(4, 2));
                     if (MM == 0 || MM > 12)
                         continue;
 
-                    if (MM > 6) txt = "/30";
-                    if (MM == 12) txt = YearDate.Substring(7, 3);
+                    if (MM > 6) DaySuffix = "/30";
+                    if (MM == 12) DaySuffix = YearDate.Substring(7, 3);
 
-                    string vv = i.ToString().Substring(0, 4) + "/" + i.ToString().Substring(4, 2) + txt;
+                    string MonthEnd = i.ToString().Substring(0, 4) + "/" + i.ToString().Substring(4, 2) + DaySuffix;
 
-                    if (toDate == vv || !FromSilent)
-                        lst.Add(vv);
+                    if (toDate == MonthEnd || !FromSilent)
+                        lst.Add(MonthEnd);
                 }
 
                 return lst;

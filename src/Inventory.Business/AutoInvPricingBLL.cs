@@ -36,10 +36,10 @@ namespace Inventory.Business
         public int InsertOperDateList(Guid AutoInvPrice, string fromDate, string toDate, int year, Guid GuCode, int IsMonth, string DatabaseName = "")
         {
             DeleteSanad(true, year, fromDate, toDate, true, GuCode, null, null, DatabaseName);
-            int x = Inventory.Data.CalcCostDAL.InsertOperDateList(AutoInvPrice, fromDate, toDate, year, GuCode, null, null, DatabaseName);
+            int insertedCount = Inventory.Data.CalcCostDAL.InsertOperDateList(AutoInvPrice, fromDate, toDate, year, GuCode, null, null, DatabaseName);
             if (IsMonth == 0)
                 Inventory.Data.CalcCostDAL.InsertSanadDates(AutoInvPrice, fromDate, toDate, year, GuCode, null, null, DatabaseName);//////////////
-            return x;
+            return insertedCount;
         }
 
         public void ClaculatePrice(Guid GID, Guid GuCode, int year, string YearDate,

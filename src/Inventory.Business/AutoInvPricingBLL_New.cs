@@ -1490,25 +1490,25 @@ namespace Inventory.Business
             SqlCommand cmd1 = connection.CreateCommand();
             cmd1.CommandText = "SELECT TOP 1 AutoPriceDate AS OperDate From [AutoInvPriceLog] WHERE GID = @GID And PriceStatus = 0 Order By OperDate";
             cmd1.Parameters.AddWithValue("@GID", GID);
-            object my = cmd1.ExecuteScalar();  
+            object operDate = cmd1.ExecuteScalar();  
             DorsanexConnectionManager.CloseConnection(cmd1.Connection, null);
-            if (my == null)
+            if (operDate == null)
                 return;
-            CalculateInvPricingByDate(year, my.ToString(), GID, GuCode, OrderSadere, SimplePricing, SefRad, DatabaseName);
-            CalculateInvPricingByDate(year, my.ToString(), GID, GuCode, OrderSadere, SimplePricing, SefRad, DatabaseName);
-            CalculateInvPricingSanad(year, my.ToString(), YearDate, GID, GuCode, GMNetAmountAccCodeID, MNetSub4, MNetSub5, MNetSub6, GMNetAmountSubDetailId, GMNetAmountSubDetailId5, GMNetAmountSubDetailId6, GFactServiceCostAccID, FactServiceCostSubDetail4, FactServiceCostSubDetail5, FactServiceCostSubDetail6, GFactServiceCostSubDetailID, GFactServiceCostSubDetailId5, GFactServiceCostSubDetailId6, GAwardAccID, AWSub4, AWSub5, AWSub6, GAwardSubDetailId, GAwardSubDetailId5, GAwardSubDetailId6, GKalaInWayAccID, SanadType, OrderSadere, SimplePricing, SefRad, DatabaseName);         
-            if (my != null && my.ToString().Length == 10)
+            CalculateInvPricingByDate(year, operDate.ToString(), GID, GuCode, OrderSadere, SimplePricing, SefRad, DatabaseName);
+            CalculateInvPricingByDate(year, operDate.ToString(), GID, GuCode, OrderSadere, SimplePricing, SefRad, DatabaseName);
+            CalculateInvPricingSanad(year, operDate.ToString(), YearDate, GID, GuCode, GMNetAmountAccCodeID, MNetSub4, MNetSub5, MNetSub6, GMNetAmountSubDetailId, GMNetAmountSubDetailId5, GMNetAmountSubDetailId6, GFactServiceCostAccID, FactServiceCostSubDetail4, FactServiceCostSubDetail5, FactServiceCostSubDetail6, GFactServiceCostSubDetailID, GFactServiceCostSubDetailId5, GFactServiceCostSubDetailId6, GAwardAccID, AWSub4, AWSub5, AWSub6, GAwardSubDetailId, GAwardSubDetailId5, GAwardSubDetailId6, GKalaInWayAccID, SanadType, OrderSadere, SimplePricing, SefRad, DatabaseName);         
+            if (operDate != null && operDate.ToString().Length == 10)
             {
                 SqlConnection connection2 = DorsanexConnectionManager.GetConnection(DatabaseName);
                 SqlCommand cmd = connection2.CreateCommand();
                 cmd.CommandText = "UPDATE [AutoInvPriceLog] SET PriceEndDate = GetDate(), PriceStatus = 1 WHERE GID = @GID And AutoPriceDate = @OperDate";
                 cmd.Parameters.AddWithValue("@GID", GID);
-                cmd.Parameters.AddWithValue("@OperDate", my.ToString());
+                cmd.Parameters.AddWithValue("@OperDate", operDate.ToString());
                 cmd.ExecuteNonQuery();
                 DorsanexConnectionManager.CloseConnection(cmd.Connection, null);                
             }
             if (OrderOkay)
-                CalcCostDAL_New.Update_Resid_Havale_Status(my.ToString(), my.ToString(), year, null, null, DatabaseName);
+                CalcCostDAL_New.Update_Resid_Havale_Status(operDate.ToString(), operDate.ToString(), year, null, null, DatabaseName);
         }
 
         public List<ErrorEntity> CalculateInvPricingByDate(int year, string calcOperDate, Guid GID, Guid GuCode, bool OrderSadere,
@@ -3025,7 +3025,7 @@ namespace Inventory.Business
 
 
                         if (AHelper.SystemType == Aplus.BankE)
-                            SanadData.CheckCredSanad(sanad, (byte)1, connection, transaction, DatabaseName);
+                            SanadData.CheckCredSanad(sanad, (byte)AccState.All, connection, transaction, DatabaseName);
                         LstSnd.AddRange(sanad.lstSanadrad);
                         DataSet dsd = AHelper.ToDataSet(LstSnd);
                         sanad.GSanadID = SanadData.Insert(sanad, connection, transaction, DatabaseName);
