@@ -42,8 +42,8 @@ namespace Inventory.Business
                 id = OrderStockDAL.Insert(OrderStock, SqlCon, SqlTran, DatabaseName);
                 OrderStock.GOrderStockID = id;
 
-                decimal price;
-                price = 0;
+                decimal vatAmount;
+                vatAmount = 0;
                 decimal priceAssets;
                 priceAssets = 0;
                 decimal priceInvestment;
@@ -87,7 +87,7 @@ namespace Inventory.Business
                     else
                         priceAssets += item.Quantityv1 * item.UnitPrice - item.DiscountPrice;
 
-                    price += (item.VATPrice);
+                    vatAmount += (item.VATPrice);
 
 
 
@@ -127,11 +127,11 @@ namespace Inventory.Business
                 if (IsErp)
                     SaleRequestMasterDAL.UpdateOrderStockID(OrderStock.GSaleRequestID, id, (byte)1, SqlCon, SqlTran, DatabaseName);
 
-                if (OrderStock.OrderKindCode == 2 || (OrderStock.OrderKindCode == 10 && OrderSanad))
+                if (OrderStock.OrderKindCode == (int)OperKind.BuyReturnedStockOrder || (OrderStock.OrderKindCode == (int)OperKind.TransferOutCompleteOrderStock && OrderSanad))
                 {
                     string SanadDesc;
                     SanadDesc = "برگشت از خرید شماره " + OrderStock.OrderStockNo + " عطف " + OrderStock.AtfNo + " مورخ " + OrderStock.OrderStockDate;
-                    if (OrderStock.OrderKindCode == 10)
+                    if (OrderStock.OrderKindCode == (int)OperKind.TransferOutCompleteOrderStock)
                         SanadDesc = "حواله انتقال صادره به شعبه شماره " + OrderStock.OrderStockNo + " عطف " + OrderStock.AtfNo + " مورخ " + OrderStock.OrderStockDate;
                     SanadModel sanad = new SanadModel();
                     sanad.GSanadID = OrderStock.GSanadID;
@@ -237,18 +237,18 @@ namespace Inventory.Business
                     #endregion
                     #region Vat
 
-                    if (price > 0)
+                    if (vatAmount > 0)
                     {
                         if (TaxVat != null)
                         {
-                            if ((price * TaxVat.TaxPercent / TaxVat.SumPercent) > 0)
+                            if ((vatAmount * TaxVat.TaxPercent / TaxVat.SumPercent) > 0)
                             {
                                 sanadrad = new SanadradModel();
                                 sanadrad.GSanadID = sanad.GSanadID;
                                 sanadrad.GAccID = global.GVATAccId;
 
                                 sanadrad.Debit = 0;
-                                sanadrad.Credit = price * TaxVat.TaxPercent / TaxVat.SumPercent;
+                                sanadrad.Credit = vatAmount * TaxVat.TaxPercent / TaxVat.SumPercent;
                                 sanadrad.AccKind = 0;
                                 sanadrad.Description = SanadDesc;
                                 if (global.VATSubDetail4 == 2)
@@ -275,14 +275,14 @@ namespace Inventory.Business
                                 sanadrad.CurrencyRate = 0;
                                 lstsanadrad.Add(sanadrad);
                             }
-                            if ((price * TaxVat.VatPercent / TaxVat.SumPercent) > 0)
+                            if ((vatAmount * TaxVat.VatPercent / TaxVat.SumPercent) > 0)
                             {
                                 sanadrad = new SanadradModel();
                                 sanadrad.GSanadID = sanad.GSanadID;
                                 sanadrad.GAccID = global.GAvarezAccId;
 
                                 sanadrad.Debit = 0;
-                                sanadrad.Credit = price * TaxVat.VatPercent / TaxVat.SumPercent;
+                                sanadrad.Credit = vatAmount * TaxVat.VatPercent / TaxVat.SumPercent;
                                 sanadrad.AccKind = 0;
                                 sanadrad.Description = SanadDesc;
                                 if (global.VATSubDetail4 == 2)
@@ -313,14 +313,14 @@ namespace Inventory.Business
                         }
                         else
                         {
-                            if (price > 0)
+                            if (vatAmount > 0)
                             {
                                 sanadrad = new SanadradModel();
                                 sanadrad.GSanadID = sanad.GSanadID;
                                 sanadrad.GAccID = global.GVATAccId;
 
                                 sanadrad.Debit = 0;
-                                sanadrad.Credit = price;
+                                sanadrad.Credit = vatAmount;
                                 sanadrad.AccKind = 0;
                                 sanadrad.Description = SanadDesc;
                                 if (global.VATSubDetail4 == 2)
@@ -365,7 +365,7 @@ namespace Inventory.Business
                         sanad.GSanadID = SanadData.Insert(sanad, SqlCon, SqlTran, DatabaseName);
                         SanadData.ConvertTajmieSanadByGuid(sanad.GSanadID, SqlCon, SqlTran, DatabaseName);
                         OrderStock.GSanadID = sanad.GSanadID;
-                        OrderStockDAL.UpdateSanadID(OrderStock.GOrderStockID, sanad.GSanadID, 6, SqlCon, SqlTran, DatabaseName);
+                        OrderStockDAL.UpdateSanadID(OrderStock.GOrderStockID, sanad.GSanadID, (int)FinalStatusCode.Submited, SqlCon, SqlTran, DatabaseName);
                     }
                     else
                         OrderStockDAL.UpdateSanadID(OrderStock.GOrderStockID, Guid.Empty, 4, SqlCon, SqlTran, DatabaseName);
@@ -428,8 +428,8 @@ namespace Inventory.Business
 
 
                 OrderStockItemsDAL.DeleteByGOrderStockID(Orderstock.GOrderStockID, SqlCon, SqlTran, DatabaseName);
-                decimal price;
-                price = 0;
+                decimal vatAmount;
+                vatAmount = 0;
                 decimal priceAssets;
                 priceAssets = 0;
                 decimal priceInvestment;
@@ -470,7 +470,7 @@ namespace Inventory.Business
                     else
                         priceAssets += item.Quantityv1 * item.UnitPrice - item.DiscountPrice;
 
-                    price += (item.VATPrice);
+                    vatAmount += (item.VATPrice);
 
 
 
@@ -515,11 +515,11 @@ namespace Inventory.Business
                 SanadData.Delete(Orderstock.GSanadID, Orderstock.GLastUpdatedBy, SqlCon, SqlTran, DatabaseName);
 
 
-                if (Orderstock.OrderKindCode == 2 || (Orderstock.OrderKindCode == 10 && OrderSanad))
+                if (Orderstock.OrderKindCode == (int)OperKind.BuyReturnedStockOrder || (Orderstock.OrderKindCode == (int)OperKind.TransferOutCompleteOrderStock && OrderSanad))
                 {
                     string SanadDesc;
                     SanadDesc = "برگشت از خرید شماره " + Orderstock.OrderStockNo + " عطف " + Orderstock.AtfNo + " مورخ " + Orderstock.OrderStockDate;
-                    if (Orderstock.OrderKindCode == 10)
+                    if (Orderstock.OrderKindCode == (int)OperKind.TransferOutCompleteOrderStock)
                         SanadDesc = "حواله انتقال صادره به شعبه شماره " + Orderstock.OrderStockNo + " عطف " + Orderstock.AtfNo + " مورخ " + Orderstock.OrderStockDate;
                     SanadModel sanad = new SanadModel();
                     sanad.GSanadID = Orderstock.GSanadID;
@@ -625,18 +625,18 @@ namespace Inventory.Business
                     #endregion
                     #region Vat
 
-                    if (price > 0)
+                    if (vatAmount > 0)
                     {
                         if (TaxVat != null)
                         {
-                            if ((price * TaxVat.TaxPercent / TaxVat.SumPercent) > 0)
+                            if ((vatAmount * TaxVat.TaxPercent / TaxVat.SumPercent) > 0)
                             {
                                 sanadrad = new SanadradModel();
                                 sanadrad.GSanadID = sanad.GSanadID;
                                 sanadrad.GAccID = global.GVATAccId;
 
                                 sanadrad.Debit = 0;
-                                sanadrad.Credit = price * TaxVat.TaxPercent / TaxVat.SumPercent;
+                                sanadrad.Credit = vatAmount * TaxVat.TaxPercent / TaxVat.SumPercent;
                                 sanadrad.AccKind = 0;
                                 sanadrad.Description = SanadDesc;
                                 if (global.VATSubDetail4 == 2)
@@ -663,14 +663,14 @@ namespace Inventory.Business
                                 sanadrad.CurrencyRate = 0;
                                 lstsanadrad.Add(sanadrad);
                             }
-                            if ((price * TaxVat.VatPercent / TaxVat.SumPercent) > 0)
+                            if ((vatAmount * TaxVat.VatPercent / TaxVat.SumPercent) > 0)
                             {
                                 sanadrad = new SanadradModel();
                                 sanadrad.GSanadID = sanad.GSanadID;
                                 sanadrad.GAccID = global.GAvarezAccId;
 
                                 sanadrad.Debit = 0;
-                                sanadrad.Credit = price * TaxVat.VatPercent / TaxVat.SumPercent;
+                                sanadrad.Credit = vatAmount * TaxVat.VatPercent / TaxVat.SumPercent;
                                 sanadrad.AccKind = 0;
                                 sanadrad.Description = SanadDesc;
                                 if (global.VATSubDetail4 == 2)
@@ -702,14 +702,14 @@ namespace Inventory.Business
                         }
                         else
                         {
-                            if (price > 0)
+                            if (vatAmount > 0)
                             {
                                 sanadrad = new SanadradModel();
                                 sanadrad.GSanadID = sanad.GSanadID;
                                 sanadrad.GAccID = global.GVATAccId;
 
                                 sanadrad.Debit = 0;
-                                sanadrad.Credit = price;
+                                sanadrad.Credit = vatAmount;
                                 sanadrad.AccKind = 0;
                                 sanadrad.Description = SanadDesc;
                                 if (global.VATSubDetail4 == 2)
@@ -753,7 +753,7 @@ namespace Inventory.Business
                         sanad.GSanadID = SanadData.Insert(sanad, SqlCon, SqlTran, DatabaseName);
                         SanadData.ConvertTajmieSanadByGuid(sanad.GSanadID, SqlCon, SqlTran, DatabaseName);
                         Orderstock.GSanadID = sanad.GSanadID;
-                        OrderStockDAL.UpdateSanadID(Orderstock.GOrderStockID, sanad.GSanadID, 6, SqlCon, SqlTran, DatabaseName);
+                        OrderStockDAL.UpdateSanadID(Orderstock.GOrderStockID, sanad.GSanadID, (int)FinalStatusCode.Submited, SqlCon, SqlTran, DatabaseName);
                     }
                     else
                         OrderStockDAL.UpdateSanadID(Orderstock.GOrderStockID, Guid.Empty, 4, SqlCon, SqlTran, DatabaseName);
@@ -1025,8 +1025,8 @@ namespace Inventory.Business
                 TakmilDetailDAL.Insert(Orderstock.MasterTakmilDetail, SqlCon, SqlTran, DatabaseName);
 
                 OrderStockItemsDAL.DeleteByGOrderStockID(Orderstock.GOrderStockID, SqlCon, SqlTran, DatabaseName);
-                decimal price;
-                price = 0;
+                decimal vatAmount;
+                vatAmount = 0;
                 decimal priceAssets;
                 priceAssets = 0;
                 decimal priceInvestment;
@@ -1051,7 +1051,7 @@ namespace Inventory.Business
                     else
                         priceAssets += item.Quantityv1 * item.UnitPrice;
 
-                    price += (item.VATPrice);
+                    vatAmount += (item.VATPrice);
 
 
 
@@ -1289,11 +1289,11 @@ namespace Inventory.Business
 
                 if (GSanadID != Guid.Empty && GReturnBuyAccID != Guid.Empty)
                 {
-                    if (Orderstock.OrderKindCode == 2 || Orderstock.OrderKindCode == 10)
+                    if (Orderstock.OrderKindCode == (int)OperKind.BuyReturnedStockOrder || Orderstock.OrderKindCode == (int)OperKind.TransferOutCompleteOrderStock)
                     {
                         string SanadDesc;
                         SanadDesc = "برگشت از خرید شماره " + Orderstock.OrderStockNo + " عطف " + Orderstock.AtfNo + " مورخ " + Orderstock.OrderStockDate;
-                        if (Orderstock.OrderKindCode == 10)
+                        if (Orderstock.OrderKindCode == (int)OperKind.TransferOutCompleteOrderStock)
                             SanadDesc = "حواله انتقال صادره " + Orderstock.OrderStockNo + " عطف " + Orderstock.AtfNo + " مورخ " + Orderstock.OrderStockDate;
                         SanadModel sanad = new SanadModel();
                         sanad.GSanadID = Orderstock.GSanadID;
@@ -1384,7 +1384,7 @@ namespace Inventory.Business
                             SanadData.Delete(Orderstock.GSanadID, GuCode, SqlCon, SqlTran, DatabaseName);
                             sanad.GSanadID = SanadData.Insert(sanad, SqlCon, SqlTran, DatabaseName);
                             tblorderstockModel.GSanadID = sanad.GSanadID;
-                            OrderStockDAL.UpdateSanadID(Orderstock.GOrderStockID, sanad.GSanadID, 6, SqlCon, SqlTran, DatabaseName);
+                            OrderStockDAL.UpdateSanadID(Orderstock.GOrderStockID, sanad.GSanadID, (int)FinalStatusCode.Submited, SqlCon, SqlTran, DatabaseName);
                         }
                         else
                             OrderStockDAL.UpdateSanadID(Orderstock.GOrderStockID, sanad.GSanadID, 4, SqlCon, SqlTran, DatabaseName);

@@ -15,13 +15,13 @@ namespace Inventory.Business
     {
         internal bool SelectByGKalaIDTop(KalaModel tblkalaModel, string DatabaseName = "")
         {
-            object obj2 = OrderStockItemsDAL.SelectByGKalaIDTop(tblkalaModel.GKalaID, (SqlConnection)null, (SqlTransaction)null, DatabaseName);
-            return ((obj2 != null) && (int.Parse(obj2.ToString()) == 1));
+            object obj = OrderStockItemsDAL.SelectByGKalaIDTop(tblkalaModel.GKalaID, null, null, DatabaseName);
+            return ((obj != null) && (int.Parse(obj.ToString()) == 1));
         }
 
         public bool CanSaveSanad(int FinancialYear, int Month, string DatabaseName = "")
         {
-            return OrderStockItemsDAL.CanSaveSanad(FinancialYear, Month, (SqlConnection)null, (SqlTransaction)null, DatabaseName);
+            return OrderStockItemsDAL.CanSaveSanad(FinancialYear, Month, null, null, DatabaseName);
         }
     }
 }

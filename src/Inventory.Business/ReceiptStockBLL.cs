@@ -159,7 +159,7 @@ namespace Inventory.Business
                 {
                     item.GCompanyID = ReceiptStock.GCompanyID;
                     item.GRecieptStockId = ReceiptStock.GReceiptStockID;
-                    item.OtherCostTypeCode = 1;
+                    item.OtherCostTypeCode = (int)OtherCostEnum.RecieptStock;
                     item.SupplierPayment = false;
                     OtherCostStockDAL.Insert(item, SqlCon, SqlTran, DatabaseName);
                 }
@@ -167,7 +167,7 @@ namespace Inventory.Business
                 {
                     item.GCompanyID = ReceiptStock.GCompanyID;
                     item.GRecieptStockId = ReceiptStock.GReceiptStockID;
-                    item.OtherCostTypeCode = 1;
+                    item.OtherCostTypeCode = (int)OtherCostEnum.RecieptStock;
                     item.SupplierPayment = true;
                     OtherCostStockDAL.Insert(item, SqlCon, SqlTran, DatabaseName);
                 }
@@ -246,14 +246,14 @@ namespace Inventory.Business
                 {
                     item.GCompanyID = ReceiptStock.GCompanyID;
                     item.GRecieptStockId = ReceiptStock.GReceiptStockID;
-                    item.OtherCostTypeCode = 1;
+                    item.OtherCostTypeCode = (int)OtherCostEnum.RecieptStock;
                     OtherCostStockDAL.Insert(item, SqlCon, SqlTran, DatabaseName);
                 }
                 foreach (OtherCostStockModel item in ReceiptStock.lstOtherCostStock2)
                 {
                     item.GCompanyID = ReceiptStock.GCompanyID;
                     item.GRecieptStockId = ReceiptStock.GReceiptStockID;
-                    item.OtherCostTypeCode = 1;
+                    item.OtherCostTypeCode = (int)OtherCostEnum.RecieptStock;
                     item.SupplierPayment = true;
                     OtherCostStockDAL.Insert(item, SqlCon, SqlTran, DatabaseName);
                 }
@@ -335,14 +335,14 @@ namespace Inventory.Business
                 {
                     item.GCompanyID = ReceiptStock.GCompanyID;
                     item.GRecieptStockId = ReceiptStock.GReceiptStockID;
-                    item.OtherCostTypeCode = 1;
+                    item.OtherCostTypeCode = (int)OtherCostEnum.RecieptStock;
                     OtherCostStockDAL.Insert(item, SqlCon, SqlTran, DatabaseName);
                 }
                 foreach (OtherCostStockModel item in ReceiptStock.lstOtherCostStock2)
                 {
                     item.GCompanyID = ReceiptStock.GCompanyID;
                     item.GRecieptStockId = ReceiptStock.GReceiptStockID;
-                    item.OtherCostTypeCode = 1;
+                    item.OtherCostTypeCode = (int)OtherCostEnum.RecieptStock;
                     item.SupplierPayment = true;
                     OtherCostStockDAL.Insert(item, SqlCon, SqlTran, DatabaseName);
                 }
@@ -508,7 +508,7 @@ namespace Inventory.Business
                 {
                     item.GCompanyID = ReceiptStock.GCompanyID;
                     item.GRecieptStockId = ReceiptStock.GReceiptStockID;
-                    item.OtherCostTypeCode = 1;
+                    item.OtherCostTypeCode = (int)OtherCostEnum.RecieptStock;
                     OtherCostStockDAL.Insert(item, SqlCon, SqlTran, DatabaseName);
                 }
                 TransferItemsDAL.DeleteByGTransferID(ReceiptStock.GTransferId, SqlCon, SqlTran, DatabaseName);

@@ -16,8 +16,8 @@ namespace Inventory.Business
         }
         internal bool SelectByGKalaIDTop(KalaModel tblkalaModel, string DatabaseName = "")
         {
-            object num = ReceiptStockItemDAL.SelectByGKalaIDTop(tblkalaModel.GKalaID, DatabaseName: DatabaseName);
-            if (num != null && int.Parse(num.ToString()) == 1)
+            object obj = ReceiptStockItemDAL.SelectByGKalaIDTop(tblkalaModel.GKalaID, DatabaseName: DatabaseName);
+            if (obj != null && int.Parse(obj.ToString()) == 1)
                 return true;
             return false;
         }
