@@ -182,16 +182,16 @@ namespace Inventory.Business
         }
         internal bool SelectByGFromInvIDTop(InvModel Inv, string DatabaseName = "")
         {
-            object num = InternalSaleDAL.SelectByGFromInvIDTop(Inv.GInvID, DatabaseName: DatabaseName);
-            if (num != null && int.Parse(num.ToString()) == 1)
+            object obj = InternalSaleDAL.SelectByGFromInvIDTop(Inv.GInvID, DatabaseName: DatabaseName);
+            if (obj != null && int.Parse(obj.ToString()) == 1)
                 return true;
             else
                 return false;
         }
         internal bool SelectByGToInvIDTop(InvModel Inv, string DatabaseName = "")
         {
-            object num = InternalSaleDAL.SelectByGToInvIDTop(Inv.GInvID, DatabaseName: DatabaseName);
-            if (num != null && int.Parse(num.ToString()) == 1)
+            object obj = InternalSaleDAL.SelectByGToInvIDTop(Inv.GInvID, DatabaseName: DatabaseName);
+            if (obj != null && int.Parse(obj.ToString()) == 1)
                 return true;
             else
                 return false;

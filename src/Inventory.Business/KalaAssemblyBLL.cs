@@ -53,7 +53,7 @@ namespace Inventory.Business
                     EMojodi.GInvID = row.GInvID;
                     EMojodi.newValue = row.Quantity;
                     EMojodi.oldValue = 0;
-                    EMojodi.EntryKind = 2;
+                    EMojodi.EntryKind = (byte)EntryKind.Deli;
                     EMojodi.SefareshNo = row.SefareshNo;
                     EMojodi.RadyabiNo = row.RadyabiNo;
                     EMojodi.KalaNo = row.KalaNo;
@@ -174,7 +174,7 @@ namespace Inventory.Business
                     EMojodi.GInvID = row.GInvID;
                     EMojodi.newValue = row.Quantity;
                     EMojodi.oldValue = 0;
-                    EMojodi.EntryKind = 1;
+                    EMojodi.EntryKind = (byte)EntryKind.Varedi;
                     EMojodi.SefareshNo = row.SefareshNo;
                     EMojodi.RadyabiNo = row.RadyabiNo;
                     EMojodi.KalaNo = row.KalaNo;
@@ -189,7 +189,7 @@ namespace Inventory.Business
                     EMojodi.GInvID = row.GInvID;
                     EMojodi.newValue = 0;
                     EMojodi.oldValue = row.Quantity;
-                    EMojodi.EntryKind = 1;
+                    EMojodi.EntryKind = (byte)EntryKind.Varedi;
                     EMojodi.SefareshNo = row.SefareshNo;
                     EMojodi.RadyabiNo = row.RadyabiNo;
                     EMojodi.KalaNo = row.KalaNo;
@@ -204,7 +204,7 @@ namespace Inventory.Business
                     EMojodi.GInvID = row.GInvID;
                     EMojodi.newValue = row.Quantity;
                     EMojodi.oldValue = 0;
-                    EMojodi.EntryKind = 2;
+                    EMojodi.EntryKind = (byte)EntryKind.Deli;
                     EMojodi.SefareshNo = row.SefareshNo;
                     EMojodi.RadyabiNo = row.RadyabiNo;
                     EMojodi.KalaNo = row.KalaNo;
@@ -219,7 +219,7 @@ namespace Inventory.Business
                     EMojodi.GInvID = row.GInvID;
                     EMojodi.newValue = 0;
                     EMojodi.oldValue = row.Quantity;
-                    EMojodi.EntryKind = 2;
+                    EMojodi.EntryKind = (byte)EntryKind.Deli;
                     EMojodi.SefareshNo = row.SefareshNo;
                     EMojodi.RadyabiNo = row.RadyabiNo;
                     EMojodi.KalaNo = row.KalaNo;
@@ -307,7 +307,7 @@ namespace Inventory.Business
                     EMojodi.GInvID = row.GInvID;
                     EMojodi.newValue = 0;
                     EMojodi.oldValue = row.Quantity;
-                    EMojodi.EntryKind = 1;
+                    EMojodi.EntryKind = (byte)EntryKind.Varedi;
                     EMojodi.SefareshNo = row.SefareshNo;
                     EMojodi.RadyabiNo = row.RadyabiNo;
                     EMojodi.KalaNo = row.KalaNo;
@@ -332,7 +332,7 @@ namespace Inventory.Business
                     return;
                 }
                 if (AHelper.SystemType == Solrevex.ArgessAccounting)
-                    ArgessAccData.SanadData.CheckCredSanad(KalaAssembly.GSanadID, KalaAssembly.KalaAssemblyDate, (byte)2, SqlCon, SqlTran, DatabaseName);
+                    ArgessAccData.SanadData.CheckCredSanad(KalaAssembly.GSanadID, KalaAssembly.KalaAssemblyDate, (byte)AccState.Short, SqlCon, SqlTran, DatabaseName);
                 SerialDAL.DeleteByOperation(KalaAssembly.GKalaAssemblyID, (byte)140, SqlCon, SqlTran, DatabaseName);
                 KalaSerialDAL.DeleteByOperation(KalaAssembly.GKalaAssemblyID, (byte)140, SqlCon, SqlTran, DatabaseName);
 
@@ -377,7 +377,7 @@ namespace Inventory.Business
                     EMojodi.GInvID = row.GInvID;
                     EMojodi.newValue = 0;
                     EMojodi.oldValue = row.Quantity;
-                    EMojodi.EntryKind = 1;
+                    EMojodi.EntryKind = (byte)EntryKind.Varedi;
                     EMojodi.SefareshNo = row.SefareshNo;
                     EMojodi.RadyabiNo = row.RadyabiNo;
                     EMojodi.KalaNo = row.KalaNo;
@@ -456,7 +456,7 @@ namespace Inventory.Business
             KalaAssemblyobj.KalaAssemblyAtf = OperNo;
             KalaAssemblyobj.KalaAssemblyDate = AHelper.ToShamsi(DateTime.Now);
             KalaAssemblyobj.KalaAssemblyDescription = "مونتاژ و برش اتوماتیک";
-            KalaAssemblyobj.StatusCode = (byte)1;
+            KalaAssemblyobj.StatusCode = (byte)KalaConvertStatus.Waiting;
             #endregion
 
             foreach (KalaEntitywithInv row in LstKala)
@@ -514,7 +514,7 @@ namespace Inventory.Business
                     EMojodi.GInvID = row.GInvID;
                     EMojodi.newValue = row.Quantity;
                     EMojodi.oldValue = decimal.Zero;
-                    EMojodi.EntryKind = 1;
+                    EMojodi.EntryKind = (byte)EntryKind.Varedi;
                     EMojodi.SefareshNo = row.SefareshNo;
                     EMojodi.RadyabiNo = row.RadyabiNo;
                     EMojodi.KalaNo = row.KalaNo;
@@ -541,7 +541,7 @@ namespace Inventory.Business
                         EMojodi.GInvID = row.GInvID;
                         EMojodi.newValue = decimal.Zero;
                         EMojodi.oldValue = row.Quantity;
-                        EMojodi.EntryKind = 1;
+                        EMojodi.EntryKind = (byte)EntryKind.Varedi;
                         EMojodi.SefareshNo = row.SefareshNo;
                         EMojodi.RadyabiNo = row.RadyabiNo;
                         EMojodi.KalaNo = row.KalaNo;
@@ -560,7 +560,7 @@ namespace Inventory.Business
                     EMojodi.GInvID = row.GInvID;
                     EMojodi.newValue = row.Quantity;
                     EMojodi.oldValue = decimal.Zero;
-                    EMojodi.EntryKind = 2;
+                    EMojodi.EntryKind = (byte)EntryKind.Deli;
                     EMojodi.SefareshNo = row.SefareshNo;
                     EMojodi.RadyabiNo = row.RadyabiNo;
                     EMojodi.KalaNo = row.KalaNo;
@@ -573,7 +573,7 @@ namespace Inventory.Business
                     bool IfKalaExist = false;
                     foreach (KalaEntityChMojodi row2 in lstMojodi)
                     {
-                        if (row2.EntryKind == 1)
+                        if (row2.EntryKind == (byte)EntryKind.Varedi)
                             continue;
                         if (row2.GKalaID == row.GKalaID && row2.GInvID == row.GInvID && row2.SefareshNo == row.SefareshNo && row2.RadyabiNo == row.RadyabiNo)
                         {
@@ -589,7 +589,7 @@ namespace Inventory.Business
                         EMojodi.GInvID = row.GInvID;
                         EMojodi.newValue = decimal.Zero;
                         EMojodi.oldValue = row.Quantity;
-                        EMojodi.EntryKind = 2;
+                        EMojodi.EntryKind = (byte)EntryKind.Deli;
                         EMojodi.SefareshNo = row.SefareshNo;
                         EMojodi.RadyabiNo = row.RadyabiNo;
                         EMojodi.KalaNo = row.KalaNo;
@@ -700,7 +700,7 @@ namespace Inventory.Business
                 Ssanadrad.GSubDetailID6 = Inv.GTafzilID6;
                 Ssanadrad.Debit = 0;
                 Ssanadrad.Credit = row.TotalPrice;
-                Ssanadrad.AccKind = (byte)0;
+                Ssanadrad.AccKind = (byte)AccKind.Amani;
                 Ssanadrad.Description = "برش شماره " + KalaAssembly.KalaAssemblyNo + " مورخ " + KalaAssembly.KalaAssemblyDate + " توضیحات: " + KalaAssembly.KalaAssemblyDescription;
                 Ssanadrad.GCurrencyTypeID = new Guid();
                 Ssanadrad.CurrencyPrice = decimal.Zero;
@@ -722,7 +722,7 @@ namespace Inventory.Business
                 Ssanadrad.GSubDetailID6 = Inv.GTafzilID6;
                 Ssanadrad.Debit = row.TotalPrice;
                 Ssanadrad.Credit = 0;
-                Ssanadrad.AccKind = (byte)0;
+                Ssanadrad.AccKind = (byte)AccKind.Amani;
                 Ssanadrad.Description = "برش شماره " + KalaAssembly.KalaAssemblyNo + " مورخ " + KalaAssembly.KalaAssemblyDate + " توضیحات: " + KalaAssembly.KalaAssemblyDescription;
                 Ssanadrad.GCurrencyTypeID = new Guid();
                 Ssanadrad.CurrencyPrice = decimal.Zero;
@@ -735,9 +735,9 @@ namespace Inventory.Business
             if (Ssanad.lstSanadrad.Count > 0)
             {
                 if (AHelper.SystemType == Solrevex.ArgessAccounting)
-                    ArgessAccData.SanadData.CheckCredSanad(Ssanad, (byte)1, SqlCon, SqlTran, DatabaseName);
+                    ArgessAccData.SanadData.CheckCredSanad(Ssanad, (byte)AccState.All, SqlCon, SqlTran, DatabaseName);
                 KalaAssembly.GSanadID = ArgessAccData.SanadData.Insert(Ssanad, SqlCon, SqlTran, DatabaseName);
-                KalaAssembly.StatusCode = (byte)6;
+                KalaAssembly.StatusCode = (byte)KalaConvertStatus.EnterSanad;
                 KalaAssembly.StatusName = "ثبت سندحسابداری";
                 KalaAssemblyDAL.UpdateStatus(KalaAssembly, SqlCon, SqlTran, DatabaseName);
                 ArgessAccData.SanadData.ConvertTajmieSanadByGuid(KalaAssembly.GSanadID, SqlCon, SqlTran, DatabaseName);
@@ -746,7 +746,7 @@ namespace Inventory.Business
             else
             {
                 if (AHelper.SystemType == Solrevex.ArgessAccounting)
-                    ArgessAccData.SanadData.CheckCredSanad(KalaAssembly.GSanadID, KalaAssembly.KalaAssemblyDate, (byte)2, SqlCon, SqlTran, DatabaseName);
+                    ArgessAccData.SanadData.CheckCredSanad(KalaAssembly.GSanadID, KalaAssembly.KalaAssemblyDate, (byte)AccState.Short, SqlCon, SqlTran, DatabaseName);
                 ArgessAccData.SanadData.Delete(Ssanad.GSanadID, KalaAssembly.LastUpdatedBy, SqlCon, SqlTran, DatabaseName);
             }
         }

@@ -468,7 +468,7 @@ namespace Inventory.Business
                     ev.InvName = Item.InvName;
                     ev.oldValue = 0;
                     ev.newValue = Item.Quantity;
-                    ev.EntryKind = 1; //ورودی
+                    ev.EntryKind = (byte)EntryKind.Varedi; //ورودی
                     lstMojodiEntery.Add(ev);
                 }
 
@@ -494,7 +494,7 @@ namespace Inventory.Business
                         ev.GInvID = Item.GInvID;
                         ev.newValue = 0;
                         ev.oldValue = Item.Quantity;
-                        ev.EntryKind = 1;  // خروجی  
+                        ev.EntryKind = (byte)EntryKind.Varedi;  // خروجی  
                         ev.SefareshNo = Item.SefareshNo;
                         ev.RadyabiNo = Item.RadyabiNo;
                         ev.KalaNo = Item.KalaNo;
@@ -517,7 +517,7 @@ namespace Inventory.Business
                     ev.InvName = Item.InvName;
                     ev.oldValue = 0;
                     ev.newValue = Item.Quantity;
-                    ev.EntryKind = 2; //خروجی
+                    ev.EntryKind = (byte)EntryKind.Deli; //خروجی
                     lstMojodiEntery.Add(ev);
                 }
 
@@ -527,7 +527,7 @@ namespace Inventory.Business
                     bool Exists = false;
                     foreach (KalaEntityChMojodi k in lstMojodiEntery)
                     {
-                        if (k.EntryKind == 1) continue;
+                        if (k.EntryKind == (byte)EntryKind.Varedi) continue;
 
                         if (k.GKalaID == Item.GKalaID &&
                             k.GInvID == Item.GInvID &&
@@ -545,7 +545,7 @@ namespace Inventory.Business
                         ev.GInvID = Item.GInvID;
                         ev.newValue = 0;
                         ev.oldValue = Item.Quantity;
-                        ev.EntryKind = 2;  // ورودی  
+                        ev.EntryKind = (byte)EntryKind.Deli;  // ورودی  
                         ev.SefareshNo = Item.SefareshNo;
                         ev.RadyabiNo = Item.RadyabiNo;
                         ev.KalaNo = Item.KalaNo;

@@ -25,13 +25,13 @@ namespace Inventory.Business
 
         public Guid Insert(TransferModel Transfer, string DatabaseName = "")
         {
-            Guid gcom = new Guid();
+            Guid newTransferID = new Guid();
             SqlConnection con = DorsanexConnectionManager.GetConnection(DatabaseName);
             SqlTransaction Trans = con.BeginTransaction();
             try
             {
-                gcom = TransferDAL.Insert(Transfer, con, Trans, DatabaseName);
-                Transfer.GTransferID = gcom;
+                newTransferID = TransferDAL.Insert(Transfer, con, Trans, DatabaseName);
+                Transfer.GTransferID = newTransferID;
 
                 TakmilDetailDAL.Delete(Transfer.GTransferID, con, Trans, DatabaseName);
                 Transfer.MasterTakmilDetail.GOperID = Transfer.GTransferID;
@@ -45,7 +45,7 @@ namespace Inventory.Business
 
                     if (item.Quantityv1 <= 0)
                         continue;
-                    item.GTransferID = gcom;
+                    item.GTransferID = newTransferID;
                     item.GTransferItemID = TransferItemsDAL.Insert(item, con, Trans, DatabaseName);
 
                     item.TakmilDetail.GOperID = item.GTransferItemID;
@@ -147,7 +147,7 @@ namespace Inventory.Business
                 DorsanexConnectionManager.CloseConnection(con, Trans);
                 throw;
             }
-            return gcom;
+            return newTransferID;
         }
         public Guid InsertWithId(TransferModel Transfer, string DatabaseName = "")
         {
@@ -492,7 +492,7 @@ namespace Inventory.Business
 
         public bool InsertByGTransferRequestID(TransferRequestModel TransferRequest, int FinancialYear, Guid GuCode, string DatabaseName = "")
         {
-            bool flag;
+            bool inserted;
             SqlConnection con = DorsanexConnectionManager.GetConnection(DatabaseName);
             SqlTransaction Trans = con.BeginTransaction();
             try
@@ -515,7 +515,7 @@ namespace Inventory.Business
                         Transfer.Description = TransferRequest.Description;
                         Transfer.FinalStatusCode = (byte)FinalStatus.RecordApproval;
                         Transfer.FinancialYear = FinancialYear;
-                        ((BaseEntity)Transfer).GCompanyID = TransferRequest.GCompanyID;
+                        Transfer.GCompanyID = TransferRequest.GCompanyID;
                         Transfer.GCreatedBy = GuCode;
                         Transfer.GFromInvID = item.GInvId;
                         Transfer.LastUpdatedDate = "";
@@ -548,7 +548,7 @@ namespace Inventory.Business
                         TransferItemsModel TransferItemsModel = new TransferItemsModel();
                         TransferItemsModel.CenterProjectId1 = item.CenterProjectId1;
                         TransferItemsModel.CenterProjectId2 = item.CenterProjectId2;
-                        ((BaseEntity)TransferItemsModel).GCompanyID = item.GCompanyID;
+                        TransferItemsModel.GCompanyID = item.GCompanyID;
                         TransferItemsModel.GKalaID = item.GKalaID;
                         TransferItemsModel.GKalaSecUnitID = new Guid();
                         TransferItemsModel.GRequestKalaDetailID = new Guid();
@@ -675,20 +675,20 @@ namespace Inventory.Business
 
                 }
 
-                flag = true;
+                inserted = true;
                 Trans.Commit();
                 Trans = null;
                 DorsanexConnectionManager.CloseConnection(con, Trans);
             }
             catch
             {
-                flag = false;
+                inserted = false;
                 Trans.Rollback();
                 Trans = null;
                 DorsanexConnectionManager.CloseConnection(con, Trans);
                 throw;
             }
-            return flag;
+            return inserted;
         }
 
         #endregion
