@@ -21,7 +21,7 @@ namespace Inventory.Business
 
         public Guid Insert(GroupKalaLenghtModel GKL, string DatabaseName = "")
         {
-            return GroupKalaLenghtDAL.Insert(GKL.GroupKala1, GKL.GroupKala2, GKL.GroupKala3, GKL.GroupKala4, GKL.GroupKala5, GKL.GroupKala6, GKL.SerialLength, GKL.BarcodeLenght, GKL.BarcodeType, ((BaseEntity)GKL).GCompanyID, GKL.SerialStandard, GKL.KalaSerialCount, GKL.KalaName, GKL.KalaNameGroup, GKL.KalaName1, GKL.KalaName2, GKL.KalaName3, GKL.KalaName4, GKL.KalaName5, GKL.LeftKalaSerial, null, null, DatabaseName);
+            return GroupKalaLenghtDAL.Insert(GKL.GroupKala1, GKL.GroupKala2, GKL.GroupKala3, GKL.GroupKala4, GKL.GroupKala5, GKL.GroupKala6, GKL.SerialLength, GKL.BarcodeLenght, GKL.BarcodeType, GKL.GCompanyID, GKL.SerialStandard, GKL.KalaSerialCount, GKL.KalaName, GKL.KalaNameGroup, GKL.KalaName1, GKL.KalaName2, GKL.KalaName3, GKL.KalaName4, GKL.KalaName5, GKL.LeftKalaSerial, null, null, DatabaseName);
         }
 
         public GroupKalaLenghtModel Select(GroupKalaLenghtModel GroupKalaLenght, string DatabaseName = "")

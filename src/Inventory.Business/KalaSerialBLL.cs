@@ -92,7 +92,7 @@ namespace Inventory.Business
         {
             if (CanDelete(GKalaSerialID, DatabaseName))
             {
-                bool flag = true;
+                bool deleted = true;
                 SqlConnection cnn = DorsanexConnectionManager.GetConnection(DatabaseName);
                 SqlTransaction Tran = cnn.BeginTransaction();
                 try
@@ -105,14 +105,14 @@ namespace Inventory.Business
                 }
                 catch
                 {
-                    flag = false;
+                    deleted = false;
                     Tran.Rollback();
                     Tran = null;
                     DorsanexConnectionManager.CloseConnection(cnn, Tran);
                     throw;
                 }
 
-                return flag;
+                return deleted;
             }
             else
                 return false;
@@ -122,7 +122,7 @@ namespace Inventory.Business
         {
             if (CanDeleteByGKalaID(GKalaID, DatabaseName))
             {
-                bool flag = true;
+                bool deleted = true;
                 SqlConnection cnn = DorsanexConnectionManager.GetConnection(DatabaseName);
                 SqlTransaction Tran = cnn.BeginTransaction();
                 try
@@ -141,7 +141,7 @@ namespace Inventory.Business
                     throw;
                 }
 
-                return flag;
+                return deleted;
             }
             else
                 return false;

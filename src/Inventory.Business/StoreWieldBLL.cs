@@ -148,7 +148,7 @@ namespace Inventory.Business
             try
             {                        
                 StoreWieldSerialDAL.DeleteByGStoreWieldID(GStoreWieldID, _Cnn, _Trn, DatabaseName);
-                SanadKalaData.DeleteSanadKalaByGOperID(GStoreWieldID, 139,_Cnn,_Trn, DatabaseName);
+                SanadKalaData.DeleteSanadKalaByGOperID(GStoreWieldID, (byte)Operation.TaG,_Cnn,_Trn, DatabaseName);
                 StoreWieldCountingDAL.DeleteByGStoreWieldID(GStoreWieldID, _Cnn, _Trn, DatabaseName);
                 StoreWieldDetailKalaDAL.DeleteByGStoreWieldID(GStoreWieldID, _Cnn, _Trn, DatabaseName);
                 StoreWieldDetailInvDAL.DeleteByGStoreWieldID(GStoreWieldID, _Cnn, _Trn, DatabaseName);
