@@ -43,7 +43,7 @@ namespace Inventory.Business
                         startDate = CalcWorkDate.Substring(0, 5) + "01/01";
 
                     DataSet res = CalcCostDAL.SelectOperationForSanad(startDate, endDate, OrderSadere, null, null, DatabaseName);
-                    string sanadnadskey = GetMonthName(CalcWorkDate, SanadType);
+                    string MonthName = GetMonthName(CalcWorkDate, SanadType);
 
                     OrderStockToSanadradBLL acBLL = new OrderStockToSanadradBLL();
 
@@ -62,7 +62,7 @@ namespace Inventory.Business
                     SanadEntity.Status = "0";
                     SanadEntity.OperNo = "0";
                     SanadEntity.SanadDate = endDate;
-                    SanadEntity.SanadDesc = "قیمت تمام شده انبار، " +  sanadnadskey;
+                    SanadEntity.SanadDesc = "قیمت تمام شده انبار، " +  MonthName;
 
                     List<InvModel> lsInv = InvDAL.SelectAll(new Guid(), Connection, Transaction, DatabaseName);
                     InvModel SelectedInv = new InvModel();
@@ -103,7 +103,7 @@ namespace Inventory.Business
                                     ArticleSetad.CurrencyRate = 0;
                                     ArticleSetad.GCurrencyTypeID = new Guid();
                                     ArticleSetad.CurrencyTypeName = "";
-                                    ArticleSetad.Description = "قیمت تمام شده رسید برگشت از فروش " + sanadnadskey;
+                                    ArticleSetad.Description = "قیمت تمام شده رسید برگشت از فروش " + MonthName;
                                     ArticleSetad.PriceType = 0;
                                     ArticleSetad.GSanadID = new Guid();
 
@@ -135,7 +135,7 @@ namespace Inventory.Business
                                     ArticleSetad.CurrencyRate = 0;
                                     ArticleSetad.GCurrencyTypeID = new Guid();
                                     ArticleSetad.CurrencyTypeName = "";
-                                    ArticleSetad.Description = "قیمت تمام شده رسید برگشت از فروش " + sanadnadskey;
+                                    ArticleSetad.Description = "قیمت تمام شده رسید برگشت از فروش " + MonthName;
                                     ArticleSetad.PriceType = 0;
                                     ArticleSetad.GSanadID = new Guid();
 
@@ -178,7 +178,7 @@ namespace Inventory.Business
                                     ArticleSetad.CurrencyRate = 0;
                                     ArticleSetad.GCurrencyTypeID = new Guid();
                                     ArticleSetad.CurrencyTypeName = "";
-                                    ArticleSetad.Description = "قیمت تمام شده رسید سایر " + sanadnadskey;
+                                    ArticleSetad.Description = "قیمت تمام شده رسید سایر " + MonthName;
                                     ArticleSetad.PriceType = 0;
                                     ArticleSetad.GSanadID = new Guid();
 
@@ -210,7 +210,7 @@ namespace Inventory.Business
                                     ArticleSetad.CurrencyRate = 0;
                                     ArticleSetad.GCurrencyTypeID = new Guid();
                                     ArticleSetad.CurrencyTypeName = "";
-                                    ArticleSetad.Description = "قیمت تمام شده رسید سایر " + sanadnadskey;
+                                    ArticleSetad.Description = "قیمت تمام شده رسید سایر " + MonthName;
                                     ArticleSetad.PriceType = 0;
                                     ArticleSetad.GSanadID = new Guid();
 
@@ -271,7 +271,7 @@ namespace Inventory.Business
                                     ArticleSetad.CurrencyRate = 0;
                                     ArticleSetad.GCurrencyTypeID = new Guid();
                                     ArticleSetad.CurrencyTypeName = "";
-                                    ArticleSetad.Description = "قیمت تمام شده کالای فروش رفته " + sanadnadskey;
+                                    ArticleSetad.Description = "قیمت تمام شده کالای فروش رفته " + MonthName;
                                     ArticleSetad.PriceType = 0;
                                     ArticleSetad.GSanadID = new Guid();
 
@@ -289,7 +289,7 @@ namespace Inventory.Business
                                     ArticleSetad.CurrencyRate = 0;
                                     ArticleSetad.GCurrencyTypeID = new Guid();
                                     ArticleSetad.CurrencyTypeName = "";
-                                    ArticleSetad.Description = "قیمت تمام شده کالای فروش رفته " + sanadnadskey;
+                                    ArticleSetad.Description = "قیمت تمام شده کالای فروش رفته " + MonthName;
                                     ArticleSetad.PriceType = 0;
                                     ArticleSetad.GSanadID = new Guid();
 
@@ -327,7 +327,7 @@ namespace Inventory.Business
                                     ArticleSetad.CurrencyRate = 0;
                                     ArticleSetad.GCurrencyTypeID = new Guid();
                                     ArticleSetad.CurrencyTypeName = "";
-                                    ArticleSetad.Description = "قیمت تمام شده جوایز " + sanadnadskey;
+                                    ArticleSetad.Description = "قیمت تمام شده جوایز " + MonthName;
                                     ArticleSetad.PriceType = 0;
                                     ArticleSetad.GSanadID = new Guid();
 
@@ -345,7 +345,7 @@ namespace Inventory.Business
                                     ArticleSetad.CurrencyRate = 0;
                                     ArticleSetad.GCurrencyTypeID = new Guid();
                                     ArticleSetad.CurrencyTypeName = "";
-                                    ArticleSetad.Description = "قیمت تمام شده جوایز " + sanadnadskey;
+                                    ArticleSetad.Description = "قیمت تمام شده جوایز " + MonthName;
                                     ArticleSetad.PriceType = 0;
                                     ArticleSetad.GSanadID = new Guid();
 
@@ -387,7 +387,7 @@ namespace Inventory.Business
                                     ArticleSetad.CurrencyRate = 0;
                                     ArticleSetad.GCurrencyTypeID = new Guid();
                                     ArticleSetad.CurrencyTypeName = "";
-                                    ArticleSetad.Description = "قیمت تمام شده کالای فاکتور سرویس " + sanadnadskey;
+                                    ArticleSetad.Description = "قیمت تمام شده کالای فاکتور سرویس " + MonthName;
                                     ArticleSetad.PriceType = 0;
                                     ArticleSetad.GSanadID = new Guid();
 
@@ -405,7 +405,7 @@ namespace Inventory.Business
                                     ArticleSetad.CurrencyRate = 0;
                                     ArticleSetad.GCurrencyTypeID = new Guid();
                                     ArticleSetad.CurrencyTypeName = "";
-                                    ArticleSetad.Description = "قیمت تمام شده کالای فاکتور سرویس " + sanadnadskey;
+                                    ArticleSetad.Description = "قیمت تمام شده کالای فاکتور سرویس " + MonthName;
                                     ArticleSetad.PriceType = 0;
                                     ArticleSetad.GSanadID = new Guid();
 
@@ -445,7 +445,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = "قیمت تمام شده حواله (انتقال صادره) " + sanadnadskey;
+                                        ArticleSetad.Description = "قیمت تمام شده حواله (انتقال صادره) " + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
 
@@ -466,7 +466,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = "قیمت تمام شده حواله (انتقال صادره) " + sanadnadskey;
+                                        ArticleSetad.Description = "قیمت تمام شده حواله (انتقال صادره) " + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
                                         SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -521,7 +521,7 @@ namespace Inventory.Business
                                     ArticleSetad.CurrencyRate = 0;
                                     ArticleSetad.GCurrencyTypeID = new Guid();
                                     ArticleSetad.CurrencyTypeName = "";
-                                    ArticleSetad.Description = "قیمت تمام شده حواله " + sanadnadskey;
+                                    ArticleSetad.Description = "قیمت تمام شده حواله " + MonthName;
                                     ArticleSetad.PriceType = 0;
                                     ArticleSetad.GSanadID = new Guid();
 
@@ -543,7 +543,7 @@ namespace Inventory.Business
                                     ArticleSetad.CurrencyRate = 0;
                                     ArticleSetad.GCurrencyTypeID = new Guid();
                                     ArticleSetad.CurrencyTypeName = "";
-                                    ArticleSetad.Description = "قیمت تمام شده حواله " + sanadnadskey;
+                                    ArticleSetad.Description = "قیمت تمام شده حواله " + MonthName;
                                     ArticleSetad.PriceType = 0;
                                     ArticleSetad.GSanadID = new Guid();
                                     SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -605,7 +605,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = TransferDesc + sanadnadskey;
+                                        ArticleSetad.Description = TransferDesc + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
 
@@ -626,7 +626,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = TransferDesc + sanadnadskey;
+                                        ArticleSetad.Description = TransferDesc + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
 
@@ -674,7 +674,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = "قیمت تمام شده مونتاژ و برش " + sanadnadskey;
+                                        ArticleSetad.Description = "قیمت تمام شده مونتاژ و برش " + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
 
@@ -695,7 +695,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = "قیمت تمام شده مونتاژ و برش " + sanadnadskey;
+                                        ArticleSetad.Description = "قیمت تمام شده مونتاژ و برش " + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
 
@@ -744,7 +744,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = "قیمت تمام شده انبار گردانی " + sanadnadskey;
+                                        ArticleSetad.Description = "قیمت تمام شده انبار گردانی " + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
                                         SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -761,7 +761,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = "قیمت تمام شده انبار گردانی " + sanadnadskey;
+                                        ArticleSetad.Description = "قیمت تمام شده انبار گردانی " + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
                                         SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -780,7 +780,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = "قیمت تمام شده انبار گردانی " + sanadnadskey;
+                                        ArticleSetad.Description = "قیمت تمام شده انبار گردانی " + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
                                         SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -796,7 +796,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = "قیمت تمام شده انبار گردانی " + sanadnadskey;
+                                        ArticleSetad.Description = "قیمت تمام شده انبار گردانی " + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
                                         SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -806,7 +806,7 @@ namespace Inventory.Business
                         }
                     }
                     SanadradModel lineRevalue = GetKalaAssemblyArticle(year, startDate,
-                                                                       endDate, sanadnadskey, Connection, Transaction, DatabaseName);
+                                                                       endDate, MonthName, Connection, Transaction, DatabaseName);
 
                     if (lineRevalue.GAccID != Guid.Empty)
                         SanadEntity.lstSanadrad.Add(lineRevalue);
@@ -814,7 +814,7 @@ namespace Inventory.Business
 
 
                     List<SanadradModel> lineFFPymankar = GetKalaFromPymankarArticle(startDate,
-                                                                       endDate, sanadnadskey, Connection, Transaction, DatabaseName);
+                                                                       endDate, MonthName, Connection, Transaction, DatabaseName);
 
                     foreach (SanadradModel eachFFPymankar in lineFFPymankar)
                         SanadEntity.lstSanadrad.Add(eachFFPymankar);
@@ -867,7 +867,7 @@ namespace Inventory.Business
                                             ArticleSetad.CurrencyRate = 0;
                                             ArticleSetad.GCurrencyTypeID = new Guid();
                                             ArticleSetad.CurrencyTypeName = "";
-                                            ArticleSetad.Description = "قیمت تمام شده تولید "  + sanadnadskey; 
+                                            ArticleSetad.Description = "قیمت تمام شده تولید "  + MonthName; 
                                             ArticleSetad.PriceType = 0;
                                             ArticleSetad.GSanadID = new Guid();
                                             SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -887,7 +887,7 @@ namespace Inventory.Business
                                             ArticleSetad.CurrencyRate = 0;
                                             ArticleSetad.GCurrencyTypeID = new Guid();
                                             ArticleSetad.CurrencyTypeName = "";
-                                            ArticleSetad.Description = "قیمت تمام شده تولید " + sanadnadskey;
+                                            ArticleSetad.Description = "قیمت تمام شده تولید " + MonthName;
                                             ArticleSetad.PriceType = 0;
                                             ArticleSetad.GSanadID = new Guid();
                                             SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -926,7 +926,7 @@ namespace Inventory.Business
                                             ArticleSetad.CurrencyRate = 0;
                                             ArticleSetad.GCurrencyTypeID = new Guid();
                                             ArticleSetad.CurrencyTypeName = "";
-                                            ArticleSetad.Description = "دستمزد جذب شده پیمانکار در تولید "  + sanadnadskey;
+                                            ArticleSetad.Description = "دستمزد جذب شده پیمانکار در تولید "  + MonthName;
                                             ArticleSetad.PriceType = 0;
                                             ArticleSetad.GSanadID = new Guid();
                                             SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -950,7 +950,7 @@ namespace Inventory.Business
                                             ArticleSetad.CurrencyRate = 0;
                                             ArticleSetad.GCurrencyTypeID = new Guid();
                                             ArticleSetad.CurrencyTypeName = "";
-                                            ArticleSetad.Description = "دستمزد جذب شده در تولید "  + sanadnadskey;
+                                            ArticleSetad.Description = "دستمزد جذب شده در تولید "  + MonthName;
                                             ArticleSetad.PriceType = 0;
                                             ArticleSetad.GSanadID = new Guid();
                                             SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -974,7 +974,7 @@ namespace Inventory.Business
                                             ArticleSetad.CurrencyRate = 0;
                                             ArticleSetad.GCurrencyTypeID = new Guid();
                                             ArticleSetad.CurrencyTypeName = "";
-                                            ArticleSetad.Description = "سربار جذب شده در تولید "  + sanadnadskey;
+                                            ArticleSetad.Description = "سربار جذب شده در تولید "  + MonthName;
                                             ArticleSetad.PriceType = 0;
                                             ArticleSetad.GSanadID = new Guid();
                                             SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -998,7 +998,7 @@ namespace Inventory.Business
                                             ArticleSetad.CurrencyRate = 0;
                                             ArticleSetad.GCurrencyTypeID = new Guid();
                                             ArticleSetad.CurrencyTypeName = "";
-                                            ArticleSetad.Description = "هزینه مواد مصرفی در تولید "  + sanadnadskey;
+                                            ArticleSetad.Description = "هزینه مواد مصرفی در تولید "  + MonthName;
                                             ArticleSetad.PriceType = 0;
                                             ArticleSetad.GSanadID = new Guid();
                                             SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -1019,7 +1019,7 @@ namespace Inventory.Business
                                             ArticleSetad.CurrencyRate = 0;
                                             ArticleSetad.GCurrencyTypeID = new Guid();
                                             ArticleSetad.CurrencyTypeName = "";
-                                            ArticleSetad.Description = "مواد جذب شده در تولید "  + sanadnadskey;
+                                            ArticleSetad.Description = "مواد جذب شده در تولید "  + MonthName;
                                             ArticleSetad.PriceType = 0;
                                             ArticleSetad.GSanadID = new Guid();
                                             SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -1069,7 +1069,7 @@ namespace Inventory.Business
                                             ArticleSetad.CurrencyRate = 0;
                                             ArticleSetad.GCurrencyTypeID = new Guid();
                                             ArticleSetad.CurrencyTypeName = "";
-                                            ArticleSetad.Description = "قیمت تمام شده تولید "  + sanadnadskey ; 
+                                            ArticleSetad.Description = "قیمت تمام شده تولید "  + MonthName ; 
                                             ArticleSetad.PriceType = 0;
                                             ArticleSetad.GSanadID = new Guid();
 
@@ -1092,7 +1092,7 @@ namespace Inventory.Business
                                             ArticleSetad.CurrencyRate = 0;
                                             ArticleSetad.GCurrencyTypeID = new Guid();
                                             ArticleSetad.CurrencyTypeName = "";
-                                            ArticleSetad.Description = "قیمت تمام شده تولید " + sanadnadskey;
+                                            ArticleSetad.Description = "قیمت تمام شده تولید " + MonthName;
                                             ArticleSetad.PriceType = 0;
                                             ArticleSetad.GSanadID = new Guid();
 
@@ -1138,7 +1138,7 @@ namespace Inventory.Business
                                             ArticleSetad.CurrencyRate = 0;
                                             ArticleSetad.GCurrencyTypeID = new Guid();
                                             ArticleSetad.CurrencyTypeName = "";
-                                            ArticleSetad.Description = "دستمزد جذب شده پیمانکار در تولید "  + sanadnadskey;
+                                            ArticleSetad.Description = "دستمزد جذب شده پیمانکار در تولید "  + MonthName;
                                             ArticleSetad.PriceType = 0;
                                             ArticleSetad.GSanadID = new Guid();
 
@@ -1166,7 +1166,7 @@ namespace Inventory.Business
                                             ArticleSetad.CurrencyRate = 0;
                                             ArticleSetad.GCurrencyTypeID = new Guid();
                                             ArticleSetad.CurrencyTypeName = "";
-                                            ArticleSetad.Description = "دستمزد جذب شده در تولید "  + sanadnadskey;
+                                            ArticleSetad.Description = "دستمزد جذب شده در تولید "  + MonthName;
                                             ArticleSetad.PriceType = 0;
                                             ArticleSetad.GSanadID = new Guid();
 
@@ -1194,7 +1194,7 @@ namespace Inventory.Business
                                             ArticleSetad.CurrencyRate = 0;
                                             ArticleSetad.GCurrencyTypeID = new Guid();
                                             ArticleSetad.CurrencyTypeName = "";
-                                            ArticleSetad.Description = "سربار جذب شده در تولید " + sanadnadskey;
+                                            ArticleSetad.Description = "سربار جذب شده در تولید " + MonthName;
                                             ArticleSetad.PriceType = 0;
                                             ArticleSetad.GSanadID = new Guid();
 
@@ -1222,7 +1222,7 @@ namespace Inventory.Business
                                             ArticleSetad.CurrencyRate = 0;
                                             ArticleSetad.GCurrencyTypeID = new Guid();
                                             ArticleSetad.CurrencyTypeName = "";
-                                            ArticleSetad.Description = "هزینه مواد مصرفی در تولید "  + sanadnadskey;
+                                            ArticleSetad.Description = "هزینه مواد مصرفی در تولید "  + MonthName;
                                             ArticleSetad.PriceType = 0;
                                             ArticleSetad.GSanadID = new Guid();
 
@@ -1247,7 +1247,7 @@ namespace Inventory.Business
                                             ArticleSetad.CurrencyRate = 0;
                                             ArticleSetad.GCurrencyTypeID = new Guid();
                                             ArticleSetad.CurrencyTypeName = "";
-                                            ArticleSetad.Description = "مواد جذب شده در تولید "  + sanadnadskey;
+                                            ArticleSetad.Description = "مواد جذب شده در تولید "  + MonthName;
                                             ArticleSetad.PriceType = 0;
                                             ArticleSetad.GSanadID = new Guid();
 
@@ -1276,7 +1276,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = "قیمت تمام شده خدمات تولید "  + sanadnadskey;
+                                        ArticleSetad.Description = "قیمت تمام شده خدمات تولید "  + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
                                         SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -1334,7 +1334,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = "قیمت تمام شده تکمیل محصول " + sanadnadskey;
+                                        ArticleSetad.Description = "قیمت تمام شده تکمیل محصول " + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
                                         SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -1353,7 +1353,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = "قیمت تمام شده تکمیل محصول " + sanadnadskey;
+                                        ArticleSetad.Description = "قیمت تمام شده تکمیل محصول " + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
                                         SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -1389,7 +1389,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = "دستمزد جذب شده در تکمیل محصول " + sanadnadskey;
+                                        ArticleSetad.Description = "دستمزد جذب شده در تکمیل محصول " + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
                                         SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -1413,7 +1413,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = "سربار جذب شده در تکمیل محصول " + sanadnadskey;
+                                        ArticleSetad.Description = "سربار جذب شده در تکمیل محصول " + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
                                         SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -1437,7 +1437,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = "هزینه مواد مصرفی در تکمیل محصول " + sanadnadskey;
+                                        ArticleSetad.Description = "هزینه مواد مصرفی در تکمیل محصول " + MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
                                         SanadEntity.lstSanadrad.Add(ArticleSetad);
@@ -1457,7 +1457,7 @@ namespace Inventory.Business
                                         ArticleSetad.CurrencyRate = 0;
                                         ArticleSetad.GCurrencyTypeID = new Guid();
                                         ArticleSetad.CurrencyTypeName = "";
-                                        ArticleSetad.Description = "مواد جذب شده در تکمیل محصول "+ sanadnadskey;
+                                        ArticleSetad.Description = "مواد جذب شده در تکمیل محصول "+ MonthName;
                                         ArticleSetad.PriceType = 0;
                                         ArticleSetad.GSanadID = new Guid();
                                         SanadEntity.lstSanadrad.Add(ArticleSetad);
